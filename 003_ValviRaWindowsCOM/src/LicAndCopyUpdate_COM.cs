@@ -1,0 +1,325 @@
+using ValviRa.Windows.COM.GDCA;
+using ValviRa.Windows.COM.NETCA;
+using ValviRa.Windows.COM.SZCA;
+using ValviRa.Windows.CommonClass;
+using ValviRa.Windows.CommonClass.JudgeEncryptCert;
+using System;
+using System.IO;
+using System.Windows.Forms;
+
+namespace ValviRa.Windows.COM
+{
+    /// <summary>
+    /// Static entry points for each certificate authority. The Get*Update_* methods send the key's
+    /// encryption certificate and signed record to the remote service and return its reply. The
+    /// Set*_* methods write a returned envelope back to the key. All state is static and shared by
+    /// the whole process.
+    /// </summary>
+    public class LicAndCopyUpdate_COM
+    {
+        #region 服务
+        /// <summary>
+        /// A single SOAP proxy serves every update call in the process.
+        /// </summary>
+        private static WebReference.Service norvobexService = new ValviRa.Windows.COM.WebReference.Service();
+        #endregion
+
+        /// <summary>
+        /// SetLic_GDCA fills this from its PIN dialog and SetCopy_GDCA reads it. The licence must
+        /// therefore be written first in a session, because GetBytes throws while this is null.
+        /// </summary>
+        public static string password = null;
+
+        private static string GetCert_NETCA()
+        {
+            string[] certs = GetNetcaCerts.GetCertsForUpdate(GetNetcaCerts.checkNetCA());
+            string EncryptCert = "";
+            // If several certificates pass the check, the last one wins. If none passes, an empty
+            // string is sent as the certificate.
+            for (int i = 0; i < certs.Length; i++)
+            {
+                if (certs[i] != null)
+                {
+                    bool isEncryptCert = JudgeCert.isEncryptCert(certs[i]);
+                    if (isEncryptCert)
+                    {
+                        EncryptCert = certs[i] as string;
+                    }
+                    else
+                    {
+                        continue;
+                    }
+                }
+            }
+            return EncryptCert;
+        }
+        public static string GetLicUpdate_NETCA()
+        {
+            string EncryptCert = GetCert_NETCA();
+            // Trailing NUL characters are removed so they are not sent as part of the signature
+            // data.
+            string SignData = GetNetcaCerts.getBusinessLicSignData("").TrimEnd('\0');
+            // NETCA sends no separate plain data, so the service receives null in NatureData.
+            string NatureData = null;
+            return LicCodeUpdate("NETCA", "Lic", EncryptCert, SignData, NatureData);
+        }
+        public static string GetCopyUpdate_NETCA()
+        {
+            string EncryptCert = GetCert_NETCA();
+            string SignData = GetNetcaCerts.getCodeCardSignData("").TrimEnd('\0');
+            string NatureData = null;
+            return LicCodeUpdate("NETCA", "Code", EncryptCert, SignData, NatureData);
+        }
+        public static int SetLic_NETCA(string SignEnvelop_Lic, bool isInputPin)
+        {
+            return NETCA.EnvelopeDecrypt.EnvelopOpeator.WriteBussinessCodeFromEnvelop(SignEnvelop_Lic, isInputPin);
+        }
+        public static int SetCopy_NETCA(string SignEnvelop_Copy, bool isInputPin)
+        {
+            return NETCA.EnvelopeDecrypt.EnvelopOpeator.WriteOrgeCodeFromEnvelop(SignEnvelop_Copy, isInputPin);
+        }
+
+        private static string GetCert_SZCA()
+        {
+            // Only the certificate at index 0 is checked. If it is not an encryption certificate,
+            // an empty string is sent.
+            string encryptCert = SZCA_Com.GetCertData(0);
+            bool isEncryptCert = JudgeCert.isEncryptCert(encryptCert);
+            string SZCert = "";
+            if (isEncryptCert)
+            {
+                SZCert = encryptCert;
+            }
+            return SZCert;
+        }
+        public static string GetLicUpdate_SZCA()
+        {
+            string EncryptCert = GetCert_SZCA();
+            string BLCode = SZCA_Com.GetBLCode();
+            // The sign field carries the enveloped code and the nature field carries its Base64
+            // form.
+            string signBLCode = SZCA_Com.EnvelopEncrypt(BLCode);
+            string certnatureBLCode = SZCA_Com.Base64Encode(BLCode);
+            return LicCodeUpdate("SZCA", "Lic", EncryptCert, signBLCode, certnatureBLCode);
+        }
+        public static string GetCopyUpdate_SZCA()
+        {
+            string EncryptCert = GetCert_SZCA();
+            string CCCode = SZCA_Com.GetCCCode();
+            string signCCCode = SZCA_Com.EnvelopEncrypt(CCCode);
+            string certnatureCCCode = SZCA_Com.Base64Encode(CCCode);
+            return LicCodeUpdate("SZCA", "Code", EncryptCert, signCCCode, certnatureCCCode);
+        }
+        public static int SetLic_SZCA(string SignEnvelop_Lic)
+        {
+            // This reverses the Get path: decrypt the envelope first, then Base64-decode, then
+            // write.
+            string decBLCode = SZCA_Com.EnvelopDecrypt(SignEnvelop_Lic);
+            string certnatureBLCode = SZCA_Com.Base64Decode(decBLCode);
+            return SZCA_Com.SetBLCode(certnatureBLCode);
+        }
+        public static int SetCopy_SZCA(string SignEnvelop_Copy)
+        {
+            string decCCCode = SZCA_Com.EnvelopDecrypt(SignEnvelop_Copy);
+            string certnatureCCCode = SZCA_Com.Base64Decode(decCCCode);
+            return SZCA_Com.SetCCCode(certnatureCCCode);
+        }
+
+        private static string GetCert_GDCA()
+        {
+            string[] certs = GDCA_Com.GdcaReadSignCert(2);
+            string EncryptCert = "";
+            for (int i = 0; i < certs.Length; i++)
+            {
+                if (certs[i] != null)
+                {
+                    // The certificate is trimmed only for the check. The stored value then loses
+                    // its line breaks and PEM markers, so "-----BEGIN
+                    // CERTIFICATE-----\r\nMIIB\r\n-----END CERTIFICATE-----" becomes "MIIB".
+                    bool isEncryptCert = JudgeCert.isEncryptCert(certs[i].Trim());
+                    if (isEncryptCert)
+                    {
+                        EncryptCert = certs[i] as string;
+                        EncryptCert = EncryptCert.Replace("\r", "");
+                        EncryptCert = EncryptCert.Replace("\n", "");
+                        EncryptCert = EncryptCert.Replace("-----BEGIN CERTIFICATE-----", "");
+                        EncryptCert = EncryptCert.Replace("-----END CERTIFICATE-----", "");
+                    }
+                    else
+                    {
+                        continue;
+                    }
+                }
+            }
+            return EncryptCert;
+        }
+        public static string GetLicUpdate_GDCA()
+        {
+            string EncryptCert = GetCert_GDCA();
+            // Element 0 is the signature and element 1 the plain data, so the array must hold at
+            // least two items.
+            string[] _bindData = GDCA_Com.GdcaGetBLCode_SignatureData();
+            string SignData = _bindData[0].TrimEnd('\0');
+            string NatureData = _bindData[1];
+            return LicCodeUpdate("GDCA", "Lic", EncryptCert, SignData, NatureData);
+        }
+        public static string GetCopyUpdate_GDCA()
+        {
+            string EncryptCert = GetCert_GDCA();
+            string[] _bindData = GDCA_Com.GdcaGetCCCode_SignatureData();
+            string SignData = _bindData[0].TrimEnd('\0');
+            string NatureData = _bindData[1];
+            return LicCodeUpdate("GDCA", "Code", EncryptCert, SignData, NatureData);
+        }
+        public static int SetLic_GDCA(string SignEnvelop_Lic, bool isNeedPassWord)
+        {
+
+            // The envelope is also kept in a file under EnvelopeData, which each call replaces.
+            string file_bl_code = ComClass.GetPath(@"\EnvelopeData\营业执照数字信封.dat");
+            using (FileStream fs = new FileStream(file_bl_code, FileMode.Create, FileAccess.Write))
+            {
+                StreamWriter bl_writer = new StreamWriter(fs);
+                fs.SetLength(0);
+                bl_writer.Write(SignEnvelop_Lic);
+
+                bl_writer.Close();
+            }
+            // This stays -1 when no PIN is needed or the dialog is cancelled, and then nothing is
+            // written to the key.
+            int iret = -1;
+            if (isNeedPassWord)
+            {
+                GDCA.VerifyPin _verifyPin = new GDCA.VerifyPin();
+                if (DialogResult.OK == _verifyPin.ShowDialog())
+                {
+                    password = _verifyPin.passwordString;
+                    // The first argument here is 2, while SetCopy_GDCA passes 1.
+                    iret = GDCA_Com.GdcaOpenEnvelopeCode(2, SignEnvelop_Lic);
+                }
+            }
+
+            return iret;
+        }
+        public static int SetCopy_GDCA(string SignEnvelop_Copy, bool isNeedPassWord)
+        {
+
+            string file_bl_code = ComClass.GetPath(@"\EnvelopeData\机构代码证数字信封.dat");
+            using (FileStream fs = new FileStream(file_bl_code, FileMode.Create, FileAccess.Write))
+            {
+                StreamWriter bl_writer = new StreamWriter(fs);
+                fs.SetLength(0);
+                bl_writer.Write(SignEnvelop_Copy);
+
+                bl_writer.Close();
+            }
+            int iret = 0;
+
+            uint userIndex = 0;
+            // This reuses the PIN cached by SetLic_GDCA. Encoding.Default means non-ASCII PINs
+            // depend on the system code page.
+            byte[] pwd = System.Text.Encoding.Default.GetBytes(password);
+            iret = COM.GDCA.MyRegGdcaCertificates.GdcaLogin(2, pwd, (uint)pwd.Length, ref userIndex);
+            int _iret = -1;
+            // The envelope is opened only after a login result of 0. Any other result returns -1.
+            if (iret == 0)
+            {
+                _iret = GDCA_Com.GdcaOpenEnvelopeCode(1, SignEnvelop_Copy);
+            }
+            return _iret;
+        }
+
+        /// <summary>
+        /// 营业执照和机构代码证覆盖
+        /// </summary>
+        /// <param name="odctype"></param>
+        /// <param name="LicOrCode"></param>
+        /// <param name="certbody"></param>
+        /// <param name="SignData"></param>
+        /// <param name="NatureData"></param>
+        /// <returns></returns>      
+        private static string LicCodeUpdate(string odctype, string LicOrCode, string certbody, string SignData, string NatureData)
+        {
+            // Any exception shows a message and returns null, so callers must treat null as a
+            // failed service call.
+            try
+            {
+                string updateResultLNM = "";
+                WebReference.UserInfo user = new WebReference.UserInfo();
+                user.UserName = "ODCFZ_USER";
+                user.Password = "<service-password>";
+                user.CALX = odctype;
+
+                WebReference.DataCert dataCert = new WebReference.DataCert();
+                dataCert.EncrytCert = certbody;
+                dataCert.SignData = SignData;
+                dataCert.NatureData = NatureData;
+                // "Lic" goes to UpdateGSXX and "Code" to UpdateJGDM. Any other value makes no call
+                // and returns an empty string.
+                if (LicOrCode == "Lic")
+                {
+                    updateResultLNM = norvobexService.UpdateGSXX(user, dataCert);
+                }
+                else if (LicOrCode == "Code")
+                {
+                    updateResultLNM = norvobexService.UpdateJGDM(user, dataCert);
+                }
+                return updateResultLNM;
+            }
+            catch
+            {
+                MessageBox.Show("远程服务链接失败，请查看网络是否连接！", "信息提示", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// 营业执照覆盖
+        /// </summary>
+        /// <param name="odctype"></param>
+        /// <param name="certbody"></param>
+        /// <param name="SignData"></param>
+        /// <param name="NatureData"></param>
+        /// <returns></returns>
+        private static string LicUpdate(string odctype, string certbody, string SignData_Lic_NETCA, string NatureData_Lic_NETCA)
+        {
+            // This builds the same request as the Lic branch of LicCodeUpdate but has no catch, so
+            // service exceptions reach the caller.
+            WebReference.UserInfo user = new WebReference.UserInfo();
+            user.UserName = "ODCFZ_USER";
+            user.Password = "<service-password>";
+            user.CALX = odctype;
+
+            WebReference.DataCert dataCert = new WebReference.DataCert();
+            dataCert.EncrytCert = certbody;
+            dataCert.SignData = SignData_Lic_NETCA;
+            dataCert.NatureData = NatureData_Lic_NETCA;
+            string updateResultLNM = norvobexService.UpdateGSXX(user, dataCert);
+            return updateResultLNM;
+        }
+
+        /// <summary>
+        /// 机构代码证覆盖
+        /// </summary>
+        /// <param name="odctype"></param>
+        /// <param name="certbody"></param>
+        /// <param name="SignData_Code_NETCA"></param>
+        /// <param name="NatureData_Code_NETCA"></param>
+        /// <returns></returns>
+        private static string CopyUpdate(string odctype, string certbody, string SignData_Code_NETCA, string NatureData_Code_NETCA)
+        {
+            // This builds the same request as the Code branch of LicCodeUpdate but has no catch,
+            // so service exceptions reach the caller.
+            WebReference.UserInfo user = new WebReference.UserInfo();
+            user.UserName = "ODCFZ_USER";
+            user.Password = "<service-password>";
+            user.CALX = odctype;
+
+            WebReference.DataCert dataCert = new WebReference.DataCert();
+            dataCert.EncrytCert = certbody;
+            dataCert.SignData = SignData_Code_NETCA;
+            dataCert.NatureData = NatureData_Code_NETCA;
+            string updateResultCode = norvobexService.UpdateJGDM(user, dataCert);
+            return updateResultCode;
+        }
+    }
+}

@@ -1,0 +1,530 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using NORVOBEXCom.propertyData;
+
+namespace NORVOBEXCom.ImageCopy
+{
+    class ImageCopy_COM
+    {
+        /// <summary>
+        /// 制作执照图片
+        /// </summary>
+        /// <param name="myImage">打印背景图</param>
+        /// <param name="licdata">执照数据</param>
+        public static Image LicCopyToBitmap(Image myImage, licenseData licdata, string AuthYear, string AuthMonth, string AuthDay)
+        {
+            // _Image is the same object as myImage, so the text is drawn onto the caller's image
+            // and that same image is returned.
+            Image _Image = myImage;
+            Graphics g = Graphics.FromImage(myImage);
+
+            //编号
+            g.DrawString(licdata.EntRegNO, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(847, 334));
+
+            DateConvert dateConvert = new DateConvert();
+            string estdate = dateConvert.Baodate2Chinese(licdata.EstDate);
+
+            // Each group of enterprise types has its own background layout, and the branches
+            // differ only by a few pixels in y.
+            if (licdata.EntTypeCode2 == "有限责任公司" || licdata.EntTypeCode2 == "非公司企业法人" || licdata.EntTypeCode2 == "外商投资企业")
+            {
+                g.DrawString(licdata.EntName, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 375));
+                g.DrawString(licdata.EntTypeCode, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 417));
+                if (licdata.Addr.Length > 42)
+                {
+                    g.DrawString(licdata.Addr.Substring(0, 35), new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 450));
+                    g.DrawString(licdata.Addr.Substring(35, licdata.Addr.Trim().Length - 35), new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 470));
+
+                }
+                else
+                {                   
+                    g.DrawString(licdata.Addr, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 462));
+                }
+                g.DrawString(licdata.LeRepName, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 503));
+                g.DrawString(estdate, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 544));
+            }
+            else if (licdata.EntTypeCode2 == "有限责任分公司" || licdata.EntTypeCode2 == "营业企业" || licdata.EntTypeCode2 == "个人独资企业分支机构" || licdata.EntTypeCode2 == "合伙企业分支机构" || licdata.EntTypeCode2 == "外商投资企业分支机构" || licdata.EntTypeCode2 == "外商投资合伙企业分支机构")
+            {
+                g.DrawString(licdata.EntName, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 374));
+                g.DrawString(licdata.EntTypeCode, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 417));
+                if (licdata.Addr.Length > 42)
+                {
+                    g.DrawString(licdata.Addr.Substring(0, 35), new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 448));
+                    g.DrawString(licdata.Addr.Substring(35, licdata.Addr.Trim().Length - 35), new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 468));
+
+                }
+                else
+                {
+                    g.DrawString(licdata.Addr, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 459));
+                }
+
+                g.DrawString(licdata.LeRepName, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 501));
+                g.DrawString(estdate, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 540));
+            }
+            else if (licdata.EntTypeCode2 == "个人独资企业" || licdata.EntTypeCode2 == "合伙企业" || licdata.EntTypeCode2 == "外商投资合伙企业")
+            {
+                g.DrawString(licdata.EntName, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 374));
+                g.DrawString(licdata.EntTypeCode, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 417));
+                if (licdata.Addr.Length > 42)
+                {
+                    g.DrawString(licdata.Addr.Substring(0, 35), new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 448));
+                    g.DrawString(licdata.Addr.Substring(35, licdata.Addr.Trim().Length - 35), new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 468));
+
+                }
+                else
+                {
+                    g.DrawString(licdata.Addr, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 458));
+                }
+                g.DrawString(licdata.LeRepName, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 501));
+                g.DrawString(estdate, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 540));
+            }
+            else if (licdata.EntTypeCode2 == "个体")
+            {
+                // This layout has no type row, so the name sits at y 414 instead.
+                g.DrawString(licdata.EntName, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 414));
+                if (licdata.Addr.Length > 42)
+                {
+                    g.DrawString(licdata.Addr.Substring(0, 35), new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 448));
+                    g.DrawString(licdata.Addr.Substring(35, licdata.Addr.Trim().Length - 35), new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 468));
+
+                }
+                else
+                {
+                    g.DrawString(licdata.Addr, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 458));
+                }
+                g.DrawString(licdata.LeRepName, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 504));
+                g.DrawString(estdate, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 546));
+            }
+            else
+            {
+                g.DrawString(licdata.EntName, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 374));
+                g.DrawString(licdata.EntTypeCode, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 417));
+                if (licdata.Addr.Length > 42)
+                {
+                    g.DrawString(licdata.Addr.Substring(0, 35), new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 448));
+                    g.DrawString(licdata.Addr.Substring(35, licdata.Addr.Trim().Length - 35), new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 468));
+
+                }
+                else
+                {
+                    g.DrawString(licdata.Addr, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 458));
+                }
+                g.DrawString(licdata.LeRepName, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 501));
+                g.DrawString(estdate, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 540));
+            }
+
+            //发证机关
+            g.DrawString("示例发证单位", new Font("黑体", 21), new SolidBrush(Color.Black), new PointF(870, 645));
+            //年，日，月
+            g.DrawString(AuthYear, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(810, 735));
+            // A two-digit month starts 20 px further left so it ends near where a single digit
+            // would. Lengths other than 1 or 2 draw nothing.
+            if (AuthMonth.Length == 1)
+            {
+                g.DrawString(AuthMonth, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(939, 735));
+            }
+            else if (AuthMonth.Length == 2)
+            {
+                g.DrawString(AuthMonth, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(919, 735));
+            }
+           
+            // Day x moves left as its length grows: 1002, then 992, then 981. A length of 0 or
+            // over 3 draws nothing.
+            if (AuthDay.Length == 1)
+            {
+                g.DrawString(AuthDay, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(1002, 735));
+            }
+            else if (AuthDay.Length == 2)
+            {
+                g.DrawString(AuthDay, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(992, 735));
+            }
+            else if (AuthDay.Length == 3)
+            {
+                g.DrawString(AuthDay, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(981, 735));
+            }
+            return _Image;
+        }
+        /// <summary>
+        /// 制作组织机构代码证图片
+        /// </summary>
+        /// <param name="myImage">打印背景图</param>
+        /// <param name="_CodeImage">二维码图片</param>
+        /// <param name="codeCopyData">组织机构代码数据</param>
+        public static Image CodeCopyToBitmap(Image myImage, NORVOBEXCopyData codeCopyData, Image _CodeImage, 
+            string tip1, string tip2, string tip3, Image nianjian1_Image,Image nianjian2_Image,Image nianjian3_Image,
+            int nianjianImageWidth, int nianjianImageHeight, string nianjian1,string nianjian2, string nianjian3) 
+        {
+            // _Image is the same object as myImage, so everything is drawn onto the caller's image
+            // and that same image is returned.
+            Image _Image = myImage;
+            Graphics g = Graphics.FromImage(myImage);
+            //组织机构代码显示格式变换
+            string jgdm = codeCopyData.JGDM;
+            //添加横线
+            jgdm = jgdm.Substring(0, 8) + "-" + jgdm.Substring(8, 1);
+            // One character is drawn per 20 px step from x 135, whatever its glyph width. The ten
+            // characters span x 135 to 315.
+            for (int i = 0; i < jgdm.Length; i++)
+            {
+                //画组织机构代码
+                g.DrawString(jgdm[i].ToString(), new Font("OCR-B-10 BT", 16, FontStyle.Bold), new SolidBrush(Color.Black),
+                          135 + 20 * i, 155);
+
+            }
+
+            //机构名称转换显示
+            int flag = codeCopyData.JGMC.Length;
+            //一行最大数
+            int k = 15;
+            // Names over 15 characters wrap at 15 per line, 20 px apart from y 245. A 32-character
+            // name gives rows at 245 and 265 and a 2-character row at 285. A length of exactly 30
+            // leaves an empty string drawn at 285.
+            if (flag > k)
+            {
+                int m = flag / k;
+                for (int i = 0; i < m; i++)
+                {
+                    g.DrawString(codeCopyData.JGMC.Substring(k * i, k), new Font("宋体", 14), new SolidBrush(Color.Black),
+                          140, 245 + (20 * i));
+
+                }
+                g.DrawString(codeCopyData.JGMC.Substring(k * m, flag - k * m), new Font("宋体", 14), new SolidBrush(Color.Black),
+                         140, 245 + (20 * m));
+            }
+            else
+            {
+                g.DrawString(codeCopyData.JGMC, new Font("宋体", 14), new SolidBrush(Color.Black),
+                         140, 245);
+            }
+
+            //机构类型与法人名称显示   注意法人名称
+            string JGLX = GetShow_JGLX(codeCopyData.JGLX.Trim());
+            // GetShow_JGLXDM turns the name back into a code and passes any other value through,
+            // so a raw code in JGLXDM also reaches the check below.
+            string JGLXDM = GetShow_JGLXDM(codeCopyData.JGLXDM.Trim());
+            string JGLX_FDDBR = "";
+            // Types 1, 3, 5, 7, A and C are labelled 法定代表人. Every other type, including unmatched
+            // values, gets 负责人.
+            if (JGLXDM == "1" || JGLXDM == "3" || JGLXDM == "5" || JGLXDM == "7" ||JGLXDM=="A" ||JGLXDM=="C")
+            {
+                JGLX_FDDBR = JGLX + "（法定代表人：" + codeCopyData.FDDBR + "）";
+            }
+            else
+            {
+                JGLX_FDDBR = JGLX + "（负责人：" + codeCopyData.FDDBR + "）";
+            }
+
+            int flag1 = JGLX_FDDBR.Length;
+            //一行最大数
+            int j = 15;
+            // This uses the same 15-per-line wrap as the name, starting at y 315. The remainder
+            // line is drawn even when it is empty.
+            int n1 = flag1 / j;
+            for (int i = 0; i < n1; i++)
+            {
+                g.DrawString(JGLX_FDDBR.Substring(j * i, j), new Font("宋体", 14), new SolidBrush(Color.Black),
+                        140, 315 + (20 * i));
+            }
+            g.DrawString(JGLX_FDDBR.Substring(j * n1, flag1 - j * n1), new Font("宋体", 14), new SolidBrush(Color.Black),
+                         140, 315 + (20 * n1));
+
+           
+            
+
+
+            //机构地址显示
+            int flag2 = codeCopyData.JGDZ.Length;
+            //一行最大数
+            int l = 19;
+            // The address wraps at 19 characters per line in a smaller font, 20 px apart from y
+            // 360.
+            int n2 = flag2 / l;
+            for (int i = 0; i < n2; i++)
+            {
+                g.DrawString(codeCopyData.JGDZ.Substring(l * i, l), new Font("宋体", 12), new SolidBrush(Color.Black),
+                        140, 360 + (20 * i));
+            }
+            g.DrawString(codeCopyData.JGDZ.Substring(l * n2, flag2 - l * n2), new Font("宋体", 12), new SolidBrush(Color.Black),
+                         140, 360 + (20 * n2));
+
+            //时间显示
+            //起始日期和终止日期转换
+            string BZRQ = codeCopyData.BZRQ;
+            // Dates must be "y-m-d" with at least three parts. The parts are copied as given, so
+            // "2010-02-10" prints as "自2010年02月10日" with its zero kept.
+            string[] BZRQ_temp = BZRQ.Split('-');
+            string BZRQ_y = BZRQ_temp[0];
+            string BZRQ_m = BZRQ_temp[1];
+            string BZRQ_d = BZRQ_temp[2];
+            string BZRQ_ChinaDate = "自" + BZRQ_y + "年" + BZRQ_m + "月" + BZRQ_d + "日";
+
+            string ZFRQ = codeCopyData.ZFRQ;
+            string[] ZFRQ_temp = ZFRQ.Split('-');
+            string ZFRQ_y = ZFRQ_temp[0];
+            string ZFRQ_m = ZFRQ_temp[1];
+            // ZFRQ_m is reused below as the annual-inspection month.
+            string ZFRQ_d = ZFRQ_temp[2];
+            string ZFRQ_ChinaDate = "至" + ZFRQ_y + "年" + ZFRQ_m + "月" + ZFRQ_d + "日";
+
+            g.DrawString(BZRQ_ChinaDate, new Font("宋体", 14), new SolidBrush(Color.Black),
+                         140, 430);
+            g.DrawString(ZFRQ_ChinaDate, new Font("宋体", 14), new SolidBrush(Color.Black),
+                        140, 450);
+            //颁发单位显示
+            g.DrawString(codeCopyData.BFDWMC, new Font("宋体", 14), new SolidBrush(Color.Black),
+                       140, 477);
+            //证书编号显示
+            g.DrawString(codeCopyData.ZSLSH, new Font("宋体", 14), new SolidBrush(Color.Black),
+                       140, 520);
+            //年检月份显示
+            g.DrawString(ZFRQ_m + "月", new Font("宋体", 14), new SolidBrush(Color.Black),
+                        560, 370);
+            //小标题2
+            g.DrawString(tip1, new Font("宋体", 14), new SolidBrush(Color.Black),
+                       470, 370);
+            //小标题3
+            g.DrawString(tip2, new Font("宋体", 14), new SolidBrush(Color.Black),
+                       590, 370);
+            //小标题4
+            g.DrawString(tip3, new Font("宋体", 14), new SolidBrush(Color.Black),
+                       470, 390);
+            //制作二维码(只有组织机构代码有二维码)
+            Rectangle rec = new Rectangle(135, 175, _CodeImage.Width, _CodeImage.Height);
+            // The code image is drawn at its own pixel size at (135,175), just under the code
+            // characters at y 155.
+            g.DrawImage(_CodeImage, rec);
+
+
+           
+
+            //生成年检小图标
+            int NianjianYear = getNianJian(codeCopyData.BZRQ, codeCopyData.ZFRQ, codeCopyData.NJRQ, codeCopyData.NJQX);
+
+            // Only results 1, 2 and 3 draw stamps, one per year; 0, negative or larger values draw
+            // none. Stamps sit 75 px apart at x 485, 560 and 635, each shrunk by 4 x 7 px from the
+            // given size. Each caption starts 17 px to the right of its stamp at y 475.
+            if (NianjianYear - 1 == 0)
+            {
+                Rectangle recTip1 = new Rectangle(485, 446, nianjianImageWidth - 4, nianjianImageHeight-7);
+                g.DrawImage(nianjian1_Image, recTip1);
+                g.DrawString(nianjian1, new Font("宋体", 10), new SolidBrush(Color.Black),502, 475);
+
+            }
+            else if (NianjianYear - 1 == 1)
+            {
+                Rectangle recTip1 = new Rectangle(485, 446, nianjianImageWidth - 4, nianjianImageHeight-7);
+                g.DrawImage(nianjian1_Image, recTip1);
+                g.DrawString(nianjian1, new Font("宋体", 10), new SolidBrush(Color.Black),502, 475);
+                Rectangle recTip2 = new Rectangle(560, 446, nianjianImageWidth - 4, nianjianImageHeight-7);
+                g.DrawImage(nianjian2_Image, recTip2);
+                g.DrawString(nianjian2, new Font("宋体", 10), new SolidBrush(Color.Black),577, 475);
+            }
+            else if (NianjianYear - 1 == 2)
+            {
+                Rectangle recTip1 = new Rectangle(485, 446, nianjianImageWidth - 4, nianjianImageHeight-7);
+                g.DrawImage(nianjian1_Image, recTip1);
+                g.DrawString(nianjian1, new Font("宋体", 10), new SolidBrush(Color.Black),502, 475);
+                Rectangle recTip2 = new Rectangle(560, 446, nianjianImageWidth - 4, nianjianImageHeight-7);
+                g.DrawImage(nianjian2_Image, recTip2);
+                g.DrawString(nianjian2, new Font("宋体", 10), new SolidBrush(Color.Black),577, 475);
+                Rectangle recTip3 = new Rectangle(635, 446, nianjianImageWidth - 4, nianjianImageHeight-7);
+                g.DrawImage(nianjian3_Image, recTip3);
+                g.DrawString(nianjian3, new Font("宋体", 10), new SolidBrush(Color.Black),652, 475);
+            }
+
+            return _Image;
+        }
+        /// <summary>
+        ///转换机构类型
+        /// </summary>
+        /// <param name="jglx">1,2,3,4,5,6,7,8,9,A,B,C</param>
+        /// <returns></returns>
+        private static string GetShow_JGLX(string  jglx)
+        {
+            // Code 4 maps to an empty name, so only the bracketed person part shows. Unlisted
+            // codes are returned unchanged.
+            string jgmc = null;
+            if (jglx == "1")
+            {
+                jgmc = "企业法人";
+            }
+            else if (jglx == "2")
+            {
+                jgmc = "企业非法人";
+            }
+            else if (jglx == "3")
+            {
+                jgmc = "事业单位";
+            }
+            else if (jglx == "4")
+            {
+                jgmc = "";
+            }
+            else if (jglx == "5")
+            {
+                jgmc = "社团法人";
+            }
+            else if (jglx == "6")
+            {
+                jgmc = "社团非法人";
+            }
+            else if (jglx == "7")
+            {
+                jgmc = "机关法人";
+            }
+            else if (jglx == "8")
+            {
+                jgmc = "机关非法人";
+            }
+            else if (jglx == "A")
+            {
+                jgmc = "民办非企业";
+            }
+            else if (jglx == "B")
+            {
+                jgmc = "个体工商户";
+            }
+            else if (jglx == "C")
+            {
+                jgmc = "公会法人";
+            }
+            else if (jglx == "9")
+            {
+                jgmc = "其它机构";
+            }
+            else
+            {
+                jgmc = jglx;     
+            }
+            return jgmc;
+        }
+
+        /// <summary>
+        ///转换机构类型代码
+        /// </summary>
+        /// <param name="jglxdm">企业法人、事业单位、社团法人等</param>
+        /// <returns></returns>
+        private static string GetShow_JGLXDM(string  jglxdm)
+        {
+            string  jglx = null;
+            if (jglxdm == "企业法人")
+            {
+                jglx = "1";
+            }
+            else if (jglxdm == "企业非法人")
+            {
+                jglx = "2";
+            }
+            else if (jglxdm == "事业单位")
+            {
+                jglx = "3";
+            }
+            else if (jglxdm == "社团法人")
+            {
+                jglx = "5";
+            }
+            else if (jglxdm == "社团非法人")
+            {
+                jglx = "6";
+            }
+            else if (jglxdm == "机关法人")
+            {
+                jglx = "7";
+            }
+            else if (jglxdm == "机关非法人")
+            {
+                jglx = "8";
+            }
+            else if (jglxdm == "民办非企业")
+            {
+                jglx = "A";
+            }
+            else if (jglxdm == "个体工商户")
+            {
+                jglx = "B";
+            }
+            else if (jglxdm == "公会法人")
+            {
+                jglx = "C";
+            }
+            else if(jglxdm=="其它机构")
+            {
+                jglx="9";
+            }
+            else
+            {
+                jglx = jglxdm;  
+            }
+            return jglx;
+        }
+        /// <param name="BZRQ">发证日期</param>
+        /// <param name="ZFRQ">终止日期</param>
+        /// <param name="NJRQ">年检日期</param>
+        /// <param name="NJQX">组织机构代码限期修改表中的年度数据</param>
+        /// <returns></returns>
+        private static int getNianJian(string BZRQ, string ZFRQ, string NJRQ, string NJQX)
+        {
+            string[] temp1_13 = SplitDateTime(BZRQ);
+            string y1_13 = temp1_13[0];
+            string m1_13 = temp1_13[1];
+
+            string[] temp2_13 = SplitDateTime(NJQX);
+            string y2_13 = temp2_13[0];
+            string m2_13 = temp2_13[1];
+          
+
+            string[] temp1_13_2 = SplitDateTime(NJRQ);
+            string z1_13_2 = temp1_13_2[0];
+           
+
+            int temp_13 = 0;
+           
+             // This compares whole strings, so NJQX and ZFRQ must have exactly the same format to
+             // count as equal.
+             if(NJQX.Equals(ZFRQ))  //相等表示年检数据库插入的是下一次年检月份
+             {
+               // For example, NJRQ 2009-02-10 and an NJQX year of 2011 differ by 2, so the year
+               // used is 2010. With BZRQ in 2008 the result is 2, which draws two stamps.
+               if(Convert.ToInt32(y2_13)- Convert.ToInt32(z1_13_2)==2)//上次年检 2009-02-10  这次就显示2010-2012之间的
+               {
+                   temp_13 = Convert.ToInt32(z1_13_2) + 1;
+               }
+               else
+               {
+                  temp_13 = Convert.ToInt32(z1_13_2); 
+               }
+             }
+             else    //不等于表示年检数据库修改的上次年检的月份
+             {
+                 // When BZRQ is in December and the NJQX month is 01, two years are taken off the
+                 // NJQX year instead of one. BZRQ 2009-12 with NJQX 2011-01 gives 2009, a result
+                 // of 0 and no stamp.
+                 if (m1_13 == "12" && m2_13 == "01")
+                 {
+                     temp_13 = Convert.ToInt32(y2_13) - 2;
+                 }
+                 else
+                 {
+                     // For example, BZRQ 2009-05 with NJQX 2011-06 gives 2010, a result of 1 and
+                     // one stamp.
+                     temp_13 = Convert.ToInt32(y2_13) - 1;
+                 }
+             }
+          
+            int NianjianYear = temp_13 - Convert.ToInt32(y1_13);
+
+            return NianjianYear;
+        }
+        //根据日期分开年月日
+        private static string[] SplitDateTime(string datetime)
+        {
+            string date = datetime;
+            string[] date_array = date.Split('-');
+            string y = date_array[0];
+            string m = date_array[1];
+            string d = date_array[2];
+            return date_array;
+        }
+    }
+}

@@ -1,0 +1,254 @@
+using System;
+using System.IO;
+using System.Drawing;
+using ValviRa.Windows.COM;
+using ValviRa.Windows.DataClass;
+using System.Drawing.Imaging;
+using ValviRa.Windows.CommonClass;
+using ValviRa.Windows.CommonClass.barcode;
+using System.Windows.Forms;
+
+namespace NORVOBEXElectronicCopy
+{
+    /// <summary>
+    /// Static helpers with no state of their own.
+    /// </summary>
+    public class CommonClass_CodeCopy
+    {
+        #region 计算年检、变更年检
+        /// <summary>
+        /// 分割日期
+        /// </summary>
+        /// <param name="datetime"></param>
+        /// <returns></returns>
+        private static string[] SplitDateTime(string datetime)
+        {
+            // Dates must have at least three dash-separated parts or indexing throws. Months are
+            // later compared as two-digit text, so "1" does not match "01".
+            string[] time = datetime.Split(new char[] { '-' });
+            string year = time[0];
+            string mouth = time[1];
+            string day = time[2];
+            return time;
+        }
+        /// <summary>
+        /// 获取年检年限
+        /// </summary>
+        /// <param name="BZRQ">批准日期</param>
+        /// <param name="ZFRQ">作废日期</param>
+        /// <param name="NJRQ">年检日期</param>
+        /// <param name="NJQX">年检期限</param>
+        /// <returns></returns>
+        public static int getNianJian(string BZRQ, string ZFRQ, string NJRQ, string NJQX)
+        {
+            // Counts inspection years from the approval year to the last covered year. A null or
+            // non-numeric date throws, and dates out of order give zero or a negative count.
+            int x;
+            string[] bzrq = SplitDateTime(BZRQ);
+            string bzrq_year = bzrq[0];
+            string bzrq_mouth = bzrq[1];
+            string[] njqx = SplitDateTime(NJQX);
+            string njqx_year = njqx[0];
+            string njqx_mouth = njqx[1];
+            string[] njrq = SplitDateTime(NJRQ);
+            string njrq_year = njrq[0];
+
+            // This is an exact string comparison, so a null ZFRQ always takes this branch.
+            if (!NJQX.Equals(ZFRQ))
+            {
+                // A December approval with a January deadline drops one more year. For example,
+                // BZRQ 2010-12-05 with NJQX 2015-01-31 gives x = 2013 and a result of 3.
+                if (bzrq_mouth=="12"&&njqx_mouth=="01")
+                {
+                    x = Convert.ToInt32(njqx_year) - 2;
+                }
+                else
+                {
+                    // Otherwise the last counted year is the one before the deadline. For example,
+                    // BZRQ 2010-06-01 with NJQX 2015-06-30 gives 2014 - 2010 = 4.
+                    x = Convert.ToInt32(njqx_year) - 1;
+                }
+            }
+            else
+            {
+                // When the deadline is two years after the inspection year, the year between them
+                // also counts. For example, NJRQ in 2013 and NJQX in 2015 give x = 2014.
+                if (Convert.ToInt32(njqx_year) - Convert.ToInt32(njrq_year) == 2)
+                {
+                    x = Convert.ToInt32(njrq_year) + 1;
+                }
+                else
+                {
+                    x = Convert.ToInt32(njrq_year);
+                }
+            }
+            int U_NJHZ = x - Convert.ToInt32(bzrq_year);
+            return U_NJHZ;
+        }
+        #endregion
+
+        #region 加载条码
+        public static void loadBarcode(string jgdm, PictureBox barcode_picBox)
+        {
+            // Any failure is logged and swallowed, leaving the picture box unchanged.
+            try
+            {
+                //机构索引
+                string jgsy = jgdm;
+                //条码显示
+                Code39 Barcode_image = new Code39();
+                Barcode_image.Height = 35;
+                Barcode_image.Magnify = 1;
+                Barcode_image.ViewFont = new Font("Arial", 12);
+                Image jgsy_barcode = Barcode_image.GetCodeImage(jgsy, Code39.Code39Model.Code39, true);
+                MemoryStream ms = new MemoryStream();
+                jgsy_barcode.Save(ms, ImageFormat.Jpeg);
+
+                // The picture box holds this image, so it must not be disposed here.
+                barcode_picBox.BackgroundImage = jgsy_barcode;
+            }
+            catch (Exception exp)
+            {
+                LogHelper.WriteLog(typeof(CommonClass_CodeCopy), "项目初始化加载条码：" + exp.Message);
+            }
+        }
+        #endregion
+
+        #region 二进制转换成图片
+        /// <summary>
+        /// 二进制转换成图片
+        /// </summary>
+        /// <param name="buffer"></param>
+        /// <returns></returns>
+        private static Image ByteToImage(Byte[] buffer)
+        {
+            using (MemoryStream ms = new MemoryStream(buffer))
+            {
+                ms.Position = 0;
+                Image img = Image.FromStream(ms);
+                ms.Close();
+                return img;
+            }
+        }
+        #endregion
+
+        #region 获取显示机构类型
+        public static string GetShow_JGLX(string jglx)
+        {
+            // Codes match case-sensitively, and unknown codes, including null, come back
+            // unchanged.
+            string jglx_str = null;
+            if (jglx == "1")
+            {
+                jglx_str = "企业法人";
+            }
+            else if (jglx == "2")
+            {
+                jglx_str = "企业非法人";
+            }
+            else if (jglx == "3")
+            {
+                jglx_str = "事业单位";
+            }
+            else if (jglx == "4")
+            {
+                // Code 4 maps to an empty name, and GetShow_JGLXDM has no name that maps back to
+                // 4.
+                jglx_str = "";
+            }
+            else if (jglx == "5")
+            {
+                jglx_str = "社团法人";
+            }
+            else if (jglx == "6")
+            {
+                jglx_str = "社团非法人";
+            }
+            else if (jglx == "7")
+            {
+                jglx_str = "机关法人";
+            }
+            else if (jglx == "8")
+            {
+                jglx_str = "机关非法人";
+            }
+            else if (jglx == "A")
+            {
+                jglx_str = "民办非企业";
+            }
+            else if (jglx == "B")
+            {
+                jglx_str = "个体工商户";
+            }
+            else if (jglx == "C")
+            {
+                jglx_str = "公会法人";
+            }
+            else if (jglx == "9")
+            {
+                jglx_str = "其它机构";
+            }
+            else
+            {
+                jglx_str = jglx;
+            }
+            return jglx_str;
+        }
+        public static string GetShow_JGLXDM(string jglxdm)
+        {
+            string sJGLX = null;
+            if (jglxdm == "企业法人")
+            {
+                sJGLX = "1";
+            }
+            else if (jglxdm == "企业非法人")
+            {
+                sJGLX = "2";
+            }
+            else if (jglxdm == "事业单位")
+            {
+                sJGLX = "3";
+            }
+            else if (jglxdm == "社团法人")
+            {
+                sJGLX = "5";
+            }
+            else if (jglxdm == "社团非法人")
+            {
+                sJGLX = "6";
+            }
+            else if (jglxdm == "机关法人")
+            {
+                sJGLX = "7";
+            }
+            else if (jglxdm == "机关非法人")
+            {
+                sJGLX = "8";
+            }
+            else if (jglxdm == "民办非企业")
+            {
+                sJGLX = "A";
+            }
+            else if (jglxdm == "个体工商户")
+            {
+                sJGLX = "B";
+            }
+            else if (jglxdm == "公会法人")
+            {
+                sJGLX = "C";
+            }
+            else if (jglxdm == "其它机构")
+            {
+                sJGLX = "9";
+            }
+            else
+            {
+                // Unknown names, including codes already converted, pass through unchanged.
+                sJGLX = jglxdm;
+            }
+            return sJGLX;
+        }
+        #endregion
+
+    }
+}
