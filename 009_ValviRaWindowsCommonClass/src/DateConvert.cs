@@ -2,7 +2,7 @@ using System;
 using System.Text;
 using System.Text.RegularExpressions;
 
-namespace NORVOBEXCom.ImageCopy
+namespace ValviRa.Windows.CommonClass
 {
     /// <summary>
     /// Turns a numeric date into Chinese numerals. The year is written digit by digit, and the

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using System.Reflection;
 using ValviRa.Windows.CommonClass;
 
-namespace BusinessLicense.ReadXMLClass
+namespace ValviRa.Windows.CommonClass
 {
     /// <summary>
     /// Parses licence and organisation-code XML strings into data objects. The result fields are

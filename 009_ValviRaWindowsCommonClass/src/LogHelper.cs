@@ -1,7 +1,7 @@
 using log4net;
 using System;
 
-namespace BusinessLicense
+namespace ValviRa.Windows.CommonClass
 {
     public class LogHelper
     {
