@@ -14,6 +14,11 @@ namespace ValviRa.Windows.COM.GDCA
     /// </summary>
     public class GDCA_Com
     {
+        /// <summary>营业执照（代码类型、登录类型）</summary>
+        public const uint CERT = 2;
+        /// <summary>组织机构代码证（代码类型）</summary>
+        public const uint ORGE = 1;
+
         /// <summary>
         /// 获取广东CA证书登录状态
         /// </summary>

@@ -157,23 +157,6 @@ namespace ValviRa.Windows.COM.NETCA
             SendMessage(Handle.ToInt32(), WM_NCLBUTTONDOWN, HTCAPTION, 0);
         }
 
-        private static String getDeviceSN(IntPtr hDevice)
-        {
-            IntPtr lpcSerial = IntPtr.Zero;
-
-            int pcLen = Interop.NetcaPKICryptoGetSerialNumber(hDevice, out lpcSerial);
-            // Only a return of 1 counts as success. Any other value yields an empty serial.
-            if (pcLen != 1)
-            {
-                return "";
-            }
-
-            byte[] SnBuffer = InteropHelper.GetByteArray(lpcSerial, InteropHelper.GetStringLength(lpcSerial));
-            return System.Text.Encoding.ASCII.GetString(SnBuffer);
-
-        }
-
-
         private void Btn_SelectUSBKey_Click(object sender, EventArgs e)
         {
             ComustButton btn = (ComustButton)sender;
@@ -183,7 +166,7 @@ namespace ValviRa.Windows.COM.NETCA
             selectIndex = btn.userIndex;
 
             NetcaSelectUSBKeyModel curSelect = List_USBKeyInfo[selectIndex];
-            g_curSelectDeviceSn = getDeviceSN(curSelect.USBKeyDevice);
+            g_curSelectDeviceSn = NetaUSBKeyManager.getDeviceSN(curSelect.USBKeyDevice);
 
             this.DialogResult = DialogResult.OK;
 

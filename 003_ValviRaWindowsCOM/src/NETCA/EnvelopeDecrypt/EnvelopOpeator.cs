@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
 using ValviRa.Windows.COM.NETCA.RegCACerts;
+using NetcaInterop = ValviRa.Windows.COM.NETCA.RegCACerts.Interop;
+using NetcaInteropHelper = ValviRa.Windows.COM.NETCA.RegCACerts.InteropHelper;
 
 namespace ValviRa.Windows.COM.NETCA.EnvelopeDecrypt
 {
