@@ -456,7 +456,7 @@ namespace ValviRa.Windows.COM.GDCA
             uint outDataLen = 0;
             string path = "";
             FileStream fs = null;
-            int ret = 0;
+            int ret = -1;
             try
             {
                 // A fixed certificate file is read here and later passed to GdcaUpdateCode
@@ -528,8 +528,8 @@ namespace ValviRa.Windows.COM.GDCA
             catch (Exception err)
             {
             }
-            // Exceptions are swallowed, so a missing file gives the initial 0, the same value as
-            // success. The same happens when the certificate file is empty.
+            // Exceptions are swallowed, so a missing file gives the initial -1, a failure. The
+            // same happens when the certificate file is empty.
             return ret;
         }
         /// <summary>

@@ -213,6 +213,7 @@ namespace ValviRa.Windows.COM.NETCA.EnvelopeDecrypt
                 throw ex;
             }
             NETCA_CODECARDCOMLib.IKey cardkey = new NETCA_CODECARDCOMLib.Key();
+            bool connected, written;
 
             try
             {
@@ -226,11 +227,11 @@ namespace ValviRa.Windows.COM.NETCA.EnvelopeDecrypt
                 // A cached PIN is used to log in. Without one the key is connected without login.
                 if ("" != GWirteCachePin)
                 {
-                    cardkey.NETCA_ConnectKey(NETCA_CODECARDCOMLib.LOGINTYPE.NETCA_LOGINTYPE_LOGININ, GWirteCachePin);
+                    connected = cardkey.NETCA_ConnectKey(NETCA_CODECARDCOMLib.LOGINTYPE.NETCA_LOGINTYPE_LOGININ, GWirteCachePin);
                 }
                 else
                 {
-                    cardkey.NETCA_ConnectKey(NETCA_CODECARDCOMLib.LOGINTYPE.NETCA_LOGINTYPE_NOLOGIN, "");
+                    connected = cardkey.NETCA_ConnectKey(NETCA_CODECARDCOMLib.LOGINTYPE.NETCA_LOGINTYPE_NOLOGIN, "");
                 }
             }
             catch (Exception ex)
@@ -238,11 +239,17 @@ namespace ValviRa.Windows.COM.NETCA.EnvelopeDecrypt
                 throw ex;
             }
 
+            // A key that cannot be connected (or refuses the PIN) gets nothing written: 0 is returned.
+            if (!connected)
+            {
+                return 0;
+            }
+
             // The write is wrapped so the key is always disconnected, even when the write throws.
             try
             {
                 //执行写入企业代码证操作
-                cardkey.NETCA_WriteCodeCardP7b2(clearstr, version);
+                written = cardkey.NETCA_WriteCodeCardP7b2(clearstr, version);
             }
             catch (Exception ex)
             {
@@ -254,7 +261,8 @@ namespace ValviRa.Windows.COM.NETCA.EnvelopeDecrypt
                 cardkey.NETCA_DisConnectKey();
             }
 
-            return 1;
+            // 1 only when the key accepted the write.
+            return written ? 1 : 0;
         }
 
         //将传进来的数字信封写入营业执照--离盘后的操作

@@ -531,6 +531,8 @@ namespace ValviRa.Windows.COM.NETCA.RegCACerts
                 if (retRest == 1)
                 {
                     RegCert(pPubKeyHandle, pInfo);
+                    // Kept so that UnRegNetcaCertsToMSStore can remove it again.
+                    CertHandleList.Add(pPubKeyHandle);
                 }
             }
 
