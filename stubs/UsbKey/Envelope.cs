@@ -1,6 +1,9 @@
 // 替身：厂商数字信封格式的替代。执照服务替身用它把数据封给一张加密证书，
 // 各厂商 Key 替身用它打开信封；只有持有同一张加密证书的 Key 能打开。
 // 格式（明文）：ENVELOPE:<证书 Base64 正文的 FNV-1a 64 位散列，16 位大写十六进制>:<数据的 Base64>
+// 各厂商写入路径收到的服务应答（text 为执照 XML 或组织机构代码记录的 名称:值 各行，UTF-8）：
+//   NETCA：Base64(Seal(加密证书, ASCII(Base64(text))))；GDCA：Seal(加密证书, text)；
+//   SZCA：Seal(加密证书, Base64(text))；BJCA：Seal(加密证书, Base64(text + 0x10 + 签名))。
 using System;
 using System.Text;
 using System.Text.RegularExpressions;

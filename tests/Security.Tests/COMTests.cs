@@ -299,6 +299,35 @@ namespace Security.Tests
         }
 
         [Fact]
+        public void SzcaEnvelope_IsWrittenAfterThePinAndReadBack()
+        {
+            using (SampleKeys keys = new SampleKeys())
+            {
+                string licence = keys.Read("SZCA", "licence.xml").Replace("王建国", "王建军");
+                string payload = Convert.ToBase64String(Encoding.UTF8.GetBytes(licence));
+                string envelope = Envelope.Seal(keys.Read("SZCA", "enc.cer"), Encoding.UTF8.GetBytes(payload));
+                Assert.Equal(-1, LicAndCopyUpdate_COM.SetLic_SZCA(envelope));
+                Assert.True(SZCA_Com.VerifyPin("123456"));
+                Assert.Equal(0, LicAndCopyUpdate_COM.SetLic_SZCA(envelope));
+                Assert.Equal("王建军", new ReadXML().GetLicenseXML(SZCA_Com.GetBLCode()).LeRepName);
+            }
+        }
+
+        [Fact]
+        public void BjcaOrgCode_IsWrittenAfterThePinAndReadBack()
+        {
+            using (SampleKeys keys = new SampleKeys())
+            {
+                string record = keys.Read("BJCA", "orgcode.txt").Replace("赵文博", "赵文涛");
+                Assert.False(BJCA_COM.SetCCCode(record));
+                Assert.False(BJCA_COM.VerifyPin("000000"));
+                Assert.True(BJCA_COM.VerifyPin("123456"));
+                Assert.True(BJCA_COM.SetCCCode(record + "&&&" + Convert.ToBase64String(Encoding.UTF8.GetBytes(record))));
+                Assert.Equal("赵文涛", new ReadXML().GetNORVOBEXCopyXML(BJCA_COM.GetCCCode()).FDDBR);
+            }
+        }
+
+        [Fact]
         public void NetcaPin_WrongIsRefusedWithTheRetriesLeft()
         {
             using (new SampleKeys())

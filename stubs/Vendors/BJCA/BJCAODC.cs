@@ -79,7 +79,7 @@ namespace BJCAODCOMLib
             return text == "" ? "" : Convert.ToBase64String(Encoding.UTF8.GetBytes(text));
         }
 
-        /// <summary>写扩展信息；需要已登录。执照与代码记录以 "&amp;&amp;&amp;" 连在一起时分别写入</summary>
+        /// <summary>写扩展信息（1 执照，2 组织机构代码记录）；需要已登录。写入的是 "数据&amp;&amp;&amp;签名" 时只存数据，签名读出时由数据重新得出</summary>
         public bool SZODC_WriteExtInfo(int infoType, string info)
         {
             KeyFolder key = Key();
@@ -92,20 +92,15 @@ namespace BJCAODCOMLib
                 lastErr = 3;
                 return false;
             }
+            int sep = (info ?? "").IndexOf("&&&");
+            if (sep >= 0)
+            {
+                info = info.Substring(0, sep);
+            }
             if (string.IsNullOrEmpty(info))
             {
                 lastErr = 4;
                 return false;
-            }
-            int sep = info.IndexOf("&&&");
-            if (sep >= 0)
-            {
-                string copy = info.Substring(sep + 3);
-                info = info.Substring(0, sep);
-                if (copy.Trim() != "")
-                {
-                    key.WriteText(KeyFolder.OrgCodeFile, copy);
-                }
             }
             key.WriteText(FileOf(infoType), info);
             return true;
