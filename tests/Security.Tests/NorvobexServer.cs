@@ -19,7 +19,7 @@ namespace Security.Tests
     /// }
     /// </code>
     /// Url：服务地址（http://127.0.0.1:端口/Service.asmx）；DataDir：临时数据目录；OrgDir(代码)：某机构的目录；
-    /// PointAt(类型, 字段名)：ASMX 代理改 Url，WCF 代理（ClientBase）换成按同一终结点配置新建、地址为 Url 的实例；
+    /// PointAt(类型, 字段名)：ASMX 代理改 Url，WCF 代理（ClientBase）换成按终结点配置 ServiceSoap 新建、地址为 Url 的实例（测试的配置文件中要有该终结点）；
     /// NorvobexServer.ClosedUrl()：一个没有服务监听的本机地址，PointAt(类型, 字段名, NorvobexServer.ClosedUrl()) 测服务未启动。
     /// </summary>
     public sealed class NorvobexServer : IDisposable
@@ -77,9 +77,7 @@ namespace Security.Tests
                 urlProp.SetValue(client, url, null);
                 return;
             }
-            object endpoint = client.GetType().GetProperty("Endpoint").GetValue(client, null);
-            string name = (string)endpoint.GetType().GetProperty("Name").GetValue(endpoint, null);
-            object fresh = Activator.CreateInstance(client.GetType(), name);
+            object fresh = Activator.CreateInstance(client.GetType(), "ServiceSoap");
             object freshEndpoint = fresh.GetType().GetProperty("Endpoint").GetValue(fresh, null);
             Type addressType = freshEndpoint.GetType().Assembly.GetType("System.ServiceModel.EndpointAddress");
             freshEndpoint.GetType().GetProperty("Address").SetValue(freshEndpoint, Activator.CreateInstance(addressType, url), null);
