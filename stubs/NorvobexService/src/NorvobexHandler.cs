@@ -71,22 +71,27 @@ namespace NorvobexService
             {
                 return isLic ? "无需更新营业执照信息" : "无需更新组织机构代码副本";
             }
-            return SealFor(calx, encCert, isLic ? licence : record, licence, record);
+            return SealFor(calx, encCert, isLic, licence, record);
         }
 
         /// <summary>
         /// 按各厂商写入 Key 的方式封装：
-        /// NETCA 为信封字节的 Base64，信封内是数据的 Base64；GDCA 为信封，信封内是写入 Key 的数据字节；
+        /// NETCA 为信封字节的 Base64，信封内是数据的 Base64；GDCA 为信封，信封内是 Key 存放的字节（副本中“:”为 0x01、换行为 0x10）；
         /// SZCA 为信封，信封内是数据的 Base64；BJCA 为信封，信封内是“执照 + 0x10 + 副本”的 Base64
         /// </summary>
-        private static string SealFor(string calx, string encCert, string text, string licence, string record)
+        private static string SealFor(string calx, string encCert, bool isLic, string licence, string record)
         {
             Encoding ascii = Encoding.ASCII;
+            string text = isLic ? licence : record;
             switch (calx)
             {
                 case "NETCA":
                     return Convert.ToBase64String(Envelope.ToBytes(Envelope.Seal(encCert, ascii.GetBytes(Base64(text)))));
                 case "GDCA":
+                    if (!isLic)
+                    {
+                        text = text.Replace("\r", "").Replace(':', '\x01').Replace('\n', '\x10');
+                    }
                     return Envelope.Seal(encCert, Encoding.UTF8.GetBytes(text));
                 case "SZCA":
                     return Envelope.Seal(encCert, ascii.GetBytes(Base64(text)));
