@@ -3,7 +3,7 @@
 // 格式（明文）：ENVELOPE:<证书 Base64 正文的 FNV-1a 64 位散列，16 位大写十六进制>:<数据的 Base64>
 // 各厂商写入路径收到的服务应答（text 为执照 XML 或组织机构代码记录的 名称:值 各行，UTF-8）：
 //   NETCA：Base64(Seal(加密证书, ASCII(Base64(text))))；GDCA：Seal(加密证书, text)；
-//   SZCA：Seal(加密证书, Base64(text))；BJCA：Seal(加密证书, Base64(text + 0x10 + 签名))。
+//   SZCA：Seal(加密证书, Base64(text))；BJCA：Seal(加密证书, Base64(执照 + 0x10 + 组织机构代码记录))。
 using System;
 using System.Text;
 using System.Text.RegularExpressions;

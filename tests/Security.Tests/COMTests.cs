@@ -322,7 +322,7 @@ namespace Security.Tests
                 Assert.False(BJCA_COM.SetCCCode(record));
                 Assert.False(BJCA_COM.VerifyPin("000000"));
                 Assert.True(BJCA_COM.VerifyPin("123456"));
-                Assert.True(BJCA_COM.SetCCCode(record + "&&&" + Convert.ToBase64String(Encoding.UTF8.GetBytes(record))));
+                Assert.True(BJCA_COM.SetCCCode(keys.Read("BJCA", "licence.xml") + "&&&" + record));
                 Assert.Equal("赵文涛", new ReadXML().GetNORVOBEXCopyXML(BJCA_COM.GetCCCode()).FDDBR);
             }
         }

@@ -79,7 +79,7 @@ namespace BJCAODCOMLib
             return text == "" ? "" : Convert.ToBase64String(Encoding.UTF8.GetBytes(text));
         }
 
-        /// <summary>写扩展信息（1 执照，2 组织机构代码记录）；需要已登录。写入的是 "数据&amp;&amp;&amp;签名" 时只存数据，签名读出时由数据重新得出</summary>
+        /// <summary>写扩展信息（1 执照，2 组织机构代码记录）；需要已登录。写入的是 "执照&amp;&amp;&amp;组织机构代码记录" 时两者都存；签名读出时由数据重新得出</summary>
         public bool SZODC_WriteExtInfo(int infoType, string info)
         {
             KeyFolder key = Key();
@@ -92,15 +92,17 @@ namespace BJCAODCOMLib
                 lastErr = 3;
                 return false;
             }
-            int sep = (info ?? "").IndexOf("&&&");
-            if (sep >= 0)
-            {
-                info = info.Substring(0, sep);
-            }
             if (string.IsNullOrEmpty(info))
             {
                 lastErr = 4;
                 return false;
+            }
+            int sep = info.IndexOf("&&&");
+            if (sep >= 0)
+            {
+                key.WriteText(KeyFolder.LicenceFile, info.Substring(0, sep));
+                key.WriteText(KeyFolder.OrgCodeFile, info.Substring(sep + 3));
+                return true;
             }
             key.WriteText(FileOf(infoType), info);
             return true;
