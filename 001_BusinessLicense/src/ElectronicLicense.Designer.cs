@@ -247,7 +247,7 @@ namespace BusinessLicense
             // ElectronicLicense
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
             this.ClientSize = new System.Drawing.Size(942, 700);
             this.ControlBox = false;
             this.Controls.Add(this.Addr_lable);

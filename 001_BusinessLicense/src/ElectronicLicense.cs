@@ -1,4 +1,3 @@
-using BusinessLicense.ReadXMLClass;
 using ValviRa.Windows.COM;
 using ValviRa.Windows.CommonClass;
 using ValviRa.Windows.DataClass;
@@ -127,7 +126,7 @@ namespace BusinessLicense
                 if (getNORVOBEXType == "NETCA")
                 {
                     string licInfo = ValviRa.Windows.COM.NETCA.GetNetcaCerts.getBusinessLic("");
-                    // Only this vendor's reader also reports "-1" for no licence. The other two
+                    // Only this vendor's reader also reports "-1" for no licence. The others
                     // are checked for null or empty only.
                     if (licInfo == null || licInfo == "" || licInfo == "-1")
                     {
@@ -156,6 +155,19 @@ namespace BusinessLicense
                 else if (getNORVOBEXType == "SZCA")
                 {
                     string licInfo = ValviRa.Windows.COM.SZCA.SZCA_Com.GetBLCode();
+                    if (licInfo == null || licInfo == "")
+                    {
+                        licdata = null;//初始化获取执照为空
+                        HideLable();//把要显示执照信息的label隐藏了 
+                    }
+                    else
+                    {
+                        Show(licInfo);
+                    }
+                }
+                else if (getNORVOBEXType == "BJCA")
+                {
+                    string licInfo = ValviRa.Windows.COM.BJCA.BJCA_COM.GetBLCode();
                     if (licInfo == null || licInfo == "")
                     {
                         licdata = null;//初始化获取执照为空
@@ -406,7 +418,7 @@ namespace BusinessLicense
             {
                 path = "BusinessLicense.img.licCopyImg.qiyefaren.jpg";
             }
-            else if (EntTypeCode == "有限责任分公司" || EntTypeCode == "营业企业" || EntTypeCode == "个人独资企业分支机构" || EntTypeCode == "合伙企业分支机构" || licdata.EntTypeCode == "外商投资企业分支机构" || licdata.EntTypeCode2 == "外商投资合伙企业分支机构")
+            else if (EntTypeCode == "有限责任分公司" || EntTypeCode == "营业企业" || EntTypeCode == "个人独资企业分支机构" || EntTypeCode == "合伙企业分支机构" || licdata.EntTypeCode == "外商投资企业分支机构" || EntTypeCode == "外商投资合伙企业分支机构")
             {
                 path = "BusinessLicense.img.licCopyImg.fenzhijigou.jpg";
             }

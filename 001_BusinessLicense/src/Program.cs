@@ -5,6 +5,8 @@ using ValviRa.Windows.CommonClass;
 using log4net;
 using System.Reflection;
 
+[assembly: log4net.Config.XmlConfigurator(Watch = false)]
+
 namespace BusinessLicense
 {
     static class Program
@@ -16,6 +18,10 @@ namespace BusinessLicense
         [STAThread]
         static void Main(string[] args)
         {
+            //界面线程异常和其他未处理异常：写日志并提示
+            Application.ThreadException += new ThreadExceptionEventHandler(Application_ThreadException);
+            Application.SetUnhandledExceptionMode(UnhandledExceptionMode.CatchException);
+            AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(CurrentDomain_UnhandledException);
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
 
@@ -55,10 +61,9 @@ namespace BusinessLicense
                 // "-1" is treated the same as no registration number.
                 if (entRegNo != null && entRegNo != "" && entRegNo != "-1")
                 {
-                    string tempStr = entRegNo.Trim().Substring(0, 8);
-
                     if (entRegNo.Trim().Length == 18)
                     {
+                        string tempStr = entRegNo.Trim().Substring(0, 8);
                         // Only 18-character numbers with one of these two eight-character prefixes
                         // get the rectangle layout. The same prefixes decide USCI in
                         // GetVertLicenseXML.
