@@ -82,7 +82,7 @@ namespace BusinessLicense
             this.MinimizeBox = false;
             this.Name = "LicenseDetailedInfor";
             this.ShowInTaskbar = false;
-            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "营业执照详细信息";
             this.TopMost = true;
             this.ResumeLayout(false);
