@@ -80,6 +80,7 @@ namespace Security.Tests
             thread.Start();
             Assert.True(thread.Join(60000), "程序窗口未关闭");
             Assert.Null(error);
+            Assert.DoesNotContain(seen, s => s.StartsWith("异常:"));
             return new List<string>(seen);
         }
 
@@ -235,7 +236,14 @@ namespace Security.Tests
             }
             else if (job == "print")
             {
-                PrintTo(main, outFile);
+                try
+                {
+                    PrintTo(main, outFile);
+                }
+                catch (TargetInvocationException ex)
+                {
+                    seen.Add("异常:" + ex.InnerException.Message);
+                }
                 main.Close();
             }
             else if (other != null && job == "details")
