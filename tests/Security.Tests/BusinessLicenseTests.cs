@@ -56,7 +56,8 @@ namespace Security.Tests
         /// <summary>在 STA 线程上运行程序一次，返回窗口类型、可见的文字和提示框文字</summary>
         private static List<string> Run(string job, string keyDir, string outFile, params string[] args)
         {
-            Environment.SetEnvironmentVariable("USBKEY_DIR", keyDir ?? KeyDir(null, null));
+            keyDir = keyDir ?? KeyDir(null, null);
+            Environment.SetEnvironmentVariable("USBKEY_DIR", keyDir);
             AppDomainSetup setup = new AppDomainSetup();
             setup.ApplicationBase = Bin;
             setup.ConfigurationFile = Path.Combine(Bin, "BusinessLicense.exe.config");
@@ -79,6 +80,7 @@ namespace Security.Tests
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
             Assert.True(thread.Join(60000), "程序窗口未关闭");
+            Directory.Delete(keyDir, true);
             Assert.Null(error);
             Assert.DoesNotContain(seen, s => s.StartsWith("异常:"));
             return new List<string>(seen);
@@ -106,6 +108,7 @@ namespace Security.Tests
                 // 二维码画在副本左下方（底图 664,3960 起），缩到纸上后那里有黑色模块
                 Assert.True(CountDark(page, new Rectangle(page.Width * 664 / 3307, page.Height * 3960 / 4677, page.Width / 10, page.Height / 14)) > 50);
             }
+            File.Delete(png);
         }
 
         [Fact]
@@ -144,6 +147,7 @@ namespace Security.Tests
                 Assert.Equal(new Size(1169, 827), copy.Size);
                 Assert.True(CountDark(copy, new Rectangle(400, 360, 500, 220)) > 100);
             }
+            File.Delete(jpg);
         }
 
         [Fact]
@@ -158,6 +162,7 @@ namespace Security.Tests
                 Assert.True(c.R > c.G, "底图颜色 " + c);
                 Assert.True(CountDark(page, new Rectangle(0, 0, page.Width, page.Height)) > 100);
             }
+            File.Delete(png);
         }
 
         private static int CountDark(Bitmap bmp, Rectangle area)
