@@ -1,11 +1,13 @@
 using System;
 using System.Drawing;
-using NORVOBEXCom.barcode;
+using ValviRa.Windows.CommonClass;
+using ValviRa.Windows.CommonClass.barcode;
 using NORVOBEXCom.GDCA;
 using NORVOBEXCom.ImageCopy;
 using NORVOBEXCom.NETCA;
 using NORVOBEXCom.SZCA;
-using NORVOBEXCom.propertyData;
+using ValviRa.Windows.DataClass.DataAttributeClass;
+using GetNetcaCerts = ValviRa.Windows.COM.NETCA.GetNetcaCerts;
 
 namespace NORVOBEXCom
 {
@@ -19,8 +21,8 @@ namespace NORVOBEXCom
     class GetData
     {    
         /// <summary>
-        /// Templates are loaded once per process and shared by every call. The three
-        /// annual-inspection stamps all use the one nianjian image.
+        /// Templates are loaded once per process and shared by every call; each copy is drawn on
+        /// a clone of its template. The three annual-inspection stamps all use the one nianjian image.
         /// </summary>
         private static System.Drawing.Image _nianjianImage = AssemblyHelper.GetImage("img.nianjianImg.nianjian.png");
         private static System.Drawing.Image _norvobexCodeImage = AssemblyHelper.GetImage("img.norvobexCopyImg.norvobexCode.jpg");
@@ -57,6 +59,7 @@ namespace NORVOBEXCom
             if (xml == null || xml.Equals("") || xml.Equals("-1"))//异常处理标识
             {
                 licdata = null;
+                return licdata;
             }
             ReadXML rxml = new ReadXML();
             licdata = rxml.GetLicenseXML(xml);
@@ -84,6 +87,7 @@ namespace NORVOBEXCom
             if (xml == null || xml.Equals("") || xml.Equals("-1"))//异常处理标识
             {
                 codedata = null;
+                return codedata;
             }
             ReadXML rxml = new ReadXML();
             codedata = rxml.GetNORVOBEXCopyXML(xml);
@@ -99,6 +103,11 @@ namespace NORVOBEXCom
         public static System.Drawing.Image getImageCopy_Lic(string norvobexType)
         {
             licdata = getLicData(norvobexType);
+            if (licdata == null)
+            {
+                System.Windows.Forms.MessageBox.Show("无营业执照信息！");
+                return null;
+            }
             System.Drawing.Image lic_image = null;
             // EntTypeCode2 picks the licence template. Any type not listed here falls through to
             // the branch-office template.
@@ -150,7 +159,7 @@ namespace NORVOBEXCom
             string[] date2 = LicDate2.Split('日');
             string licDay = date2[0];
            
-            Image licCopy = ImageCopy_COM.LicCopyToBitmap(lic_image, licdata, licYear, licMonth, licDay);
+            Image licCopy = ImageCopy_COM.LicCopyToBitmap((Image)lic_image.Clone(), licdata, licYear, licMonth, licDay);
             return licCopy;
         }
 
@@ -162,6 +171,11 @@ namespace NORVOBEXCom
         public static System.Drawing.Image getImageCopy_Code(string norvobexType)
         {
             codedata = getCodeData(norvobexType);
+            if (codedata == null)
+            {
+                System.Windows.Forms.MessageBox.Show("无代码证信息！");
+                return null;
+            }
             Code39 c39 = new Code39(); 
             // The barcode is 35 high at magnification 1, with an Arial 12 caption under it.
             c39.Height = 35;         
@@ -208,7 +222,7 @@ namespace NORVOBEXCom
             // The same stamp image fills all three slots at 80 by 80. A stamp with no year is
             // passed as null.
             Image norvobexCodeCopy = ImageCopy_COM.CodeCopyToBitmap(
-                _norvobexCodeImage, codedata,codeimg39,"请在有效期内","年检","恕不另行通知",
+                (Image)_norvobexCodeImage.Clone(), codedata,codeimg39,"请在有效期内","年检","恕不另行通知",
                 _nianjianImage,_nianjianImage,_nianjianImage,80,80,
                 nianjian_year1,
                 nianjian_year2,

@@ -34,7 +34,7 @@ namespace NORVOBEXCom
             string type = null;
             try
             {
-                int netCARest = NETCA.GetNetcaCerts.checkNetCA();
+                int netCARest = ValviRa.Windows.COM.NETCA.GetNetcaCerts.checkNetCA();
                 if (netCARest == 0)
                 {
                     int gdcaStatus = 0;
@@ -595,6 +595,10 @@ namespace NORVOBEXCom
                 return null;
             }
             Image lic = GetData.getImageCopy_Lic(type);
+            if (lic == null)
+            {
+                return null;
+            }
             // The image is re-encoded in its own format. For any format not listed, nothing is
             // written and the result is the empty string.
             System.Drawing.Imaging.ImageFormat format = lic.RawFormat;
@@ -643,6 +647,10 @@ namespace NORVOBEXCom
         {
             string type = GetNORVOBEXType();
             Image code = GetData.getImageCopy_Code(type);
+            if (code == null)
+            {
+                return null;
+            }
             // Same encoding as getLicByteCopy. Unlisted formats give the empty string.
             System.Drawing.Imaging.ImageFormat format = code.RawFormat;
             using (System.IO.MemoryStream ms = new System.IO.MemoryStream())

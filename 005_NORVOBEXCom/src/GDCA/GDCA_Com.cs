@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using System.Security.Cryptography.X509Certificates;
 using System.IO;
+using StringToXmlClass = ValviRa.Windows.COM.StringToXmlClass;
 
 namespace NORVOBEXCom.GDCA
 {

@@ -1,7 +1,8 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using NORVOBEXCom.propertyData;
+using ValviRa.Windows.CommonClass;
+using ValviRa.Windows.DataClass.DataAttributeClass;
 
 namespace NORVOBEXCom.ImageCopy
 {

@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using Interop = ValviRa.Windows.COM.NETCA.RegCACerts.Interop;
 
 namespace NORVOBEXCom.NETCA.ChangePin
 {

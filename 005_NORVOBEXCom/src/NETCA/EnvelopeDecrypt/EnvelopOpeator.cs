@@ -2,6 +2,9 @@ using System;
 using System.Windows.Forms;
 using System.Text;
 using NETCA_CODECARDCOMLib;
+using ValviRa.Windows.COM.NETCA.EnvelopeDecrypt;
+using NetcaInterop = ValviRa.Windows.COM.NETCA.RegCACerts.Interop;
+using NetcaInteropHelper = ValviRa.Windows.COM.NETCA.RegCACerts.InteropHelper;
 
 namespace NORVOBEXCom.NETCA.EnvelopeDecrypt
 {
