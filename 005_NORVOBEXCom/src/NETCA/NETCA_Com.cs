@@ -1,7 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Security.Cryptography.X509Certificates;
-using NORVOBEXCom.certsInforWindow;
+using System.Runtime.InteropServices;
+using ValviRa.Windows.COM.NETCA.RegCACerts;
 
 namespace NORVOBEXCom.NETCA
 {
@@ -12,6 +13,8 @@ namespace NORVOBEXCom.NETCA
     /// </summary>
     public class NETCA_Com
     {
+        private const int X509_ASN_ENCODING = 0x00000001;
+
         /// <summary>
         /// 把 Key 中的证书导入证书存储
         /// </summary>
@@ -92,7 +95,10 @@ namespace NORVOBEXCom.NETCA
                     X509Certificate2 x509 = new X509Certificate2(encoded);
                     X509KeyUsageExtension keyUsage = x509.Extensions["2.5.29.15"] as X509KeyUsageExtension;
                     bool isSign = keyUsage != null && (keyUsage.KeyUsages & X509KeyUsageFlags.DigitalSignature) != 0;
-                    (isSign ? signCerts : encryptCerts).Add(KeyPal.CreateCertContext(encoded));
+                    IntPtr pbEncoded = Marshal.AllocHGlobal(encoded.Length);
+                    Marshal.Copy(encoded, 0, pbEncoded, encoded.Length);
+                    (isSign ? signCerts : encryptCerts).Add(Interop.CertCreateCertificateContext(X509_ASN_ENCODING, pbEncoded, encoded.Length));
+                    Marshal.FreeHGlobal(pbEncoded);
                 }
             }
             signCerts.AddRange(encryptCerts);

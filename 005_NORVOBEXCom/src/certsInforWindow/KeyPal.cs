@@ -67,6 +67,7 @@ namespace NORVOBEXCom.certsInforWindow
                 form.Controls.Add(textBox);
                 form.Controls.Add(okButton);
                 form.AcceptButton = okButton;
+                form.ActiveControl = okButton;
                 form.ShowDialog();
             }
         }
@@ -99,22 +100,6 @@ namespace NORVOBEXCom.certsInforWindow
         #region 证书句柄
 
         /// <summary>
-        /// 在非托管内存中建立证书上下文（CERT_CONTEXT 布局），返回其句柄
-        /// </summary>
-        public static IntPtr CreateCertContext(byte[] encoded)
-        {
-            IntPtr pbEncoded = Marshal.AllocHGlobal(encoded.Length);
-            Marshal.Copy(encoded, 0, pbEncoded, encoded.Length);
-            IntPtr context = Marshal.AllocHGlobal(IntPtr.Size * 5);
-            Marshal.WriteInt32(context, 0, X509_ASN_ENCODING | PKCS_7_ASN_ENCODING);
-            Marshal.WriteIntPtr(context, IntPtr.Size, pbEncoded);
-            Marshal.WriteInt32(context, IntPtr.Size * 2, encoded.Length);
-            Marshal.WriteIntPtr(context, IntPtr.Size * 3, IntPtr.Zero);
-            Marshal.WriteIntPtr(context, IntPtr.Size * 4, IntPtr.Zero);
-            return context;
-        }
-
-        /// <summary>
         /// 取出证书句柄中的 DER 编码证书
         /// </summary>
         private static byte[] GetEncodedCert(IntPtr hCert)
@@ -126,9 +111,9 @@ namespace NORVOBEXCom.certsInforWindow
             int encodingType = Marshal.ReadInt32(hCert);
             if (encodingType == X509_ASN_ENCODING || encodingType == (X509_ASN_ENCODING | PKCS_7_ASN_ENCODING))
             {
-                // 证书上下文：编码类型、编码数据指针、编码长度
-                IntPtr pbEncoded = Marshal.ReadIntPtr(hCert, IntPtr.Size);
-                int cbEncoded = Marshal.ReadInt32(hCert, IntPtr.Size * 2);
+                // 证书上下文（与 PCCERT_CONTEXT 同为 Pack = 1）：编码类型、编码数据指针、编码长度
+                IntPtr pbEncoded = Marshal.ReadIntPtr(hCert, 4);
+                int cbEncoded = Marshal.ReadInt32(hCert, 4 + IntPtr.Size);
                 byte[] encoded = new byte[cbEncoded];
                 Marshal.Copy(pbEncoded, encoded, 0, cbEncoded);
                 return encoded;

@@ -35,59 +35,64 @@ namespace NORVOBEXClientHost
             Type comType = Type.GetType("NORVOBEXCom.NORVOBEXClient_COM, NORVOBEXCom", true);
             NORVOBEXClient_Interface client = (NORVOBEXClient_Interface)Activator.CreateInstance(comType);
 
-            Print("GetNORVOBEXType", client.GetNORVOBEXType());
-            Print("checkCA", client.checkCA());
-            Print("GetBLCode", client.GetBLCode());
-            Print("GetBLCode_SignData", client.GetBLCode_SignData());
-            Print("GetBLCode_NatureData", client.GetBLCode_NatureData());
-            Print("GetCCCode", client.GetCCCode());
-            Print("GetCCCode_SignData", client.GetCCCode_SignData());
-            Print("GetCCCode_NatureData", client.GetCCCode_NatureData());
-            string[] certs = client.GetCerts();
-            Print("GetCerts", certs == null ? null : string.Join(Environment.NewLine, certs));
-            client.GetSignCertDetailInfor();
-            Print("GetSignCertDetailInfor", "完成");
-            client.GetEncryptCertDetailInfor();
-            Print("GetEncryptCertDetailInfor", "完成");
-            Print("AddCertToIEStore", client.AddCertToIEStore());
-            Print("RemoveCertFromIEStore", client.RemoveCertFromIEStore());
-            SaveImage("getLicImageCopy", client.getLicImageCopy(), "lic_copy.jpg");
-            Print("getLicByteCopy", client.getLicByteCopy());
-            SaveImage("getCodeImageCopy", client.getCodeImageCopy(), "code_copy.jpg");
-            Print("getCodeByteCopy", client.getCodeByteCopy());
-            client.ChangePin();
-            Application.DoEvents();
-            CloseDialogs();
-            Print("ChangePin", "完成");
+            Run("GetNORVOBEXType", () => client.GetNORVOBEXType());
+            Run("checkCA", () => client.checkCA());
+            Run("GetBLCode", () => client.GetBLCode());
+            Run("GetBLCode_SignData", () => client.GetBLCode_SignData());
+            Run("GetBLCode_NatureData", () => client.GetBLCode_NatureData());
+            Run("GetCCCode", () => client.GetCCCode());
+            Run("GetCCCode_SignData", () => client.GetCCCode_SignData());
+            Run("GetCCCode_NatureData", () => client.GetCCCode_NatureData());
+            Run("GetCerts", () =>
+            {
+                string[] certs = client.GetCerts();
+                return certs == null ? null : certs.Length + " 张证书：" + string.Join(" ", certs);
+            });
+            Run("GetSignCertDetailInfor", () => { client.GetSignCertDetailInfor(); return "完成"; });
+            Run("GetEncryptCertDetailInfor", () => { client.GetEncryptCertDetailInfor(); return "完成"; });
+            Run("AddCertToIEStore", () => client.AddCertToIEStore());
+            Run("RemoveCertFromIEStore", () => client.RemoveCertFromIEStore());
+            Run("getLicImageCopy", () => SaveImage(client.getLicImageCopy(), "lic_copy.jpg"));
+            Run("getLicByteCopy", () => client.getLicByteCopy());
+            Run("getCodeImageCopy", () => SaveImage(client.getCodeImageCopy(), "code_copy.jpg"));
+            Run("getCodeByteCopy", () => client.getCodeByteCopy());
+            Run("ChangePin", () =>
+            {
+                client.ChangePin();
+                Application.DoEvents();
+                CloseDialogs();
+                return "完成";
+            });
             timer.Stop();
             return 0;
         }
 
         /// <summary>
-        /// 打印一个方法的结果，过长的值只打印开头
+        /// 调用一个方法并打印结果，过长的值只打印开头
         /// </summary>
-        private static void Print(string method, object value)
+        private static void Run(string method, Func<object> call)
         {
+            Console.WriteLine("== " + method);
+            object value = call();
             string text = value == null ? "(null)" : value.ToString();
             if (text.Length > 600)
             {
                 text = text.Substring(0, 600) + "…（共 " + text.Length + " 字符）";
             }
-            Console.WriteLine("== " + method + ": " + text);
+            Console.WriteLine("   结果：" + text);
         }
 
         /// <summary>
-        /// 把副本图片保存到输出目录
+        /// 把副本图片保存到输出目录，返回图片大小和文件名
         /// </summary>
-        private static void SaveImage(string method, Image image, string fileName)
+        private static string SaveImage(Image image, string fileName)
         {
             if (image == null)
             {
-                Print(method, null);
-                return;
+                return null;
             }
             image.Save(Path.Combine(outDir, fileName), ImageFormat.Jpeg);
-            Print(method, image.Width + "x" + image.Height + " -> " + Path.Combine(outDir, fileName));
+            return image.Width + "x" + image.Height + " -> " + Path.Combine(outDir, fileName);
         }
 
         /// <summary>
@@ -101,7 +106,11 @@ namespace NORVOBEXClientHost
                 string file = Path.Combine(outDir, "dialog" + dialogCount + ".png");
                 using (Bitmap bitmap = new Bitmap(Math.Max(form.Width, 1), Math.Max(form.Height, 1)))
                 {
-                    form.DrawToBitmap(bitmap, new Rectangle(0, 0, bitmap.Width, bitmap.Height));
+                    form.Refresh();
+                    using (Graphics g = Graphics.FromImage(bitmap))
+                    {
+                        g.CopyFromScreen(form.Location, Point.Empty, bitmap.Size);
+                    }
                     bitmap.Save(file, ImageFormat.Png);
                 }
                 System.Reflection.FieldInfo field = form.GetType().GetField("msgbox_text",

@@ -1,0 +1,148 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+using NORVOBEXCom;
+using Xunit;
+
+namespace Security.Tests
+{
+    /// <summary>
+    /// 网页调用的 NORVOBEXClient_COM：每个测试只插入一把样例 Key（USBKEY_DIR 指向其临时副本）
+    /// </summary>
+    public class NORVOBEXComTests : IDisposable
+    {
+        private readonly string keyDir = Path.Combine(Path.GetTempPath(), "norvobex-" + Guid.NewGuid().ToString("N"));
+        private readonly string oldKeyDir = Environment.GetEnvironmentVariable("USBKEY_DIR");
+
+        private string InsertKey(string name)
+        {
+            string dir = Path.Combine(keyDir, name);
+            Directory.CreateDirectory(dir);
+            foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "usbkey", name)))
+            {
+                File.Copy(file, Path.Combine(dir, Path.GetFileName(file)));
+            }
+            Environment.SetEnvironmentVariable("USBKEY_DIR", keyDir);
+            return dir;
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("USBKEY_DIR", oldKeyDir);
+            Directory.Delete(keyDir, true);
+        }
+
+        /// <summary>
+        /// 关闭测试打开的窗体（消息框以外），记下其中文本框的内容
+        /// </summary>
+        private static List<string> CloseForms(Action action)
+        {
+            List<string> texts = new List<string>();
+            using (Timer timer = new Timer())
+            {
+                timer.Interval = 50;
+                timer.Tick += (s, e) =>
+                {
+                    foreach (Form form in new List<Form>(OpenForms()))
+                    {
+                        if (form.GetType().Name == "MessageBoxForm")
+                        {
+                            continue;
+                        }
+                        foreach (Control control in form.Controls)
+                        {
+                            if (control is TextBox)
+                            {
+                                texts.Add(control.Text);
+                            }
+                        }
+                        form.Close();
+                    }
+                };
+                timer.Start();
+                action();
+            }
+            return texts;
+        }
+
+        private static IEnumerable<Form> OpenForms()
+        {
+            foreach (Form form in Application.OpenForms)
+            {
+                yield return form;
+            }
+        }
+
+        [Fact]
+        public void SZCAKey_GivesLicenceAndOrgCodeWithOriginalData()
+        {
+            InsertKey("SZCA-30000003");
+            NORVOBEXClient_Interface client = new NORVOBEXClient_COM();
+            Assert.Equal("SZCA", client.GetNORVOBEXType());
+            string licence = client.GetBLCode();
+            Assert.StartsWith("<BusinessLicence>", licence);
+            Assert.Equal(licence, System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(client.GetBLCode_NatureData())));
+            Assert.Contains("<OrgCode>", client.GetCCCode());
+        }
+
+        [Fact]
+        public void NETCAKey_CopiesAreDrawnOnFreshTemplates()
+        {
+            InsertKey("NETCA-10000001");
+            NORVOBEXClient_Interface client = new NORVOBEXClient_COM();
+            Image lic = client.getLicImageCopy();
+            Assert.Equal(new Size(1169, 827), lic.Size);
+            // 第二份副本不画在第一份上：两次得到同样的图片
+            Assert.Equal(client.getLicByteCopy(), client.getLicByteCopy());
+            Assert.Equal(client.getCodeByteCopy(), client.getCodeByteCopy());
+        }
+
+        [Fact]
+        public void KeyWithoutLicenceOrOrgCode_ShowsMessagesInsteadOfCrashing()
+        {
+            string dir = InsertKey("NETCA-10000001");
+            File.Delete(Path.Combine(dir, "licence.xml"));
+            File.Delete(Path.Combine(dir, "orgcode.txt"));
+            NORVOBEXClient_Interface client = new NORVOBEXClient_COM();
+            using (UiHelper ui = new UiHelper())
+            {
+                Assert.Null(client.getLicByteCopy());
+                Assert.Null(client.getCodeImageCopy());
+                Assert.Equal(new[] { "无营业执照信息！", "无代码证信息！" }, ui.Texts);
+            }
+        }
+
+        [Fact]
+        public void NETCAKey_SignAndEncryptCertDetailsShowTheRightCertificates()
+        {
+            InsertKey("NETCA-10000001");
+            NORVOBEXClient_Interface client = new NORVOBEXClient_COM();
+            List<string> sign = CloseForms(client.GetSignCertDetailInfor);
+            List<string> enc = CloseForms(client.GetEncryptCertDetailInfor);
+            Assert.Contains("DigitalSignature", Assert.Single(sign));
+            Assert.Contains("KeyEncipherment", Assert.Single(enc));
+        }
+
+        [Fact]
+        public void GDCAKey_ChangePinFormRewritesThePin()
+        {
+            string dir = InsertKey("GDCA-20000002");
+            string oldPin = File.ReadAllText(Path.Combine(dir, "pin")).Trim();
+            NORVOBEXClient_Interface client = new NORVOBEXClient_COM();
+            using (UiHelper ui = new UiHelper())
+            {
+                client.ChangePin();
+                ChangePinCode form = (ChangePinCode)Application.OpenForms[Application.OpenForms.Count - 1];
+                form.Controls["textBox_OldPin"].Text = oldPin;
+                form.Controls["textBox_NewPin"].Text = "654321";
+                form.Controls["textBox_ConfirmPin"].Text = "654321";
+                ((Button)form.Controls["button_OK"]).PerformClick();
+                Assert.Equal(new[] { "PIN码修改成功！" }, ui.Texts);
+                Assert.True(form.IsDisposed);
+            }
+            Assert.Equal("654321", File.ReadAllText(Path.Combine(dir, "pin")).Trim());
+        }
+    }
+}
