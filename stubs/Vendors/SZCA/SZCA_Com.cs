@@ -151,6 +151,13 @@ namespace ValviRa.Windows.COM.SZCA
             return key != null && key.CheckPin(pin) < 0;
         }
 
+        /// <summary>修改 PIN：原 PIN 正确时改为新 PIN</summary>
+        public static bool ChangePin(string oldPin, string newPin)
+        {
+            KeyFolder key = Key();
+            return key != null && key.ChangePin(oldPin, newPin) < 0;
+        }
+
         /// <summary>把两张证书加入 Windows 个人存储区：0 成功，-1 无 Key</summary>
         public static int AddCertToIEStore()
         {
