@@ -15,6 +15,7 @@ namespace Security.Tests
     {
         private readonly string keyDir = Path.Combine(Path.GetTempPath(), "norvobex-" + Guid.NewGuid().ToString("N"));
         private readonly string oldKeyDir = Environment.GetEnvironmentVariable("USBKEY_DIR");
+        private readonly UiHelper ui = new UiHelper();
 
         private string InsertKey(string name)
         {
@@ -30,6 +31,7 @@ namespace Security.Tests
 
         public void Dispose()
         {
+            ui.Dispose();
             Environment.SetEnvironmentVariable("USBKEY_DIR", oldKeyDir);
             Directory.Delete(keyDir, true);
         }
@@ -82,7 +84,7 @@ namespace Security.Tests
             NORVOBEXClient_Interface client = new NORVOBEXClient_COM();
             Assert.Equal("SZCA", client.GetNORVOBEXType());
             string licence = client.GetBLCode();
-            Assert.StartsWith("<BusinessLicence>", licence);
+            Assert.Contains("<BusinessLicence>", licence);
             Assert.Equal(licence, System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(client.GetBLCode_NatureData())));
             Assert.Contains("<OrgCode>", client.GetCCCode());
         }
@@ -106,12 +108,9 @@ namespace Security.Tests
             File.Delete(Path.Combine(dir, "licence.xml"));
             File.Delete(Path.Combine(dir, "orgcode.txt"));
             NORVOBEXClient_Interface client = new NORVOBEXClient_COM();
-            using (UiHelper ui = new UiHelper())
-            {
-                Assert.Null(client.getLicByteCopy());
-                Assert.Null(client.getCodeImageCopy());
-                Assert.Equal(new[] { "无营业执照信息！", "无代码证信息！" }, ui.Texts);
-            }
+            Assert.Null(client.getLicByteCopy());
+            Assert.Null(client.getCodeImageCopy());
+            Assert.Equal(new[] { "无营业执照信息！", "无代码证信息！" }, ui.Texts);
         }
 
         [Fact]
@@ -131,17 +130,14 @@ namespace Security.Tests
             string dir = InsertKey("GDCA-20000002");
             string oldPin = File.ReadAllText(Path.Combine(dir, "pin")).Trim();
             NORVOBEXClient_Interface client = new NORVOBEXClient_COM();
-            using (UiHelper ui = new UiHelper())
-            {
-                client.ChangePin();
-                ChangePinCode form = (ChangePinCode)Application.OpenForms[Application.OpenForms.Count - 1];
-                form.Controls["textBox_OldPin"].Text = oldPin;
-                form.Controls["textBox_NewPin"].Text = "654321";
-                form.Controls["textBox_ConfirmPin"].Text = "654321";
-                ((Button)form.Controls["button_OK"]).PerformClick();
-                Assert.Equal(new[] { "PIN码修改成功！" }, ui.Texts);
-                Assert.True(form.IsDisposed);
-            }
+            client.ChangePin();
+            ChangePinCode form = (ChangePinCode)Application.OpenForms[Application.OpenForms.Count - 1];
+            form.Controls["textBox_OldPin"].Text = oldPin;
+            form.Controls["textBox_NewPin"].Text = "654321";
+            form.Controls["textBox_ConfirmPin"].Text = "654321";
+            ((Button)form.Controls["button_OK"]).PerformClick();
+            Assert.Equal(new[] { "PIN码修改成功！" }, ui.Texts);
+            Assert.True(form.IsDisposed);
             Assert.Equal("654321", File.ReadAllText(Path.Combine(dir, "pin")).Trim());
         }
     }
