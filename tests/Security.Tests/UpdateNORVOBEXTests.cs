@@ -1,0 +1,132 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Windows.Forms;
+using updateNORVOBEX;
+using Xunit;
+
+namespace Security.Tests
+{
+    /// <summary>
+    /// 008 升级包下载：本机 127.0.0.1 上的 HttpListener 提供升级包，下载窗体照程序的方式运行。
+    /// </summary>
+    public class UpdateNORVOBEXTests : IDisposable
+    {
+        private readonly byte[] package = new byte[300000];
+        private readonly HttpListener listener = new HttpListener();
+        private readonly string url;
+        private readonly string dir = Path.Combine(Path.GetTempPath(), "update-" + Guid.NewGuid().ToString("N"));
+
+        public UpdateNORVOBEXTests()
+        {
+            new Random(8).NextBytes(package);
+            Directory.CreateDirectory(dir);
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+            probe.Stop();
+            listener.Prefixes.Add(url);
+            listener.Start();
+            new Thread(Serve) { IsBackground = true }.Start();
+        }
+
+        // /pkg/ 下立即发完，/slow/ 下每 10 KB 停 100 ms，其余 404
+        private void Serve()
+        {
+            while (listener.IsListening)
+            {
+                HttpListenerContext context;
+                try
+                {
+                    context = listener.GetContext();
+                }
+                catch (Exception)
+                {
+                    return;
+                }
+                string path = context.Request.Url.AbsolutePath;
+                bool slow = path.StartsWith("/slow/");
+                if (!slow && !path.StartsWith("/pkg/"))
+                {
+                    context.Response.StatusCode = 404;
+                    context.Response.ContentLength64 = 0;
+                    context.Response.Close();
+                    continue;
+                }
+                context.Response.ContentLength64 = package.Length;
+                try
+                {
+                    for (int i = 0; i < package.Length; i += 10000)
+                    {
+                        context.Response.OutputStream.Write(package, i, Math.Min(10000, package.Length - i));
+                        context.Response.OutputStream.Flush();
+                        if (slow)
+                        {
+                            Thread.Sleep(100);
+                        }
+                    }
+                    context.Response.Close();
+                }
+                catch (Exception)
+                {
+                    context.Response.Abort();
+                }
+            }
+        }
+
+        private DownLoadForm Run(string path, Action<DownLoadForm> whileRunning)
+        {
+            DownLoadForm form = new DownLoadForm();
+            form._norvobexUrl = url + path;
+            form._strExeDir = dir;
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
+            timer.Tick += (s, e) => whileRunning(form);
+            timer.Start();
+            form.ShowDialog();
+            timer.Stop();
+            return form;
+        }
+
+        [Fact]
+        public void DownLoadForm_SavesThePackageUnderItsNameWithFullProgress()
+        {
+            DownLoadForm form = Run("pkg/ODCSetup.exe", f => { });
+            Assert.True(form.DownLoadOk);
+            Assert.Equal(package, File.ReadAllBytes(Path.Combine(dir, "ODCSetup.exe")));
+            Assert.Equal(466, form.Controls.Find("pictureBox_proload", true)[0].Width);
+            Assert.Equal("100%", form.Controls.Find("label_Rate", true)[0].Text);
+        }
+
+        [Fact]
+        public void DownLoadForm_MissingPackageIsNoSuccess()
+        {
+            DownLoadForm form = Run("none/ODCSetup.exe", f => { });
+            Assert.False(form.DownLoadOk);
+            Assert.False(File.Exists(Path.Combine(dir, "ODCSetup.exe")));
+        }
+
+        [Fact]
+        public void DownLoadForm_ClosingDuringSlowDownloadStopsAndLeavesNoFile()
+        {
+            string file = Path.Combine(dir, "ODCSetup.exe");
+            DownLoadForm form = Run("slow/ODCSetup.exe", f =>
+            {
+                if (File.Exists(file) && new FileInfo(file).Length > 0 && f.Visible)
+                {
+                    f.Close();
+                }
+            });
+            Thread.Sleep(500);
+            Assert.False(form.DownLoadOk);
+            Assert.False(File.Exists(file));
+        }
+
+        public void Dispose()
+        {
+            listener.Close();
+            Directory.Delete(dir, true);
+        }
+    }
+}
