@@ -14,6 +14,11 @@ namespace ValviRa.Windows.COM.GDCA
     /// </summary>
     public class GDCA_Com
     {
+        /// <summary>营业执照（代码类型、登录类型）</summary>
+        public const uint CERT = 2;
+        /// <summary>组织机构代码证（代码类型）</summary>
+        public const uint ORGE = 1;
+
         /// <summary>
         /// 获取广东CA证书登录状态
         /// </summary>
@@ -451,7 +456,7 @@ namespace ValviRa.Windows.COM.GDCA
             uint outDataLen = 0;
             string path = "";
             FileStream fs = null;
-            int ret = 0;
+            int ret = -1;
             try
             {
                 // A fixed certificate file is read here and later passed to GdcaUpdateCode
@@ -523,8 +528,8 @@ namespace ValviRa.Windows.COM.GDCA
             catch (Exception err)
             {
             }
-            // Exceptions are swallowed, so a missing file gives the initial 0, the same value as
-            // success. The same happens when the certificate file is empty.
+            // Exceptions are swallowed, so a missing file gives the initial -1, a failure. The
+            // same happens when the certificate file is empty.
             return ret;
         }
         /// <summary>
