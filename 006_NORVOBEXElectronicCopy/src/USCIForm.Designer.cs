@@ -249,7 +249,7 @@ namespace NORVOBEXElectronicCopy
             // USCIForm
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(9F, 15F);
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
             this.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
             this.ClientSize = new System.Drawing.Size(612, 730);
             this.Controls.Add(this.panel1);

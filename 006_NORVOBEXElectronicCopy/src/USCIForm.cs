@@ -5,10 +5,9 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Drawing.Printing;
 
-using NORVOBEXElectronicCopy.ReadXMLClass;
-
 using ValviRa.Windows.CommonClass;
 using ValviRa.Windows.DataClass;
+using DataAttributeClass = ValviRa.Windows.DataClass.DataAttributeClass;
 using log4net;
 
 namespace NORVOBEXElectronicCopy
@@ -146,7 +145,7 @@ namespace NORVOBEXElectronicCopy
             {
                 try
                 {
-                    ReadXML_Lic readXML_Lic = new ReadXML_Lic();
+                    ReadXML readXML_Lic = new ReadXML();
                     m_licdata = readXML_Lic.GetLicenseXML(m_licInfo);
                 }
                 catch { }
@@ -274,25 +273,25 @@ namespace NORVOBEXElectronicCopy
 
         private void EscBtn_MouseDown(object sender, MouseEventArgs e)
         {
-            Image image = Image.FromFile("img/btnImg/close1.png");
+            Image image = Image.FromFile(ComClass.GetPath("\\img\\btnImg\\close1.png"));
             EscBtn.Image = image;
         }
 
         private void EscBtn_MouseUp(object sender, MouseEventArgs e)
         {
-            Image image = Image.FromFile("img/btnImg/close.png");
+            Image image = Image.FromFile(ComClass.GetPath("\\img\\btnImg\\close.png"));
             EscBtn.Image = image;
         }
 
         private void PrintBtn_MouseDown(object sender, MouseEventArgs e)
         {
-            Image image = Image.FromFile("img/btnImg/print1.png");
+            Image image = Image.FromFile(ComClass.GetPath("\\img\\btnImg\\print1.png"));
             PrintBtn.Image = image;
         }
 
         private void PrintBtn_MouseUp(object sender, MouseEventArgs e)
         {
-            Image image = Image.FromFile("img/btnImg/print.png");
+            Image image = Image.FromFile(ComClass.GetPath("\\img\\btnImg\\print.png"));
             PrintBtn.Image = image;
         }
 
