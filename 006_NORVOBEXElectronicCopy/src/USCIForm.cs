@@ -241,6 +241,23 @@ namespace NORVOBEXElectronicCopy
             PrintBtn.Visible = false;
             EscBtn.Visible = false;
             panel1.DrawToBitmap(image, new Rectangle(0, 0, width, height));
+            // Mono 的 DrawToBitmap 只画面板本身，各字段标签逐个画到各自的位置
+            if (Type.GetType("Mono.Runtime") != null)
+            {
+                using (Graphics g = Graphics.FromImage(image))
+                {
+                    foreach (Control c in panel1.Controls)
+                    {
+                        if (c.Visible)
+                        {
+                            g.ResetTransform();
+                            g.SetClip(c.Bounds);
+                            g.TranslateTransform(c.Left, c.Top);
+                            InvokePaint(c, new PaintEventArgs(g, new Rectangle(Point.Empty, c.Size)));
+                        }
+                    }
+                }
+            }
             PrintBtn.Visible = true;
             EscBtn.Visible = true;
             return image;
