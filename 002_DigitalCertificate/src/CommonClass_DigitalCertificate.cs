@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using System.Data;
 using System.Collections.ObjectModel;
 using ValviRa.Windows.DataClass;
+using DataAttributeClass = ValviRa.Windows.DataClass.DataAttributeClass;
 namespace DigitalCertificate
 {
     public class CommonClass_DigitalCertificate
@@ -251,10 +252,8 @@ namespace DigitalCertificate
                 certcha = certcha.Replace("-----BEGIN CERTIFICATE-----", "");
                 certcha = certcha.Replace("/r/n", "");
                 certdata.NodeContent = certcha;
-                // The cleaned text is turned into bytes with the system ANSI code page, not
-                // Base64-decoded, so the X509Certificate constructor receives the encoded text
-                // itself.
-                byte[] binaryCert = System.Text.Encoding.Default.GetBytes(certcha);
+                // 按 Base64 解码成证书的 DER 字节
+                byte[] binaryCert = Convert.FromBase64String(certcha);
                 System.Security.Cryptography.X509Certificates.X509Certificate Certs = new System.Security.Cryptography.X509Certificates.X509Certificate(binaryCert);
                 System.Security.Cryptography.X509Certificates.X509Certificate2 Certs2 = new System.Security.Cryptography.X509Certificates.X509Certificate2(Certs);
                 string subjectArray = Certs2.Subject;
