@@ -5,10 +5,9 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Drawing.Printing;
 
-using NORVOBEXElectronicCopy.ReadXMLClass;
-
 using ValviRa.Windows.CommonClass;
 using ValviRa.Windows.DataClass;
+using DataAttributeClass = ValviRa.Windows.DataClass.DataAttributeClass;
 using log4net;
 
 namespace NORVOBEXElectronicCopy
@@ -146,7 +145,7 @@ namespace NORVOBEXElectronicCopy
             {
                 try
                 {
-                    ReadXML_Lic readXML_Lic = new ReadXML_Lic();
+                    ReadXML readXML_Lic = new ReadXML();
                     m_licdata = readXML_Lic.GetLicenseXML(m_licInfo);
                 }
                 catch { }
@@ -242,6 +241,23 @@ namespace NORVOBEXElectronicCopy
             PrintBtn.Visible = false;
             EscBtn.Visible = false;
             panel1.DrawToBitmap(image, new Rectangle(0, 0, width, height));
+            // Mono 的 DrawToBitmap 只画面板本身，各字段标签逐个画到各自的位置
+            if (Type.GetType("Mono.Runtime") != null)
+            {
+                using (Graphics g = Graphics.FromImage(image))
+                {
+                    foreach (Control c in panel1.Controls)
+                    {
+                        if (c.Visible)
+                        {
+                            g.ResetTransform();
+                            g.SetClip(c.Bounds);
+                            g.TranslateTransform(c.Left, c.Top);
+                            InvokePaint(c, new PaintEventArgs(g, new Rectangle(Point.Empty, c.Size)));
+                        }
+                    }
+                }
+            }
             PrintBtn.Visible = true;
             EscBtn.Visible = true;
             return image;
@@ -274,25 +290,25 @@ namespace NORVOBEXElectronicCopy
 
         private void EscBtn_MouseDown(object sender, MouseEventArgs e)
         {
-            Image image = Image.FromFile("img/btnImg/close1.png");
+            Image image = Image.FromFile(ComClass.GetPath("\\img\\btnImg\\close1.png"));
             EscBtn.Image = image;
         }
 
         private void EscBtn_MouseUp(object sender, MouseEventArgs e)
         {
-            Image image = Image.FromFile("img/btnImg/close.png");
+            Image image = Image.FromFile(ComClass.GetPath("\\img\\btnImg\\close.png"));
             EscBtn.Image = image;
         }
 
         private void PrintBtn_MouseDown(object sender, MouseEventArgs e)
         {
-            Image image = Image.FromFile("img/btnImg/print1.png");
+            Image image = Image.FromFile(ComClass.GetPath("\\img\\btnImg\\print1.png"));
             PrintBtn.Image = image;
         }
 
         private void PrintBtn_MouseUp(object sender, MouseEventArgs e)
         {
-            Image image = Image.FromFile("img/btnImg/print.png");
+            Image image = Image.FromFile(ComClass.GetPath("\\img\\btnImg\\print.png"));
             PrintBtn.Image = image;
         }
 
