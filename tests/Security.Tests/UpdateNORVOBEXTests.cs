@@ -95,7 +95,8 @@ namespace Security.Tests
             DownLoadForm form = Run("pkg/ODCSetup.exe", f => { });
             Assert.True(form.DownLoadOk);
             Assert.Equal(package, File.ReadAllBytes(Path.Combine(dir, "ODCSetup.exe")));
-            Assert.Equal(466, form.Controls.Find("pictureBox_proload", true)[0].Width);
+            System.Windows.Forms.Control bar = form.Controls.Find("pictureBox_proload", true)[0];
+            Assert.Equal(bar.MaximumSize.Width, bar.Width);
             Assert.Equal("100%", form.Controls.Find("label_Rate", true)[0].Text);
         }
 
