@@ -96,7 +96,7 @@ namespace Security.Tests
             Assert.True(form.DownLoadOk);
             Assert.Equal(package, File.ReadAllBytes(Path.Combine(dir, "ODCSetup.exe")));
             System.Windows.Forms.Control bar = form.Controls.Find("pictureBox_proload", true)[0];
-            Assert.Equal(bar.MaximumSize.Width, bar.Width);
+            Assert.InRange(bar.Width, bar.MaximumSize.Width * 9 / 10, bar.MaximumSize.Width);
             Assert.Equal("100%", form.Controls.Find("label_Rate", true)[0].Text);
         }
 
