@@ -8,6 +8,8 @@ using System.Runtime.InteropServices;
 using ValviRa.Windows.COM.GDCA;
 using ValviRa.Windows.COM.SZCA;
 using ValviRa.Windows.COM.BJCA;
+using ValviRa.Windows.CommonClass;
+using ValviRa.Windows.MainForm.NORVOBEXUpdate;
 
 namespace ValviRa.Windows.MainForm.ToolbarForm
 {
@@ -244,12 +246,12 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
                 // text.
                 for (int i = 0; i < resultArry.Length; i++)
                 {
-                    if (g_result_Lic.Equals(resultArry[i]))
+                    if (resultArry[i].Equals(g_result_Lic))
                     {
                         result = g_result_Lic;
                     }
                 }
-                if (g_result_Lic.Equals(result))
+                if (result != null)
                 {
                     string BLCode = CommonClass_MainForm.GetBLCode(NORVOBEXType, m_deviceSN);
                     string CCCode = CommonClass_MainForm.GetCCCode(NORVOBEXType, m_deviceSN);
@@ -260,7 +262,7 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
                     {//代码库里有 但是实际执照没有
                         // The copy data looked up by CCCode decides between a generic failure, the
                         // "not an enterprise" notice and the "not yet published" notice.
-                        ReadXMLClass.ReadXML readXml = new ReadXMLClass.ReadXML();
+                        CommonClass.ReadXML readXml = new CommonClass.ReadXML();
                         DataClass.DataAttributeClass.NORVOBEXCopyData data = readXml.GetNORVOBEXCopyXML(CCCode);
                         if (data == null)
                         {
