@@ -1,0 +1,295 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using ValviRa.Windows.COM.NETCA.EnvelopeDecrypt;
+using ValviRa.Windows.MainForm;
+using ValviRa.Windows.MainForm.NORVOBEXUpdate;
+using ValviRa.Windows.MainForm.ToolbarForm;
+using Xunit;
+
+namespace Security.Tests
+{
+    /// <summary>
+    /// 007 主程序：主窗口找 Key、执照下载窗口、更新窗口，以及经 WCF 代理访问执照服务替身
+    /// </summary>
+    public class MainFormTests : IDisposable
+    {
+        private const string NetcaOrg = "91440300MA5D00001A";
+        private const string SzcaOrg = "440301103456789";
+        private readonly string keyDir = Path.Combine(Path.GetTempPath(), "usbkey-" + Guid.NewGuid().ToString("N"));
+
+        /// <summary>USBKEY_DIR 指向插着 key 这把样例 Key 的临时目录，返回该 Key 的目录</summary>
+        private string InsertKey(string key)
+        {
+            string from = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "usbkey", key);
+            string to = Path.Combine(keyDir, key);
+            Directory.CreateDirectory(to);
+            foreach (string f in Directory.GetFiles(from))
+            {
+                File.Copy(f, Path.Combine(to, Path.GetFileName(f)), true);
+            }
+            Environment.SetEnvironmentVariable("USBKEY_DIR", keyDir);
+            return to;
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("USBKEY_DIR", null);
+            EnvelopOpeator.ClearCachePin();
+            if (Directory.Exists(keyDir))
+            {
+                Directory.Delete(keyDir, true);
+            }
+        }
+
+        private static T Find<T>(Control form, string name) where T : Control
+        {
+            return (T)form.Controls.Find(name, true)[0];
+        }
+
+        /// <summary>
+        /// 模态显示 form；每 100 毫秒调用一次 step（返回 true 时不再调用），30 秒后关闭窗口以免测试挂起
+        /// </summary>
+        private static DialogResult Drive(Form form, Func<bool> step)
+        {
+            DateTime deadline = DateTime.Now.AddSeconds(30);
+            bool done = false;
+            using (Timer timer = new Timer())
+            {
+                timer.Interval = 100;
+                timer.Tick += (s, e) =>
+                {
+                    timer.Stop();
+                    if (DateTime.Now > deadline)
+                    {
+                        form.Close();
+                        return;
+                    }
+                    if (!done)
+                    {
+                        done = step();
+                    }
+                    timer.Start();
+                };
+                timer.Start();
+                return form.ShowDialog();
+            }
+        }
+
+        /// <summary>返回一个计时器：每 100 毫秒在打开的 PIN 窗口（VerifyPin）中输入 pin 并确定</summary>
+        private static Timer PinEntry(string pin)
+        {
+            Timer timer = new Timer();
+            timer.Interval = 100;
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form form in Application.OpenForms)
+                {
+                    if (form.GetType().Name == "VerifyPin" && form.Visible)
+                    {
+                        foreach (Control c in form.Controls)
+                        {
+                            if (c is TextBox)
+                            {
+                                c.Text = pin;
+                            }
+                        }
+                        ((Button)form.AcceptButton).PerformClick();
+                        return;
+                    }
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
+        [DllImport("libc")]
+        private static extern int dup(int fd);
+        [DllImport("libc")]
+        private static extern int dup2(int fd, int fd2);
+        [DllImport("libc", CharSet = CharSet.Ansi)]
+        private static extern int open(string path, int flags, int mode);
+        [DllImport("libc")]
+        private static extern int close(int fd);
+
+        /// <summary>运行 action，返回其间写到标准错误的文字（user32 替身的 MessageBox 写在那里）</summary>
+        private static string StandardError(Action action)
+        {
+            string file = Path.GetTempFileName();
+            int saved = dup(2);
+            int fd = open(file, 1 | 0x200, 0x180);
+            dup2(fd, 2);
+            close(fd);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                dup2(saved, 2);
+                close(saved);
+            }
+            string text = File.ReadAllText(file);
+            File.Delete(file);
+            return text;
+        }
+
+        [Fact]
+        public void MainWindow_LooksForTheKeyAgainOnDeviceChange()
+        {
+            string key = InsertKey("GDCA-20000002");
+            using (FormMain frm = new FormMain())
+            {
+                frm.Show();
+                Label label_Key = Find<Label>(frm, "label_Key");
+                Assert.Contains("GDCA", label_Key.Text);
+                Assert.Contains("广州市示例贸易有限公司天河分公司", Find<Label>(frm, "label_Org").Text);
+
+                Directory.Delete(key, true);
+                SendDeviceChange(frm, 0x8004);
+                Assert.Contains("未检测到USBKey", label_Key.Text);
+                Assert.False(Find<Button>(frm, "button_Download").Enabled);
+
+                InsertKey("GDCA-20000002");
+                SendDeviceChange(frm, 0x8000);
+                Assert.Contains("GDCA", label_Key.Text);
+                frm.Close();
+            }
+        }
+
+        /// <summary>经窗口系统把 WM_DEVICECHANGE 发给窗口</summary>
+        private static void SendDeviceChange(Form form, int wParam)
+        {
+            Type xplatUI = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI");
+            Type msg = typeof(Control).Assembly.GetType("System.Windows.Forms.Msg");
+            MethodInfo send = xplatUI.GetMethod("SendMessage", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public,
+                null, new Type[] { typeof(IntPtr), msg, typeof(IntPtr), typeof(IntPtr) }, null);
+            send.Invoke(null, new object[] { form.Handle, Enum.ToObject(msg, 0x0219), new IntPtr(wParam), IntPtr.Zero });
+        }
+
+        [Fact]
+        public void Download_RefusesAWrongPinThenWritesTheServersLicence()
+        {
+            string key = InsertKey("NETCA-10000001");
+            using (NorvobexServer server = new NorvobexServer())
+            using (UiHelper ui = new UiHelper())
+            using (LicDownloadProcess frm = new LicDownloadProcess("NETCA", "10000001"))
+            {
+                server.PointAt(typeof(LicAndCopyUpdate), "norvobexService");
+                string before = File.ReadAllText(Path.Combine(key, "licence.xml"));
+                string afterWrongPin = null;
+                TextBox textBox_Pin = Find<TextBox>(frm, "textBox_Pin");
+                DialogResult result = Drive(frm, () =>
+                {
+                    if (!textBox_Pin.Visible)
+                    {
+                        return false;
+                    }
+                    textBox_Pin.Text = "000000";
+                    Find<Button>(frm, "button_download").PerformClick();
+                    afterWrongPin = File.ReadAllText(Path.Combine(key, "licence.xml"));
+                    textBox_Pin.Text = File.ReadAllText(Path.Combine(key, "pin")).Trim();
+                    Find<Button>(frm, "button_download").PerformClick();
+                    return true;
+                });
+
+                Assert.Equal(DialogResult.OK, result);
+                Assert.Equal(before, afterWrongPin);
+                Assert.Contains(ui.Texts, t => t.StartsWith("密码错误"));
+                Assert.Contains("电子营业执照下载成功！", ui.Texts);
+                string serverLicence = File.ReadAllText(Path.Combine(server.OrgDir(NetcaOrg), "licence.xml")).TrimEnd();
+                Assert.Equal(serverLicence, File.ReadAllText(Path.Combine(key, "licence.xml")).TrimEnd());
+            }
+        }
+
+        [Fact]
+        public void Download_ServerNotRunningSaysTheRemoteServiceFailed()
+        {
+            InsertKey("SZCA-30000003");
+            NorvobexServer.PointAt(typeof(LicAndCopyUpdate), "norvobexService", NorvobexServer.ClosedUrl());
+            DialogResult result = DialogResult.None;
+            string errors = StandardError(() =>
+            {
+                using (LicDownloadProcess frm = new LicDownloadProcess("SZCA", ""))
+                {
+                    result = Drive(frm, () => false);
+                }
+            });
+            Assert.Equal(DialogResult.Retry, result);
+            Assert.Contains("远程服务链接失败，请查看网络是否正常连接", errors);
+        }
+
+        [Fact]
+        public void Download_NonEnterpriseWithoutLicenceIsToldItHasNone()
+        {
+            InsertKey("BJCA-40000004");
+            using (NorvobexServer server = new NorvobexServer())
+            {
+                server.PointAt(typeof(LicAndCopyUpdate), "norvobexService");
+                string errors = StandardError(() =>
+                {
+                    using (LicDownloadProcess frm = new LicDownloadProcess("BJCA", ""))
+                    {
+                        Drive(frm, () => false);
+                    }
+                });
+                Assert.Contains("非企业（个体工商户），无此证照。", errors);
+            }
+        }
+
+        [Fact]
+        public void UpdateWindow_BringsTheKeyUpToDateThenNeedsNoUpdate()
+        {
+            string key = InsertKey("NETCA-10000001");
+            using (NorvobexServer server = new NorvobexServer())
+            using (UpdateShow frm = new UpdateShow("NETCA", "10000001"))
+            {
+                server.PointAt(typeof(LicAndCopyUpdate), "norvobexService");
+                Label label_Lic = Find<Label>(frm, "label_Lic");
+                Button button_Update = Find<Button>(frm, "button_Update");
+                string firstRun = null;
+                using (Timer pinEntry = PinEntry(File.ReadAllText(Path.Combine(key, "pin")).Trim()))
+                {
+                    Drive(frm, () =>
+                    {
+                        button_Update.PerformClick();
+                        firstRun = label_Lic.Text;
+                        button_Update.PerformClick();
+                        frm.Close();
+                        return true;
+                    });
+                }
+
+                Assert.Equal("电子营业执照：更新成功！", firstRun);
+                string serverLicence = File.ReadAllText(Path.Combine(server.OrgDir(NetcaOrg), "licence.xml")).TrimEnd();
+                Assert.Equal(serverLicence, File.ReadAllText(Path.Combine(key, "licence.xml")).TrimEnd());
+                Assert.Equal("电子营业执照：无需更新营业执照信息", label_Lic.Text);
+            }
+        }
+
+        [Fact]
+        public void LicAndCopyUpdate_GetsASealedLicenceTheServiceTextsOrNull()
+        {
+            string key = InsertKey("SZCA-30000003");
+            using (NorvobexServer server = new NorvobexServer())
+            {
+                server.PointAt(typeof(LicAndCopyUpdate), "norvobexService");
+                string licence = File.ReadAllText(Path.Combine(server.OrgDir(SzcaOrg), "licence.xml"));
+                string sealedLicence = LicAndCopyUpdate.DownloadLic_SZCA();
+                Assert.False(string.IsNullOrEmpty(sealedLicence));
+                Assert.DoesNotContain("BusinessLicence", sealedLicence);
+
+                File.Copy(Path.Combine(server.OrgDir(SzcaOrg), "licence.xml"), Path.Combine(key, "licence.xml"), true);
+                Assert.Equal("无需更新营业执照信息", LicAndCopyUpdate.GetLicUpdate_SZCA());
+                File.Delete(Path.Combine(server.OrgDir(SzcaOrg), "licence.xml"));
+                Assert.Equal("未获取到执照信息.", LicAndCopyUpdate.GetLicUpdate_SZCA());
+                Directory.Delete(server.OrgDir(SzcaOrg), true);
+                Assert.Equal("代码库中未获取到该机构信息", LicAndCopyUpdate.GetLicUpdate_SZCA());
+            }
+            NorvobexServer.PointAt(typeof(LicAndCopyUpdate), "norvobexService", NorvobexServer.ClosedUrl());
+            Assert.Null(LicAndCopyUpdate.GetLicUpdate_SZCA());
+        }
+    }
+}
