@@ -77,14 +77,10 @@ namespace Security.Tests
                 urlProp.SetValue(client, url, null);
                 return;
             }
-            // 不读配置，按 basicHttpBinding 和地址新建：Mono 下 ASMX 代理建过之后配置中的终结点读不到
-            Assembly serviceModel = client.GetType().BaseType.Assembly;
-            Type bindingType = serviceModel.GetType("System.ServiceModel.Channels.Binding");
-            Type addressType = serviceModel.GetType("System.ServiceModel.EndpointAddress");
-            object fresh = System.Runtime.Serialization.FormatterServices.GetUninitializedObject(client.GetType());
-            client.GetType().BaseType.GetConstructor(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public, null,
-                new Type[] { bindingType, addressType }, null).Invoke(fresh, new object[] {
-                Activator.CreateInstance(serviceModel.GetType("System.ServiceModel.BasicHttpBinding")), Activator.CreateInstance(addressType, url) });
+            object fresh = Activator.CreateInstance(client.GetType(), "ServiceSoap");
+            object freshEndpoint = fresh.GetType().GetProperty("Endpoint").GetValue(fresh, null);
+            Type addressType = freshEndpoint.GetType().Assembly.GetType("System.ServiceModel.EndpointAddress");
+            freshEndpoint.GetType().GetProperty("Address").SetValue(freshEndpoint, Activator.CreateInstance(addressType, url), null);
             fi.SetValue(null, fresh);
         }
 
