@@ -2,6 +2,8 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using ValviRa.Windows.CommonClass;
+using ValviRa.Windows.COM.BJCA;
+using ValviRa.Windows.COM.SZCA;
 using ValviRa.Windows.COM.NETCA.EnvelopeDecrypt;
 using ValviRa.Windows.MainForm.ToolbarForm;
 
@@ -23,6 +25,8 @@ namespace ValviRa.Windows.MainForm.NORVOBEXUpdate
 
         private Label label_Lic;
         private Label label_Copy;
+        private Label label_Pin;
+        private TextBox textBox_Pin;
         private Button button_Update;
         private Button button_Close;
 
@@ -31,11 +35,18 @@ namespace ValviRa.Windows.MainForm.NORVOBEXUpdate
             odctype = type;
             m_deviceSN = deviceSN;
             InitializeComponent();
+            // NETCA、GDCA 写入时由各自的 PIN 窗口验证；SZCA、BJCA 在本窗口输入 PIN
+            label_Pin.Visible = textBox_Pin.Visible = (type == "SZCA" || type == "BJCA");
         }
 
         #region 更新
         private void button_Update_Click(object sender, EventArgs e)
         {
+            if (textBox_Pin.Visible && !(odctype == "SZCA" ? SZCA_Com.VerifyPin(textBox_Pin.Text) : BJCA_COM.VerifyPin(textBox_Pin.Text)))
+            {
+                MessageBox.Show("PIN码错误，请重新输入！", "提示", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
             button_Update.Enabled = false;
             label_Lic.Text = "电子营业执照：" + UpdateOne(true);
             label_Copy.Text = "组织机构代码副本：" + UpdateOne(false);
@@ -119,6 +130,8 @@ namespace ValviRa.Windows.MainForm.NORVOBEXUpdate
         {
             this.label_Lic = new Label();
             this.label_Copy = new Label();
+            this.label_Pin = new Label();
+            this.textBox_Pin = new TextBox();
             this.button_Update = new Button();
             this.button_Close = new Button();
             this.SuspendLayout();
@@ -143,10 +156,26 @@ namespace ValviRa.Windows.MainForm.NORVOBEXUpdate
             this.label_Copy.Name = "label_Copy";
             this.label_Copy.Text = "组织机构代码副本：";
             // 
+            // label_Pin
+            // 
+            this.label_Pin.AutoSize = true;
+            this.label_Pin.Font = font;
+            this.label_Pin.ForeColor = blue;
+            this.label_Pin.Location = new Point(30, 110);
+            this.label_Pin.Name = "label_Pin";
+            this.label_Pin.Text = "请输入PIN码：";
+            // 
+            // textBox_Pin
+            // 
+            this.textBox_Pin.Location = new Point(150, 110);
+            this.textBox_Pin.Name = "textBox_Pin";
+            this.textBox_Pin.Size = new Size(160, 25);
+            this.textBox_Pin.UseSystemPasswordChar = true;
+            // 
             // button_Update
             // 
             this.button_Update.Font = font;
-            this.button_Update.Location = new Point(130, 130);
+            this.button_Update.Location = new Point(130, 160);
             this.button_Update.Name = "button_Update";
             this.button_Update.Size = new Size(100, 36);
             this.button_Update.Text = "更    新";
@@ -155,7 +184,7 @@ namespace ValviRa.Windows.MainForm.NORVOBEXUpdate
             // button_Close
             // 
             this.button_Close.Font = font;
-            this.button_Close.Location = new Point(250, 130);
+            this.button_Close.Location = new Point(250, 160);
             this.button_Close.Name = "button_Close";
             this.button_Close.Size = new Size(100, 36);
             this.button_Close.Text = "关    闭";
@@ -164,9 +193,11 @@ namespace ValviRa.Windows.MainForm.NORVOBEXUpdate
             // UpdateShow
             // 
             this.BackColor = Color.White;
-            this.ClientSize = new Size(480, 200);
+            this.ClientSize = new Size(520, 220);
             this.Controls.Add(this.label_Lic);
             this.Controls.Add(this.label_Copy);
+            this.Controls.Add(this.label_Pin);
+            this.Controls.Add(this.textBox_Pin);
             this.Controls.Add(this.button_Update);
             this.Controls.Add(this.button_Close);
             this.FormBorderStyle = FormBorderStyle.FixedDialog;
