@@ -297,7 +297,6 @@ namespace Security.Tests
             using (NorvobexServer server = new NorvobexServer())
             {
                 server.PointAt(typeof(LicAndCopyUpdate), "norvobexService");
-                string licence = File.ReadAllText(Path.Combine(server.OrgDir(SzcaOrg), "licence.xml"));
                 string sealedLicence = LicAndCopyUpdate.DownloadLic_SZCA();
                 Assert.False(string.IsNullOrEmpty(sealedLicence));
                 Assert.DoesNotContain("BusinessLicence", sealedLicence);

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Threading;
 using System.Windows.Forms;
 using ValviRa.Windows.CommonClass;
 using ValviRa.Windows.COM.BJCA;
@@ -83,7 +84,24 @@ namespace ValviRa.Windows.MainForm.NORVOBEXUpdate
             }
         }
 
+        /// <summary>
+        /// 服务调用不带窗口的同步上下文：Mono 的 HTTP 请求会把完成回调送回正被本调用阻塞的窗口线程
+        /// </summary>
         private string GetUpdate(bool isLic)
+        {
+            SynchronizationContext context = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(null);
+            try
+            {
+                return GetUpdateFromService(isLic);
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(context);
+            }
+        }
+
+        private string GetUpdateFromService(bool isLic)
         {
             switch (odctype)
             {
