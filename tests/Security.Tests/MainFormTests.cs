@@ -243,15 +243,27 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void Download_NonEnterpriseWithoutLicenceIsToldItHasNone()
+        public void Download_WithoutLicenceIsToldWhyByOrganisationType()
         {
-            InsertKey("BJCA-40000004");
+            string bjcaKey = InsertKey("BJCA-40000004");
             using (NorvobexServer server = new NorvobexServer())
             {
                 server.PointAt(typeof(LicAndCopyUpdate), "norvobexService");
                 string errors = StandardError(() =>
                 {
                     using (LicDownloadProcess frm = new LicDownloadProcess("BJCA", ""))
+                    {
+                        Drive(frm, () => false);
+                    }
+                });
+                Assert.Contains("暂无您的电子执照信息，请先在商事登记公示平台查询到后再更新。", errors);
+
+                Directory.Delete(bjcaKey, true);
+                InsertKey("SZCA-30000003");
+                File.Delete(Path.Combine(server.OrgDir(SzcaOrg), "licence.xml"));
+                errors = StandardError(() =>
+                {
+                    using (LicDownloadProcess frm = new LicDownloadProcess("SZCA", ""))
                     {
                         Drive(frm, () => false);
                     }
