@@ -15,12 +15,6 @@ namespace ValviRa.Windows.MainForm.NORVOBEXUpdate
     /// </summary>
     public class UpdateShow : Form
     {
-        /// <summary>
-        /// 服务在没有数据可写时返回的信息
-        /// </summary>
-        private static readonly string[] resultArry = new string[10] {"接口发生异常","请输入正确的CALX参数","加密证书有误",
-            "不是有效的加密证书","验签失败","代码库中未获取到该机构信息","未获取到执照信息.","无需更新营业执照信息","无需更新组织机构代码副本","获取签名失败"};
-
         public string odctype = "";
         public string m_deviceSN = "";
 
@@ -71,7 +65,7 @@ namespace ValviRa.Windows.MainForm.NORVOBEXUpdate
                 {
                     return "更新返回信息有误，请联系客服稍后再试！";
                 }
-                if (Array.IndexOf(resultArry, result) >= 0)
+                if (Array.IndexOf(LicDownloadProcess.resultArry, result) >= 0)
                 {
                     return result;
                 }

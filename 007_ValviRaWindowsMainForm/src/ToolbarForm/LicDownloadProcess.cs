@@ -208,6 +208,12 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
             t_download.Start();
         }
 
+        /// <summary>
+        /// 服务在没有数据可写时返回的信息
+        /// </summary>
+        internal static readonly string[] resultArry = new string[10] {"接口发生异常","请输入正确的CALX参数","加密证书有误",
+                                                          "不是有效的加密证书","验签失败","代码库中未获取到该机构信息","未获取到执照信息.","无需更新营业执照信息","无需更新组织机构代码副本","获取签名失败"};
+
         #region 控件相关方法
         /// <summary>
         /// 一键更新执照信息
@@ -217,8 +223,6 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
         private bool DownLoadLicInfo(string NORVOBEXType)
         {
             bool bValue = false;            
-            string[] resultArry = new string[10] {"接口发生异常","请输入正确的CALX参数","加密证书有误",
-                                                                  "不是有效的加密证书","验签失败","代码库中未获取到该机构信息","未获取到执照信息.","无需更新营业执照信息","无需更新组织机构代码副本","获取签名失败"};           
             try
             {
                 string result = null;
