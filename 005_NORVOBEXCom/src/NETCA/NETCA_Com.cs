@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Security.Cryptography.X509Certificates;
 using System.Runtime.InteropServices;
 using ValviRa.Windows.COM.NETCA.RegCACerts;
+using ValviRa.Windows.CommonClass.JudgeEncryptCert;
 
 namespace NORVOBEXCom.NETCA
 {
@@ -92,9 +92,7 @@ namespace NORVOBEXCom.NETCA
                 foreach (string cert in certs)
                 {
                     byte[] encoded = Convert.FromBase64String(cert);
-                    X509Certificate2 x509 = new X509Certificate2(encoded);
-                    X509KeyUsageExtension keyUsage = x509.Extensions["2.5.29.15"] as X509KeyUsageExtension;
-                    bool isSign = keyUsage != null && (keyUsage.KeyUsages & X509KeyUsageFlags.DigitalSignature) != 0;
+                    bool isSign = !JudgeCert.isEncryptCert(cert);
                     IntPtr pbEncoded = Marshal.AllocHGlobal(encoded.Length);
                     Marshal.Copy(encoded, 0, pbEncoded, encoded.Length);
                     (isSign ? signCerts : encryptCerts).Add(Interop.CertCreateCertificateContext(X509_ASN_ENCODING, pbEncoded, encoded.Length));
