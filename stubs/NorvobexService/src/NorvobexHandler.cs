@@ -8,6 +8,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Xml;
 using UsbKeyStubs;
+using ValviRa.Windows.CommonClass.JudgeEncryptCert;
 
 namespace NorvobexService
 {
@@ -48,7 +49,7 @@ namespace NorvobexService
             {
                 return string.IsNullOrWhiteSpace(encCert) ? "不是有效的加密证书" : "加密证书有误";
             }
-            if (!IsEncryptCert(cert))
+            if (!JudgeCert.isEncryptCert(encCert))
             {
                 return "不是有效的加密证书";
             }
@@ -115,24 +116,6 @@ namespace NorvobexService
             {
                 return null;
             }
-        }
-
-        /// <summary>
-        /// 密钥用法含 keyEncipherment 或 dataEncipherment、不含签名用法的是加密证书
-        /// </summary>
-        private static bool IsEncryptCert(X509Certificate2 cert)
-        {
-            foreach (X509Extension ext in cert.Extensions)
-            {
-                X509KeyUsageExtension usage = ext as X509KeyUsageExtension;
-                if (usage != null)
-                {
-                    X509KeyUsageFlags flags = usage.KeyUsages;
-                    return (flags & (X509KeyUsageFlags.KeyEncipherment | X509KeyUsageFlags.DataEncipherment)) != 0
-                        && (flags & (X509KeyUsageFlags.DigitalSignature | X509KeyUsageFlags.NonRepudiation)) == 0;
-                }
-            }
-            return false;
         }
 
         /// <summary>
