@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using System.Windows.Forms;
+using ValviRa.Windows.COM.NETCA.ChangePin;
 using ValviRa.Windows.COM.NETCA.RegCACerts;
 
 namespace ValviRa.Windows.COM.NETCA
@@ -10,10 +11,6 @@ namespace ValviRa.Windows.COM.NETCA
     /// </summary>
     public static class NetaUSBKeyManager
     {
-        /// <summary>口令错误时中间件的返回值</summary>
-        private const int NETCA_PKI_PWD_ERROR = -5;
-        private const int NETCA_PKI_USER_PWD = 1;
-
         /// <summary>
         /// 设备序列号，取不到时为空串
         /// </summary>
@@ -65,14 +62,14 @@ namespace ValviRa.Windows.COM.NETCA
         internal static bool verifyPin(IntPtr hDevice, string pin, bool showError)
         {
             int retry;
-            int ret = Interop.NetcaPKICryptoVerifyPwd(hDevice, NETCA_PKI_USER_PWD, Encoding.ASCII.GetBytes(pin ?? ""), out retry);
+            int ret = Interop.NetcaPKICryptoVerifyPwd(hDevice, NetcaChangePin.NETCA_PKI_USER_PWD, Encoding.ASCII.GetBytes(pin ?? ""), out retry);
             if (ret == 1)
             {
                 return true;
             }
             if (showError)
             {
-                if (ret != NETCA_PKI_PWD_ERROR)
+                if (ret != NetcaChangePin.NETCA_PKI_PWD_ERROR)
                 {
                     MessageBox.Show("验证密码失败！", "提示");
                 }
