@@ -13,8 +13,6 @@ namespace NORVOBEXCom.NETCA
     /// </summary>
     public class NETCA_Com
     {
-        private const int X509_ASN_ENCODING = 0x00000001;
-
         /// <summary>
         /// 把 Key 中的证书导入证书存储
         /// </summary>
@@ -95,7 +93,7 @@ namespace NORVOBEXCom.NETCA
                     bool isSign = !JudgeCert.isEncryptCert(cert);
                     IntPtr pbEncoded = Marshal.AllocHGlobal(encoded.Length);
                     Marshal.Copy(encoded, 0, pbEncoded, encoded.Length);
-                    (isSign ? signCerts : encryptCerts).Add(Interop.CertCreateCertificateContext(X509_ASN_ENCODING, pbEncoded, encoded.Length));
+                    (isSign ? signCerts : encryptCerts).Add(Interop.CertCreateCertificateContext(EnvelopeDecrypt.NetcaDefine.X509_ASN_ENCODING, pbEncoded, encoded.Length));
                     Marshal.FreeHGlobal(pbEncoded);
                 }
             }

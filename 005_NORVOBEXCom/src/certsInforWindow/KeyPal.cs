@@ -4,6 +4,7 @@ using System.Runtime.InteropServices;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Windows.Forms;
+using NORVOBEXCom.NETCA.EnvelopeDecrypt;
 
 namespace NORVOBEXCom.certsInforWindow
 {
@@ -14,9 +15,6 @@ namespace NORVOBEXCom.certsInforWindow
     /// </summary>
     public static class KeyPal
     {
-        private const int X509_ASN_ENCODING = 0x00000001;
-        private const int PKCS_7_ASN_ENCODING = 0x00010000;
-
         /// <summary>
         /// 显示证书句柄所指证书的详细信息。句柄是证书上下文（CERT_CONTEXT），
         /// 或运行时 X509Certificate.Handle 给出的本机证书句柄
@@ -109,7 +107,7 @@ namespace NORVOBEXCom.certsInforWindow
                 return null;
             }
             int encodingType = Marshal.ReadInt32(hCert);
-            if (encodingType == X509_ASN_ENCODING || encodingType == (X509_ASN_ENCODING | PKCS_7_ASN_ENCODING))
+            if (encodingType == NetcaDefine.X509_ASN_ENCODING || encodingType == (NetcaDefine.X509_ASN_ENCODING | NetcaDefine.PKCS_7_ASN_ENCODING))
             {
                 // 证书上下文（与 PCCERT_CONTEXT 同为 Pack = 1）：编码类型、编码数据指针、编码长度
                 IntPtr pbEncoded = Marshal.ReadIntPtr(hCert, 4);
