@@ -38,14 +38,28 @@ namespace Security.Tests
                 {
                     continue;
                 }
-                Directory.CreateDirectory(Path.Combine(Dir, name));
-                foreach (string file in Directory.GetFiles(key))
-                {
-                    File.Copy(file, Path.Combine(Dir, name, Path.GetFileName(file)));
-                }
+                Insert(name);
             }
             Directory.CreateDirectory(Dir);
             Environment.SetEnvironmentVariable("USBKEY_DIR", Dir);
+        }
+
+        /// <summary>An empty key folder: no key is in until Insert.</summary>
+        public static SampleKeys Empty()
+        {
+            return new SampleKeys("");
+        }
+
+        /// <summary>Inserts (or puts back) the sample key of that folder name; returns its folder.</summary>
+        public string Insert(string name)
+        {
+            string to = Path.Combine(Dir, name);
+            Directory.CreateDirectory(to);
+            foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "usbkey", name)))
+            {
+                File.Copy(file, Path.Combine(to, Path.GetFileName(file)), true);
+            }
+            return to;
         }
 
         public string Key(string vendor)

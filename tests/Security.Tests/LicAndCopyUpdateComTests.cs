@@ -13,36 +13,18 @@ namespace Security.Tests
     {
         private const string NetcaOrg = "91440300MA5D00001A";
         private const string SzcaOrg = "440301103456789";
-        private readonly string keyDir = Path.Combine(Path.GetTempPath(), "usbkey-" + Guid.NewGuid().ToString("N"));
-
-        /// <summary>USBKEY_DIR 指向只插着 key 这一把样例 Key 的临时目录，返回该 Key 的目录</summary>
-        private string InsertKey(string key)
-        {
-            string from = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "usbkey", key);
-            string to = Path.Combine(keyDir, key);
-            Directory.CreateDirectory(to);
-            foreach (string f in Directory.GetFiles(from))
-            {
-                File.Copy(f, Path.Combine(to, Path.GetFileName(f)));
-            }
-            Environment.SetEnvironmentVariable("USBKEY_DIR", keyDir);
-            return to;
-        }
+        private readonly SampleKeys keys = SampleKeys.Empty();
 
         public void Dispose()
         {
-            Environment.SetEnvironmentVariable("USBKEY_DIR", null);
+            keys.Dispose();
             EnvelopOpeator.ClearCachePin();
-            if (Directory.Exists(keyDir))
-            {
-                Directory.Delete(keyDir, true);
-            }
         }
 
         [Fact]
         public void NetcaLicenceUpdate_WritesTheServersNewerLicenceToTheKey()
         {
-            string key = InsertKey("NETCA-10000001");
+            string key = keys.Insert("NETCA-10000001");
             using (NorvobexServer server = new NorvobexServer())
             {
                 server.PointAt(typeof(LicAndCopyUpdate_COM), "norvobexService");
@@ -59,7 +41,7 @@ namespace Security.Tests
         [Fact]
         public void LicenceUpdate_UnknownOrganisationIsReported()
         {
-            InsertKey("NETCA-10000001");
+            keys.Insert("NETCA-10000001");
             using (NorvobexServer server = new NorvobexServer())
             {
                 server.PointAt(typeof(LicAndCopyUpdate_COM), "norvobexService");
@@ -71,7 +53,7 @@ namespace Security.Tests
         [Fact]
         public void LicenceUpdate_OrganisationWithoutLicenceIsReported()
         {
-            InsertKey("SZCA-30000003");
+            keys.Insert("SZCA-30000003");
             using (NorvobexServer server = new NorvobexServer())
             {
                 server.PointAt(typeof(LicAndCopyUpdate_COM), "norvobexService");
@@ -83,7 +65,7 @@ namespace Security.Tests
         [Fact]
         public void SzcaLicenceUpdate_KeyWithTheCurrentLicenceNeedsNoUpdate()
         {
-            string key = InsertKey("SZCA-30000003");
+            string key = keys.Insert("SZCA-30000003");
             using (NorvobexServer server = new NorvobexServer())
             {
                 server.PointAt(typeof(LicAndCopyUpdate_COM), "norvobexService");
@@ -95,7 +77,7 @@ namespace Security.Tests
         [Fact]
         public void LicenceUpdate_ServerNotRunningGivesNullAndAMessage()
         {
-            InsertKey("SZCA-30000003");
+            keys.Insert("SZCA-30000003");
             NorvobexServer.PointAt(typeof(LicAndCopyUpdate_COM), "norvobexService", NorvobexServer.ClosedUrl());
             using (UiHelper ui = new UiHelper())
             {

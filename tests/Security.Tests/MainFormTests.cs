@@ -18,7 +18,7 @@ namespace Security.Tests
     {
         private const string NetcaOrg = "91440300MA5D00001A";
         private const string SzcaOrg = "440301103456789";
-        private readonly string keyDir = Path.Combine(Path.GetTempPath(), "usbkey-" + Guid.NewGuid().ToString("N"));
+        private readonly SampleKeys keys = SampleKeys.Empty();
 
         public MainFormTests()
         {
@@ -41,28 +41,10 @@ namespace Security.Tests
             }
         }
 
-        /// <summary>USBKEY_DIR 指向插着 key 这把样例 Key 的临时目录，返回该 Key 的目录</summary>
-        private string InsertKey(string key)
-        {
-            string from = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "usbkey", key);
-            string to = Path.Combine(keyDir, key);
-            Directory.CreateDirectory(to);
-            foreach (string f in Directory.GetFiles(from))
-            {
-                File.Copy(f, Path.Combine(to, Path.GetFileName(f)), true);
-            }
-            Environment.SetEnvironmentVariable("USBKEY_DIR", keyDir);
-            return to;
-        }
-
         public void Dispose()
         {
-            Environment.SetEnvironmentVariable("USBKEY_DIR", null);
+            keys.Dispose();
             EnvelopOpeator.ClearCachePin();
-            if (Directory.Exists(keyDir))
-            {
-                Directory.Delete(keyDir, true);
-            }
         }
 
         private static T Find<T>(Control form, string name) where T : Control
@@ -160,7 +142,7 @@ namespace Security.Tests
         [Fact]
         public void MainWindow_LooksForTheKeyAgainOnDeviceChange()
         {
-            string key = InsertKey("GDCA-20000002");
+            string key = keys.Insert("GDCA-20000002");
             using (FormMain frm = new FormMain())
             {
                 frm.Show();
@@ -173,7 +155,7 @@ namespace Security.Tests
                 Assert.Contains("未检测到USBKey", label_Key.Text);
                 Assert.False(Find<Button>(frm, "button_Download").Enabled);
 
-                InsertKey("GDCA-20000002");
+                keys.Insert("GDCA-20000002");
                 SendDeviceChange(frm, 0x8000);
                 Assert.Contains("GDCA", label_Key.Text);
                 frm.Close();
@@ -193,7 +175,7 @@ namespace Security.Tests
         [Fact]
         public void Download_RefusesAWrongPinThenWritesTheServersLicence()
         {
-            string key = InsertKey("NETCA-10000001");
+            string key = keys.Insert("NETCA-10000001");
             using (NorvobexServer server = new NorvobexServer())
             using (UiHelper ui = new UiHelper())
             using (LicDownloadProcess frm = new LicDownloadProcess("NETCA", "10000001"))
@@ -228,7 +210,7 @@ namespace Security.Tests
         [Fact]
         public void Download_ServerNotRunningSaysTheRemoteServiceFailed()
         {
-            InsertKey("SZCA-30000003");
+            keys.Insert("SZCA-30000003");
             NorvobexServer.PointAt(typeof(LicAndCopyUpdate), "norvobexService", NorvobexServer.ClosedUrl());
             DialogResult result = DialogResult.None;
             string errors = StandardError(() =>
@@ -245,7 +227,7 @@ namespace Security.Tests
         [Fact]
         public void Download_WithoutLicenceIsToldWhyByOrganisationType()
         {
-            string bjcaKey = InsertKey("BJCA-40000004");
+            string bjcaKey = keys.Insert("BJCA-40000004");
             using (NorvobexServer server = new NorvobexServer())
             {
                 server.PointAt(typeof(LicAndCopyUpdate), "norvobexService");
@@ -259,7 +241,7 @@ namespace Security.Tests
                 Assert.Contains("暂无您的电子执照信息，请先在商事登记公示平台查询到后再更新。", errors);
 
                 Directory.Delete(bjcaKey, true);
-                InsertKey("SZCA-30000003");
+                keys.Insert("SZCA-30000003");
                 File.Delete(Path.Combine(server.OrgDir(SzcaOrg), "licence.xml"));
                 errors = StandardError(() =>
                 {
@@ -275,7 +257,7 @@ namespace Security.Tests
         [Fact]
         public void UpdateWindow_BringsTheKeyUpToDateThenNeedsNoUpdate()
         {
-            string key = InsertKey("NETCA-10000001");
+            string key = keys.Insert("NETCA-10000001");
             using (NorvobexServer server = new NorvobexServer())
             using (UpdateShow frm = new UpdateShow("NETCA", "10000001"))
             {
@@ -305,7 +287,7 @@ namespace Security.Tests
         [Fact]
         public void LicAndCopyUpdate_GetsASealedLicenceTheServiceTextsOrNull()
         {
-            string key = InsertKey("SZCA-30000003");
+            string key = keys.Insert("SZCA-30000003");
             using (NorvobexServer server = new NorvobexServer())
             {
                 server.PointAt(typeof(LicAndCopyUpdate), "norvobexService");

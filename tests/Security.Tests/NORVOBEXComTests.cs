@@ -13,27 +13,13 @@ namespace Security.Tests
     /// </summary>
     public class NORVOBEXComTests : IDisposable
     {
-        private readonly string keyDir = Path.Combine(Path.GetTempPath(), "norvobex-" + Guid.NewGuid().ToString("N"));
-        private readonly string oldKeyDir = Environment.GetEnvironmentVariable("USBKEY_DIR");
+        private readonly SampleKeys keys = SampleKeys.Empty();
         private readonly UiHelper ui = new UiHelper();
-
-        private string InsertKey(string name)
-        {
-            string dir = Path.Combine(keyDir, name);
-            Directory.CreateDirectory(dir);
-            foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "usbkey", name)))
-            {
-                File.Copy(file, Path.Combine(dir, Path.GetFileName(file)));
-            }
-            Environment.SetEnvironmentVariable("USBKEY_DIR", keyDir);
-            return dir;
-        }
 
         public void Dispose()
         {
             ui.Dispose();
-            Environment.SetEnvironmentVariable("USBKEY_DIR", oldKeyDir);
-            Directory.Delete(keyDir, true);
+            keys.Dispose();
         }
 
         /// <summary>
@@ -80,7 +66,7 @@ namespace Security.Tests
         [Fact]
         public void SZCAKey_GivesLicenceAndOrgCodeWithOriginalData()
         {
-            InsertKey("SZCA-30000003");
+            keys.Insert("SZCA-30000003");
             NORVOBEXClient_Interface client = new NORVOBEXClient_COM();
             Assert.Equal("SZCA", client.GetNORVOBEXType());
             string licence = client.GetBLCode();
@@ -92,7 +78,7 @@ namespace Security.Tests
         [Fact]
         public void NETCAKey_CopiesAreDrawnOnFreshTemplates()
         {
-            InsertKey("NETCA-10000001");
+            keys.Insert("NETCA-10000001");
             NORVOBEXClient_Interface client = new NORVOBEXClient_COM();
             Image lic = client.getLicImageCopy();
             Assert.Equal(new Size(1169, 827), lic.Size);
@@ -104,7 +90,7 @@ namespace Security.Tests
         [Fact]
         public void KeyWithoutLicenceOrOrgCode_ShowsMessagesInsteadOfCrashing()
         {
-            string dir = InsertKey("NETCA-10000001");
+            string dir = keys.Insert("NETCA-10000001");
             File.Delete(Path.Combine(dir, "licence.xml"));
             File.Delete(Path.Combine(dir, "orgcode.txt"));
             NORVOBEXClient_Interface client = new NORVOBEXClient_COM();
@@ -116,7 +102,7 @@ namespace Security.Tests
         [Fact]
         public void NETCAKey_SignAndEncryptCertDetailsShowTheRightCertificates()
         {
-            InsertKey("NETCA-10000001");
+            keys.Insert("NETCA-10000001");
             NORVOBEXClient_Interface client = new NORVOBEXClient_COM();
             List<string> sign = CloseForms(client.GetSignCertDetailInfor);
             List<string> enc = CloseForms(client.GetEncryptCertDetailInfor);
@@ -127,7 +113,7 @@ namespace Security.Tests
         [Fact]
         public void GDCAKey_ChangePinFormRewritesThePin()
         {
-            string dir = InsertKey("GDCA-20000002");
+            string dir = keys.Insert("GDCA-20000002");
             string oldPin = File.ReadAllText(Path.Combine(dir, "pin")).Trim();
             NORVOBEXClient_Interface client = new NORVOBEXClient_COM();
             client.ChangePin();
