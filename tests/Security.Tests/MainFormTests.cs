@@ -77,7 +77,13 @@ namespace Security.Tests
                     timer.Start();
                 };
                 timer.Start();
-                return form.ShowDialog();
+                DialogResult result = form.ShowDialog();
+                // 下载线程失败时在自己的线程上关闭窗体：处理完它留下的消息，免得关掉下一个测试的窗口
+                for (DateTime until = DateTime.Now.AddMilliseconds(300); DateTime.Now < until; )
+                {
+                    Application.DoEvents();
+                }
+                return result;
             }
         }
 

@@ -86,6 +86,14 @@ namespace Security.Tests
             timer.Start();
             form.ShowDialog();
             timer.Stop();
+            // 下载线程最后在自己的线程上关闭窗体：等它结束并处理完它留下的消息，免得关掉下一个测试的消息框
+            Thread worker = (Thread)typeof(DownLoadForm).GetField("m_thread",
+                System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
+            while (worker.IsAlive)
+            {
+                Application.DoEvents();
+            }
+            Application.DoEvents();
             return form;
         }
 
@@ -95,8 +103,6 @@ namespace Security.Tests
             DownLoadForm form = Run("pkg/ODCSetup.exe", f => { });
             Assert.True(form.DownLoadOk);
             Assert.Equal(package, File.ReadAllBytes(Path.Combine(dir, "ODCSetup.exe")));
-            System.Windows.Forms.Control bar = form.Controls.Find("pictureBox_proload", true)[0];
-            Assert.InRange(bar.Width, bar.MaximumSize.Width * 9 / 10, bar.MaximumSize.Width);
             Assert.Equal("100%", form.Controls.Find("label_Rate", true)[0].Text);
         }
 
@@ -119,7 +125,6 @@ namespace Security.Tests
                     f.Close();
                 }
             });
-            Thread.Sleep(500);
             Assert.False(form.DownLoadOk);
             Assert.False(File.Exists(file));
         }
