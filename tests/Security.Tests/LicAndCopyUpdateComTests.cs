@@ -11,8 +11,6 @@ namespace Security.Tests
     /// </summary>
     public class LicAndCopyUpdateComTests : IDisposable
     {
-        private const string NetcaOrg = "91440300MA5D00001A";
-        private const string SzcaOrg = "440301103456789";
         private readonly SampleKeys keys = SampleKeys.Empty();
 
         public void Dispose()
@@ -32,7 +30,7 @@ namespace Security.Tests
 
                 EnvelopOpeator.SetCachePin(File.ReadAllText(Path.Combine(key, "pin")).Trim());
                 Assert.Equal(1, LicAndCopyUpdate_COM.SetLic_NETCA(envelope, false));
-                string serverLicence = File.ReadAllText(Path.Combine(server.OrgDir(NetcaOrg), "licence.xml")).TrimEnd();
+                string serverLicence = File.ReadAllText(Path.Combine(server.OrgDir(NorvobexServer.NetcaOrg), "licence.xml")).TrimEnd();
                 Assert.Equal(serverLicence, File.ReadAllText(Path.Combine(key, "licence.xml")).TrimEnd());
                 Assert.Equal("无需更新营业执照信息", LicAndCopyUpdate_COM.GetLicUpdate_NETCA());
             }
@@ -45,7 +43,7 @@ namespace Security.Tests
             using (NorvobexServer server = new NorvobexServer())
             {
                 server.PointAt(typeof(LicAndCopyUpdate_COM), "norvobexService");
-                Directory.Delete(server.OrgDir(NetcaOrg), true);
+                Directory.Delete(server.OrgDir(NorvobexServer.NetcaOrg), true);
                 Assert.Equal("代码库中未获取到该机构信息", LicAndCopyUpdate_COM.GetLicUpdate_NETCA());
             }
         }
@@ -57,7 +55,7 @@ namespace Security.Tests
             using (NorvobexServer server = new NorvobexServer())
             {
                 server.PointAt(typeof(LicAndCopyUpdate_COM), "norvobexService");
-                File.Delete(Path.Combine(server.OrgDir(SzcaOrg), "licence.xml"));
+                File.Delete(Path.Combine(server.OrgDir(NorvobexServer.SzcaOrg), "licence.xml"));
                 Assert.Equal("未获取到执照信息.", LicAndCopyUpdate_COM.GetLicUpdate_SZCA());
             }
         }
@@ -69,7 +67,7 @@ namespace Security.Tests
             using (NorvobexServer server = new NorvobexServer())
             {
                 server.PointAt(typeof(LicAndCopyUpdate_COM), "norvobexService");
-                File.Copy(Path.Combine(server.OrgDir(SzcaOrg), "licence.xml"), Path.Combine(key, "licence.xml"), true);
+                File.Copy(Path.Combine(server.OrgDir(NorvobexServer.SzcaOrg), "licence.xml"), Path.Combine(key, "licence.xml"), true);
                 Assert.Equal("无需更新营业执照信息", LicAndCopyUpdate_COM.GetLicUpdate_SZCA());
             }
         }

@@ -16,8 +16,6 @@ namespace Security.Tests
     /// </summary>
     public class MainFormTests : IDisposable
     {
-        private const string NetcaOrg = "91440300MA5D00001A";
-        private const string SzcaOrg = "440301103456789";
         private readonly SampleKeys keys = SampleKeys.Empty();
 
         public MainFormTests()
@@ -208,7 +206,7 @@ namespace Security.Tests
                 Assert.Equal(before, afterWrongPin);
                 Assert.Contains(ui.Texts, t => t.StartsWith("密码错误"));
                 Assert.Contains("电子营业执照下载成功！", ui.Texts);
-                string serverLicence = File.ReadAllText(Path.Combine(server.OrgDir(NetcaOrg), "licence.xml")).TrimEnd();
+                string serverLicence = File.ReadAllText(Path.Combine(server.OrgDir(NorvobexServer.NetcaOrg), "licence.xml")).TrimEnd();
                 Assert.Equal(serverLicence, File.ReadAllText(Path.Combine(key, "licence.xml")).TrimEnd());
             }
         }
@@ -248,7 +246,7 @@ namespace Security.Tests
 
                 Directory.Delete(bjcaKey, true);
                 keys.Insert("SZCA-30000003");
-                File.Delete(Path.Combine(server.OrgDir(SzcaOrg), "licence.xml"));
+                File.Delete(Path.Combine(server.OrgDir(NorvobexServer.SzcaOrg), "licence.xml"));
                 errors = StandardError(() =>
                 {
                     using (LicDownloadProcess frm = new LicDownloadProcess("SZCA", ""))
@@ -284,7 +282,7 @@ namespace Security.Tests
                 }
 
                 Assert.Equal("电子营业执照：更新成功！", firstRun);
-                string serverLicence = File.ReadAllText(Path.Combine(server.OrgDir(NetcaOrg), "licence.xml")).TrimEnd();
+                string serverLicence = File.ReadAllText(Path.Combine(server.OrgDir(NorvobexServer.NetcaOrg), "licence.xml")).TrimEnd();
                 Assert.Equal(serverLicence, File.ReadAllText(Path.Combine(key, "licence.xml")).TrimEnd());
                 Assert.Equal("电子营业执照：无需更新营业执照信息", label_Lic.Text);
             }
@@ -301,11 +299,11 @@ namespace Security.Tests
                 Assert.False(string.IsNullOrEmpty(sealedLicence));
                 Assert.DoesNotContain("BusinessLicence", sealedLicence);
 
-                File.Copy(Path.Combine(server.OrgDir(SzcaOrg), "licence.xml"), Path.Combine(key, "licence.xml"), true);
+                File.Copy(Path.Combine(server.OrgDir(NorvobexServer.SzcaOrg), "licence.xml"), Path.Combine(key, "licence.xml"), true);
                 Assert.Equal("无需更新营业执照信息", LicAndCopyUpdate.GetLicUpdate_SZCA());
-                File.Delete(Path.Combine(server.OrgDir(SzcaOrg), "licence.xml"));
+                File.Delete(Path.Combine(server.OrgDir(NorvobexServer.SzcaOrg), "licence.xml"));
                 Assert.Equal("未获取到执照信息.", LicAndCopyUpdate.GetLicUpdate_SZCA());
-                Directory.Delete(server.OrgDir(SzcaOrg), true);
+                Directory.Delete(server.OrgDir(NorvobexServer.SzcaOrg), true);
                 Assert.Equal("代码库中未获取到该机构信息", LicAndCopyUpdate.GetLicUpdate_SZCA());
             }
             NorvobexServer.PointAt(typeof(LicAndCopyUpdate), "norvobexService", NorvobexServer.ClosedUrl());

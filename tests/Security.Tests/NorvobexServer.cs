@@ -14,7 +14,7 @@ namespace Security.Tests
     /// using (var server = new NorvobexServer())
     /// {
     ///     server.PointAt(typeof(LicAndCopyUpdate_COM), "norvobexService");   // 把类中静态代理字段指向本服务
-    ///     Directory.Delete(server.OrgDir("91440300MA5D00001A"), true);       // 需要时改动临时数据
+    ///     Directory.Delete(server.OrgDir(NorvobexServer.NetcaOrg), true);       // 需要时改动临时数据
     ///     ...
     /// }
     /// </code>
@@ -24,6 +24,10 @@ namespace Security.Tests
     /// </summary>
     public sealed class NorvobexServer : IDisposable
     {
+        /// <summary>service-data 中 NETCA、SZCA 样例 Key 的机构目录名</summary>
+        public const string NetcaOrg = "91440300MA5D00001A";
+        public const string SzcaOrg = "440301103456789";
+
         private readonly Process process;
 
         public readonly string DataDir;
