@@ -22,7 +22,7 @@ namespace updateNORVOBEX
 
         #region 下载升级包
         /// <summary>
-        /// 通过 HTTP 下载文件到 exeDir 下（文件名取链接中的文件名），边下载边加宽进度条并显示百分比。
+        /// 通过 HTTP 下载文件到 exeDir 下（文件名取链接中的文件名），边下载边在窗体线程上加宽进度条并显示百分比。
         /// 下载完整返回 true；被中止或未下载完整时删除不完整的文件并返回 false。
         /// </summary>
         /// <param name="url">文件链接</param>
@@ -49,10 +49,16 @@ namespace updateNORVOBEX
                     {
                         fileStream.Write(buffer, 0, count);
                         received += count;
-                        if (total > 0)
+                        if (total > 0 && !GAbortDownLoadEvent)
                         {
-                            progressBox.Width = (int)(progressBox.MaximumSize.Width * received / total);
-                            rateLabel.Text = (received * 100 / total) + "%";
+                            // 进度条和百分比在窗体线程上更新
+                            int width = (int)(progressBox.MaximumSize.Width * received / total);
+                            string rate = (received * 100 / total) + "%";
+                            progressBox.BeginInvoke((MethodInvoker)delegate
+                            {
+                                progressBox.Width = width;
+                                rateLabel.Text = rate;
+                            });
                         }
                     }
                     if (GAbortDownLoadEvent)

@@ -18,6 +18,7 @@ namespace Security.Tests
         private readonly HttpListener listener = new HttpListener();
         private readonly string url;
         private readonly string dir = Path.Combine(Path.GetTempPath(), "update-" + Guid.NewGuid().ToString("N"));
+        private bool changedOffWindowThread;
 
         public UpdateNORVOBEXTests()
         {
@@ -81,6 +82,11 @@ namespace Security.Tests
             DownLoadForm form = new DownLoadForm();
             form._norvobexUrl = url + path;
             form._strExeDir = dir;
+            // 进度条和百分比只应在窗体线程上改变
+            int windowThread = Thread.CurrentThread.ManagedThreadId;
+            EventHandler onChange = (s, e) => changedOffWindowThread |= Thread.CurrentThread.ManagedThreadId != windowThread;
+            form.Controls.Find("label_Rate", true)[0].TextChanged += onChange;
+            form.Controls.Find("pictureBox_proload", true)[0].SizeChanged += onChange;
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
             timer.Tick += (s, e) => whileRunning(form);
             timer.Start();
@@ -98,12 +104,13 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void DownLoadForm_SavesThePackageUnderItsNameWithFullProgress()
+        public void DownLoadForm_SavesThePackageUnderItsNameWithFullProgressOnTheWindowThread()
         {
             DownLoadForm form = Run("pkg/ODCSetup.exe", f => { });
             Assert.True(form.DownLoadOk);
             Assert.Equal(package, File.ReadAllBytes(Path.Combine(dir, "ODCSetup.exe")));
             Assert.Equal("100%", form.Controls.Find("label_Rate", true)[0].Text);
+            Assert.False(changedOffWindowThread);
         }
 
         [Fact]
