@@ -4,6 +4,7 @@ using ValviRa.Windows.COM.SZCA;
 using ValviRa.Windows.CommonClass;
 using ValviRa.Windows.CommonClass.JudgeEncryptCert;
 using System;
+using System.Configuration;
 using System.IO;
 using System.Windows.Forms;
 
@@ -22,11 +23,15 @@ namespace ValviRa.Windows.COM
         /// A single SOAP proxy serves every update call in the process.
         /// </summary>
         private static WebReference.Service norvobexService = new ValviRa.Windows.COM.WebReference.Service();
+
+        /// <summary>程序配置 appSettings 中调用服务的账号、密码的键</summary>
+        public const string UserNameKey = "NORVOBEXServiceUserName";
+        public const string PasswordKey = "NORVOBEXServicePassword";
         #endregion
 
         /// <summary>
-        /// SetLic_GDCA fills this from its PIN dialog and SetCopy_GDCA reads it. The licence must
-        /// therefore be written first in a session, because GetBytes throws while this is null.
+        /// SetLic_GDCA fills this from its PIN dialog and SetCopy_GDCA logs in with it. While it is
+        /// null, SetCopy_GDCA asks for the PIN itself when one is needed.
         /// </summary>
         public static string password = null;
 
@@ -184,8 +189,8 @@ namespace ValviRa.Windows.COM
 
                 bl_writer.Close();
             }
-            // This stays -1 when no PIN is needed or the dialog is cancelled, and then nothing is
-            // written to the key.
+            // This stays -1 when the dialog is cancelled, and then nothing is written to the key.
+            // When no PIN is needed, the envelope is opened on the key as it is logged in.
             int iret = -1;
             if (isNeedPassWord)
             {
@@ -196,6 +201,10 @@ namespace ValviRa.Windows.COM
                     // The first argument here is 2, while SetCopy_GDCA passes 1.
                     iret = GDCA_Com.GdcaOpenEnvelopeCode(2, SignEnvelop_Lic);
                 }
+            }
+            else
+            {
+                iret = GDCA_Com.GdcaOpenEnvelopeCode(2, SignEnvelop_Lic);
             }
 
             return iret;
@@ -215,12 +224,28 @@ namespace ValviRa.Windows.COM
             int iret = 0;
 
             uint userIndex = 0;
-            // This reuses the PIN cached by SetLic_GDCA. Encoding.Default means non-ASCII PINs
-            // depend on the system code page.
-            byte[] pwd = System.Text.Encoding.Default.GetBytes(password);
-            iret = COM.GDCA.MyRegGdcaCertificates.GdcaLogin(2, pwd, (uint)pwd.Length, ref userIndex);
+            // Without a PIN cached by SetLic_GDCA, the PIN dialog is shown when a PIN is needed; a
+            // cancelled dialog writes nothing.
+            if (password == null && isNeedPassWord)
+            {
+                GDCA.VerifyPin _verifyPin = new GDCA.VerifyPin();
+                if (DialogResult.OK != _verifyPin.ShowDialog())
+                {
+                    return -1;
+                }
+                password = _verifyPin.passwordString;
+            }
+            // The key is logged in with the PIN when there is one; with no PIN needed, the key is
+            // used as it is logged in. Encoding.Default means non-ASCII PINs depend on the system
+            // code page.
+            if (password != null)
+            {
+                byte[] pwd = System.Text.Encoding.Default.GetBytes(password);
+                iret = COM.GDCA.MyRegGdcaCertificates.GdcaLogin(2, pwd, (uint)pwd.Length, ref userIndex);
+            }
             int _iret = -1;
-            // The envelope is opened only after a login result of 0. Any other result returns -1.
+            // The envelope is opened only when the login, if made, returned 0. Any other result
+            // returns -1.
             if (iret == 0)
             {
                 _iret = GDCA_Com.GdcaOpenEnvelopeCode(1, SignEnvelop_Copy);
@@ -239,14 +264,14 @@ namespace ValviRa.Windows.COM
         /// <returns></returns>      
         private static string LicCodeUpdate(string odctype, string LicOrCode, string certbody, string SignData, string NatureData)
         {
-            // Any exception shows a message and returns null, so callers must treat null as a
-            // failed service call.
+            // Any exception is logged, shows a message and returns null, so callers must treat
+            // null as a failed service call.
             try
             {
                 string updateResultLNM = "";
                 WebReference.UserInfo user = new WebReference.UserInfo();
-                user.UserName = "ODCFZ_USER";
-                user.Password = "<service-password>";
+                user.UserName = ConfigurationManager.AppSettings[UserNameKey];
+                user.Password = ConfigurationManager.AppSettings[PasswordKey];
                 user.CALX = odctype;
 
                 WebReference.DataCert dataCert = new WebReference.DataCert();
@@ -265,8 +290,9 @@ namespace ValviRa.Windows.COM
                 }
                 return updateResultLNM;
             }
-            catch
+            catch (Exception ex)
             {
+                LogHelper.WriteLog(typeof(LicAndCopyUpdate_COM), ex);
                 MessageBox.Show("远程服务链接失败，请查看网络是否连接！", "信息提示", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return null;
             }
@@ -285,8 +311,8 @@ namespace ValviRa.Windows.COM
             // This builds the same request as the Lic branch of LicCodeUpdate but has no catch, so
             // service exceptions reach the caller.
             WebReference.UserInfo user = new WebReference.UserInfo();
-            user.UserName = "ODCFZ_USER";
-            user.Password = "<service-password>";
+            user.UserName = ConfigurationManager.AppSettings[UserNameKey];
+            user.Password = ConfigurationManager.AppSettings[PasswordKey];
             user.CALX = odctype;
 
             WebReference.DataCert dataCert = new WebReference.DataCert();
@@ -310,8 +336,8 @@ namespace ValviRa.Windows.COM
             // This builds the same request as the Code branch of LicCodeUpdate but has no catch,
             // so service exceptions reach the caller.
             WebReference.UserInfo user = new WebReference.UserInfo();
-            user.UserName = "ODCFZ_USER";
-            user.Password = "<service-password>";
+            user.UserName = ConfigurationManager.AppSettings[UserNameKey];
+            user.Password = ConfigurationManager.AppSettings[PasswordKey];
             user.CALX = odctype;
 
             WebReference.DataCert dataCert = new WebReference.DataCert();

@@ -453,5 +453,21 @@ namespace Security.Tests
                 Assert.Contains("<SignData>" + Convert.ToBase64String(Encoding.UTF8.GetBytes(keys.Read("NETCA", "licence.xml"))) + "</SignData>", request);
             }
         }
+
+        #region LicAndCopyUpdate_COM 的 GDCA 副本写入
+        [Fact]
+        public void GdcaCopy_WithoutACachedPinUsesTheKeyAsLoggedInInsteadOfCrashing()
+        {
+            using (SampleKeys keys = new SampleKeys())
+            {
+                string record = keys.Read("GDCA", "orgcode.txt").Replace("李婉清", "李婉君");
+                string envelope = Envelope.Seal(keys.Read("GDCA", "enc.cer"), Encoding.UTF8.GetBytes(record));
+                Assert.NotEqual(0, SetCopyGdcaInProgramDomain(envelope, null));
+                Assert.True(GDCA_Com.GDCA_verifyPin("123456", false));
+                Assert.Equal(0, SetCopyGdcaInProgramDomain(envelope, null));
+                Assert.Equal("李婉君", new ReadXML().GetNORVOBEXCopyXML(GDCA_Com.GdcaGetCCCode()).FDDBR);
+            }
+        }
+        #endregion
     }
 }

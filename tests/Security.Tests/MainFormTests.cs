@@ -20,23 +20,9 @@ namespace Security.Tests
 
         public MainFormTests()
         {
-            RestoreAppConfig();
+            NorvobexServer.RestoreAppConfig();
             System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(LicAndCopyUpdate).TypeHandle);
-            RestoreAppConfig();
-        }
-
-        /// <summary>
-        /// Mono 下第一个 ASMX 代理建立时把进程的配置换成 Web 配置，测试进程（没有入口程序集）随后读不到
-        /// 测试配置中的 ServiceSoap 终结点；换回读程序配置文件的配置
-        /// </summary>
-        private static void RestoreAppConfig()
-        {
-            Type manager = Type.GetType("System.Configuration.ConfigurationManager, System.Configuration, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a");
-            FieldInfo configSystem = manager.GetField("configSystem", BindingFlags.Static | BindingFlags.NonPublic);
-            if (configSystem != null && configSystem.GetValue(null).GetType().Name == "HttpConfigurationSystem")
-            {
-                configSystem.SetValue(null, Activator.CreateInstance(manager.Assembly.GetType("System.Configuration.ClientConfigurationSystem"), true));
-            }
+            NorvobexServer.RestoreAppConfig();
         }
 
         public void Dispose()

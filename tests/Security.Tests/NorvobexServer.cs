@@ -20,6 +20,7 @@ namespace Security.Tests
     /// </code>
     /// Url：服务地址（http://127.0.0.1:端口/Service.asmx）；DataDir：临时数据目录；OrgDir(代码)：某机构的目录；
     /// PointAt(类型, 字段名)：ASMX 代理改 Url，WCF 代理（ClientBase）换成按终结点配置 ServiceSoap 新建、地址为 Url 的实例（测试的配置文件中要有该终结点）；
+    /// 之前先换回程序配置（RestoreAppConfig），代理调用时读得到测试配置中的服务账号；
     /// NorvobexServer.ClosedUrl()：一个没有服务监听的本机地址，PointAt(类型, 字段名, NorvobexServer.ClosedUrl()) 测服务未启动。
     /// </summary>
     public sealed class NorvobexServer : IDisposable
@@ -75,6 +76,7 @@ namespace Security.Tests
         {
             FieldInfo fi = owner.GetField(field, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
             object client = fi.GetValue(null);
+            RestoreAppConfig();
             PropertyInfo urlProp = client.GetType().GetProperty("Url");
             if (urlProp != null)
             {
@@ -86,6 +88,20 @@ namespace Security.Tests
             Type addressType = freshEndpoint.GetType().Assembly.GetType("System.ServiceModel.EndpointAddress");
             freshEndpoint.GetType().GetProperty("Address").SetValue(freshEndpoint, Activator.CreateInstance(addressType, url), null);
             fi.SetValue(null, fresh);
+        }
+
+        /// <summary>
+        /// Mono 下第一个 ASMX 代理建立时把进程的配置换成 Web 配置，测试进程（没有入口程序集）随后读不到
+        /// 测试配置中的 ServiceSoap 终结点和 appSettings；换回读程序配置文件的配置
+        /// </summary>
+        public static void RestoreAppConfig()
+        {
+            Type manager = Type.GetType("System.Configuration.ConfigurationManager, System.Configuration, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a");
+            FieldInfo configSystem = manager.GetField("configSystem", BindingFlags.Static | BindingFlags.NonPublic);
+            if (configSystem != null && configSystem.GetValue(null).GetType().Name == "HttpConfigurationSystem")
+            {
+                configSystem.SetValue(null, Activator.CreateInstance(manager.Assembly.GetType("System.Configuration.ClientConfigurationSystem"), true));
+            }
         }
 
         /// <summary>一个没有服务监听的本机地址</summary>

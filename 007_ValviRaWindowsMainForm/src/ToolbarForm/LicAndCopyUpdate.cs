@@ -658,8 +658,8 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
                 string result = "";
                 ValviRa.Windows.MainForm.NORVOBEXServiceReference.UserInfo userInfoEntity = new NORVOBEXServiceReference.UserInfo();
 
-                userInfoEntity.UserName = "ODCFZ_USER";
-                userInfoEntity.Password = "<PASSWORD>";
+                userInfoEntity.UserName = System.Configuration.ConfigurationManager.AppSettings[COM.LicAndCopyUpdate_COM.UserNameKey];
+                userInfoEntity.Password = System.Configuration.ConfigurationManager.AppSettings[COM.LicAndCopyUpdate_COM.PasswordKey];
 
                 userInfoEntity.CALX = odctype;//CA类型
 
@@ -706,8 +706,8 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
         {
             ValviRa.Windows.MainForm.NORVOBEXServiceReference.UserInfo userInfoEntity = new NORVOBEXServiceReference.UserInfo();
 
-            userInfoEntity.UserName = "ODCFZ_USER";
-            userInfoEntity.Password = "<PASSWORD>";
+            userInfoEntity.UserName = System.Configuration.ConfigurationManager.AppSettings[COM.LicAndCopyUpdate_COM.UserNameKey];
+            userInfoEntity.Password = System.Configuration.ConfigurationManager.AppSettings[COM.LicAndCopyUpdate_COM.PasswordKey];
 
             userInfoEntity.CALX = odctype;//CA类型
 
@@ -727,8 +727,8 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
         {
             ValviRa.Windows.MainForm.NORVOBEXServiceReference.UserInfo userInfoEntity = new NORVOBEXServiceReference.UserInfo();
 
-            userInfoEntity.UserName = "ODCFZ_USER";
-            userInfoEntity.Password = "<PASSWORD>";
+            userInfoEntity.UserName = System.Configuration.ConfigurationManager.AppSettings[COM.LicAndCopyUpdate_COM.UserNameKey];
+            userInfoEntity.Password = System.Configuration.ConfigurationManager.AppSettings[COM.LicAndCopyUpdate_COM.PasswordKey];
 
             userInfoEntity.CALX = odctype;//CA类型
 
