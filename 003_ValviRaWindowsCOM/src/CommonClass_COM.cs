@@ -148,10 +148,9 @@ namespace ValviRa.Windows.COM
                                 USCIcode = xnl2[0].InnerText;
                             }
 
-                            // Substring(0, 8) throws for codes shorter than 8 characters. The
-                            // catch then returns the current USCI, which is still null at this
-                            // point.
-                            string preUSCI = USCIcode.Trim().Substring(0, 8);
+                            // A code shorter than 8 characters is its own prefix; it is not 18
+                            // characters long, so the USCI element below is used.
+                            string preUSCI = USCIcode.Trim().Length < 8 ? USCIcode.Trim() : USCIcode.Trim().Substring(0, 8);
 
                             // Only an 18-character code with one of the two listed prefixes is
                             // taken from the first child. Every other code falls back to the

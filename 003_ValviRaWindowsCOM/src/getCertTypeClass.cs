@@ -10,8 +10,7 @@ namespace ValviRa.Windows.COM
         /// Returns the first provider whose check reports a certificate, trying IniNORVOBEXType first
         /// and then the others in a fixed order per case. Returns an empty string when none is
         /// found. A check result of 0 means not found for NETCA, GDCA and SZCA. For BJCA, anything
-        /// at or below 0 means not found, except in the default case. Any exception from a provider
-        /// check reaches the caller.
+        /// at or below 0 means not found. Any exception from a provider check reaches the caller.
         /// </summary>
         public static string getNORVOBEXTypeFun(string IniNORVOBEXType)
         {
@@ -175,8 +174,7 @@ namespace ValviRa.Windows.COM
                         }
                         break;
 
-                    // Unrecognised or null configured types use the NETCA-first order. Here BJCA
-                    // is selected for any nonzero result, negative ones included.
+                    // Unrecognised or null configured types use the NETCA-first order.
                     default:
                         int reNETCA_004 = NETCA.GetNetcaCerts.checkNetCA();
                         if (reNETCA_004 == 0)
@@ -188,9 +186,7 @@ namespace ValviRa.Windows.COM
                                 if (reSZ_004 == 0)
                                 {
                                     int reBJCA_004 = BJCA.BJCA_COM.CheckBJCA();
-                                    // Unlike the named cases, this compares with 0 exactly, not
-                                    // with <= 0.
-                                    if (reBJCA_004 == 0)
+                                    if (reBJCA_004 <= 0)
                                     {
                                         result = "";
                                     }
@@ -403,8 +399,7 @@ namespace ValviRa.Windows.COM
                         break;
 
                     // Unrecognised or null configured types also check NETCA first, so the handle
-                    // is always written in this case. BJCA is selected for any nonzero result
-                    // here.
+                    // is always written in this case.
                     default:
                         int reNETCA_004 = NETCA.GetNetcaCerts.checkNetCAWithDeviceSet(out outDeviceSet);
                         if (reNETCA_004 == 0)
@@ -416,7 +411,7 @@ namespace ValviRa.Windows.COM
                                 if (reSZ_004 == 0)
                                 {
                                     int reBJCA_004 = BJCA.BJCA_COM.CheckBJCA();
-                                    if (reBJCA_004 == 0)
+                                    if (reBJCA_004 <= 0)
                                     {
                                         result = "";
                                     }
