@@ -37,7 +37,7 @@ namespace ValviRa.Windows.COM
                 if (licdata.Addr.Length > 42)
                 {
                     g.DrawString(licdata.Addr.Substring(0, 35), new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 450));//住所
-                    g.DrawString(licdata.Addr.Substring(35, licdata.Addr.Trim().Length - 35), new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 470));//住所
+                    g.DrawString(licdata.Addr.Substring(35, licdata.Addr.Length - 35), new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 470));//住所
                 }
                 else
                     g.DrawString(licdata.Addr, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 462));//住所
@@ -54,7 +54,7 @@ namespace ValviRa.Windows.COM
                 if (licdata.Addr.Length > 42)
                 {
                     g.DrawString(licdata.Addr.Substring(0, 35), new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 448));//住所
-                    g.DrawString(licdata.Addr.Substring(35, licdata.Addr.Trim().Length - 35), new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 468));//住所
+                    g.DrawString(licdata.Addr.Substring(35, licdata.Addr.Length - 35), new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 468));//住所
                 }
                 else
                     g.DrawString(licdata.Addr, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 459));//住所
@@ -70,7 +70,7 @@ namespace ValviRa.Windows.COM
                 if (licdata.Addr.Length > 42)
                 {
                     g.DrawString(licdata.Addr.Substring(0, 35), new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 448));//住所
-                    g.DrawString(licdata.Addr.Substring(35, licdata.Addr.Trim().Length - 35), new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 468));//住所
+                    g.DrawString(licdata.Addr.Substring(35, licdata.Addr.Length - 35), new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 468));//住所
                 }
                 else
                     g.DrawString(licdata.Addr, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 458));//住所
@@ -85,7 +85,7 @@ namespace ValviRa.Windows.COM
                 if (licdata.Addr.Length > 42)
                 {
                     g.DrawString(licdata.Addr.Substring(0, 35), new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 448));//住所
-                    g.DrawString(licdata.Addr.Substring(35, licdata.Addr.Trim().Length - 35), new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 468));//住所
+                    g.DrawString(licdata.Addr.Substring(35, licdata.Addr.Length - 35), new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 468));//住所
                 }
                 else
                     g.DrawString(licdata.Addr, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 458));//住所
@@ -101,7 +101,7 @@ namespace ValviRa.Windows.COM
                 if (licdata.Addr.Length > 42)
                 {
                     g.DrawString(licdata.Addr.Substring(0, 35), new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 448));//住所
-                    g.DrawString(licdata.Addr.Substring(35, licdata.Addr.Trim().Length - 35), new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 468));//住所
+                    g.DrawString(licdata.Addr.Substring(35, licdata.Addr.Length - 35), new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 468));//住所
                 }
                 else
                     g.DrawString(licdata.Addr, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 458));//住所
@@ -131,6 +131,7 @@ namespace ValviRa.Windows.COM
             {
                 g.DrawString(AuthDay, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(981, 735));//授权日期日
             }
+            g.Dispose();
 
             return picture;
         }
@@ -752,6 +753,7 @@ namespace ValviRa.Windows.COM
             g.DrawString(codeCopyData.ZSLSH, new Font("宋体", 14), new SolidBrush(Color.Black), new PointF(140, 520));
             Rectangle rect = new Rectangle(135, 175, _CodeImage.Width, _CodeImage.Height);
             g.DrawImage(_CodeImage, rect);
+            g.Dispose();
 
             return picture;
         }

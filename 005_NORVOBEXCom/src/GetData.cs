@@ -227,6 +227,8 @@ namespace NORVOBEXCom
                 nianjian_year1,
                 nianjian_year2,
                 nianjian_year3);
+            codeimg39.Dispose();
+            c39.ViewFont.Dispose();
 
             return norvobexCodeCopy;
         }

@@ -602,6 +602,7 @@ namespace NORVOBEXCom
             // The image is re-encoded in its own format. For any format not listed, nothing is
             // written and the result is the empty string.
             System.Drawing.Imaging.ImageFormat format = lic.RawFormat;
+            using (lic)
             using (System.IO.MemoryStream ms = new System.IO.MemoryStream())
             {
                 if (format.Equals(System.Drawing.Imaging.ImageFormat.Jpeg))
@@ -653,6 +654,7 @@ namespace NORVOBEXCom
             }
             // Same encoding as getLicByteCopy. Unlisted formats give the empty string.
             System.Drawing.Imaging.ImageFormat format = code.RawFormat;
+            using (code)
             using (System.IO.MemoryStream ms = new System.IO.MemoryStream())
             {
                 if (format.Equals(System.Drawing.Imaging.ImageFormat.Jpeg))

@@ -35,7 +35,7 @@ namespace NORVOBEXCom.ImageCopy
                 if (licdata.Addr.Length > 42)
                 {
                     g.DrawString(licdata.Addr.Substring(0, 35), new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 450));
-                    g.DrawString(licdata.Addr.Substring(35, licdata.Addr.Trim().Length - 35), new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 470));
+                    g.DrawString(licdata.Addr.Substring(35, licdata.Addr.Length - 35), new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 470));
 
                 }
                 else
@@ -52,7 +52,7 @@ namespace NORVOBEXCom.ImageCopy
                 if (licdata.Addr.Length > 42)
                 {
                     g.DrawString(licdata.Addr.Substring(0, 35), new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 448));
-                    g.DrawString(licdata.Addr.Substring(35, licdata.Addr.Trim().Length - 35), new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 468));
+                    g.DrawString(licdata.Addr.Substring(35, licdata.Addr.Length - 35), new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 468));
 
                 }
                 else
@@ -70,7 +70,7 @@ namespace NORVOBEXCom.ImageCopy
                 if (licdata.Addr.Length > 42)
                 {
                     g.DrawString(licdata.Addr.Substring(0, 35), new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 448));
-                    g.DrawString(licdata.Addr.Substring(35, licdata.Addr.Trim().Length - 35), new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 468));
+                    g.DrawString(licdata.Addr.Substring(35, licdata.Addr.Length - 35), new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 468));
 
                 }
                 else
@@ -87,7 +87,7 @@ namespace NORVOBEXCom.ImageCopy
                 if (licdata.Addr.Length > 42)
                 {
                     g.DrawString(licdata.Addr.Substring(0, 35), new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 448));
-                    g.DrawString(licdata.Addr.Substring(35, licdata.Addr.Trim().Length - 35), new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 468));
+                    g.DrawString(licdata.Addr.Substring(35, licdata.Addr.Length - 35), new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 468));
 
                 }
                 else
@@ -104,7 +104,7 @@ namespace NORVOBEXCom.ImageCopy
                 if (licdata.Addr.Length > 42)
                 {
                     g.DrawString(licdata.Addr.Substring(0, 35), new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 448));
-                    g.DrawString(licdata.Addr.Substring(35, licdata.Addr.Trim().Length - 35), new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 468));
+                    g.DrawString(licdata.Addr.Substring(35, licdata.Addr.Length - 35), new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 468));
 
                 }
                 else
@@ -144,6 +144,7 @@ namespace NORVOBEXCom.ImageCopy
             {
                 g.DrawString(AuthDay, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(981, 735));
             }
+            g.Dispose();
             return _Image;
         }
         /// <summary>
@@ -333,6 +334,7 @@ namespace NORVOBEXCom.ImageCopy
                 g.DrawImage(nianjian3_Image, recTip3);
                 g.DrawString(nianjian3, new Font("宋体", 10), new SolidBrush(Color.Black),652, 475);
             }
+            g.Dispose();
 
             return _Image;
         }
