@@ -312,6 +312,53 @@ namespace Security.Tests
             }
         }
 
+        /// <summary>The DER certificate behind a handle from GetCertIntPtr, read as the 005 detail window reads it.</summary>
+        internal static byte[] GdcaHandleDer(IntPtr handle)
+        {
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            GC.Collect();
+            return (byte[])typeof(NORVOBEXCom.certsInforWindow.KeyPal).GetMethod("GetEncodedCert", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { handle });
+        }
+
+        [Fact]
+        public void GdcaCertificates_AreReadWithoutPaddingAndBackFromTheWorkingDirectory()
+        {
+            string cwd = Environment.CurrentDirectory;
+            using (SampleKeys keys = new SampleKeys("GDCA", "NETCA"))
+            {
+                // another certificate than the one left in the program folder by earlier reads
+                File.Copy(Path.Combine(keys.Key("NETCA"), "sign.cer"), Path.Combine(keys.Key("GDCA"), "sign.cer"), true);
+                Environment.CurrentDirectory = keys.Dir;
+                try
+                {
+                    Assert.Equal(Body(keys.Read("GDCA", "sign.cer")), GDCA_Com.GdcaReadCert(0, 2));
+                    Assert.Equal(Convert.ToBase64String(Encoding.UTF8.GetBytes(keys.Read("GDCA", "licence.xml"))), GDCA_Com.GdcaGetBLCode_SignatureData()[0]);
+                    GDCA_Com.GdcaReadSignCert(2);
+                    Assert.Contains("深圳市示例科技有限公司", GDCA_Com.GetCertInfor(2)[1]);
+                    Assert.Equal(Convert.FromBase64String(Body(keys.Read("GDCA", "sign.cer"))), GdcaHandleDer(GDCA_Com.GetCertIntPtr(2)));
+                }
+                finally
+                {
+                    Environment.CurrentDirectory = cwd;
+                }
+            }
+        }
+
+        [Fact]
+        public void GdcaPin_RetryQueryChangesNothingAndLoginStatusFollowsTheLogin()
+        {
+            using (SampleKeys keys = new SampleKeys("GDCA"))
+            {
+                Assert.Equal(0, GDCA_Com.GdcaGetLoginStatus());
+                Assert.True(GDCA_Com.GDCA_verifyPin("123456", false));
+                Assert.Equal(1, GDCA_Com.GdcaGetLoginStatus());
+                Assert.Equal(6u, GDCA_Com.OldPinRetryNum("000000", "654321"));
+                Assert.Equal(6u, GDCA_Com.OldPinRetryNum("123456", "654321"));
+                Assert.Equal("123456", keys.Read("GDCA", "pin").Trim());
+            }
+        }
+
         [Fact]
         public void SzcaEnvelope_IsWrittenAfterThePinAndReadBack()
         {

@@ -111,6 +111,47 @@ namespace Security.Tests
         }
 
         [Fact]
+        public void GDCAKey_CertificatesAndSignDataComeWithoutPaddingAndFromTheWorkingDirectory()
+        {
+            string dir = keys.Insert("GDCA-20000002");
+            // 另一张证书，不同于之前的读取留在程序目录中的那张
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "usbkey", "NETCA-10000001", "sign.cer"), Path.Combine(dir, "sign.cer"), true);
+            string sign = File.ReadAllText(Path.Combine(dir, "sign.cer"));
+            string cwd = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = keys.Dir;
+            try
+            {
+                NORVOBEXClient_Interface client = new NORVOBEXClient_COM();
+                Assert.DoesNotContain("\0", client.GetBLCode_SignData());
+                Assert.Equal(sign, client.GetCerts()[1]);
+                Assert.Equal(sign, File.ReadAllText("签名证书.cer"));
+                NORVOBEXCom.GDCA.GDCA_Com gdca = new NORVOBEXCom.GDCA.GDCA_Com();
+                Assert.Equal(sign, gdca.GdcaReadCert(2, 2));
+                Assert.Contains("深圳市示例科技有限公司", gdca.GetCertInfor(2)[1]);
+                Assert.Equal(new System.Security.Cryptography.X509Certificates.X509Certificate("签名证书.cer").GetRawCertData(), COMTests.GdcaHandleDer(gdca.GetCertIntPtr(2)));
+            }
+            finally
+            {
+                Environment.CurrentDirectory = cwd;
+            }
+        }
+
+        [Fact]
+        public void GDCAKey_EnvelopeIsWrittenAndTheRetryQueryChangesNothing()
+        {
+            string dir = keys.Insert("GDCA-20000002");
+            Assert.True(ValviRa.Windows.COM.GDCA.GDCA_Com.GDCA_verifyPin("123456", false));
+            NORVOBEXCom.GDCA.GDCA_Com gdca = new NORVOBEXCom.GDCA.GDCA_Com();
+            Assert.Equal(6u, gdca.OldPinRetryNum("000000", "654321"));
+            Assert.Equal(6u, gdca.OldPinRetryNum("123456", "654321"));
+            Assert.Equal("123456", File.ReadAllText(Path.Combine(dir, "pin")).Trim());
+            string record = File.ReadAllText(Path.Combine(dir, "orgcode.txt")).Replace("李婉清", "李婉君");
+            string envelope = UsbKeyStubs.Envelope.Seal(File.ReadAllText(Path.Combine(dir, "enc.cer")), System.Text.Encoding.UTF8.GetBytes(record));
+            Assert.Equal(0, gdca.GdcaOpenEnvelopeCode(1, envelope));
+            Assert.Equal(record, File.ReadAllText(Path.Combine(dir, "orgcode.txt")));
+        }
+
+        [Fact]
         public void GDCAKey_ChangePinFormRewritesThePin()
         {
             string dir = keys.Insert("GDCA-20000002");

@@ -26,10 +26,10 @@ namespace ValviRa.Windows.COM.GDCA
         {
             int ret = 0;
             int status = 0;
-            // Only the native return code is passed back; the status value filled by the DLL is
-            // discarded.
+            // A failed call passes back its return code; otherwise the status filled by the DLL
+            // is returned.
             ret = MyRegGdcaCertificates.GdcaLoginStatus(2, ref status);
-            return ret;
+            return ret == 0 ? status : ret;
         }
         /// <summary>
         /// 广东CA证书检测
@@ -89,11 +89,8 @@ namespace ValviRa.Windows.COM.GDCA
         public static uint OldPinRetryNum(string strOldPin, string strNewPin)
         {
             uint intRetryNum = 0;
-            byte[] chOldPin = System.Text.Encoding.Default.GetBytes(strOldPin);
-            byte[] chNewPin = System.Text.Encoding.Default.GetBytes(strNewPin);
-            // Calls the same change-PIN export as ModifyPIN, so the retry count is read by
-            // actually attempting the change. If the old PIN is right, the PIN is changed.
-            MyRegGdcaCertificates.GdcaChangePIN(2, chOldPin, (uint)chOldPin.Length, chNewPin, (uint)chNewPin.Length, ref intRetryNum);
+            // Only queries the count: no PIN is checked or changed and no retry is used up.
+            MyRegGdcaCertificates.GdcaGetRetryNum(2, ref intRetryNum);
             return intRetryNum;
         }
         /// <summary>
@@ -117,9 +114,9 @@ namespace ValviRa.Windows.COM.GDCA
                     ret = MyRegGdcaCertificates.GdcaGetCode((uint)2, data, ref dataLen, signature, ref signatureLen);
                     if (0 == ret)
                     {
-                        // The whole buffer is decoded, including the 8 spare bytes. Those bytes
-                        // become NULs that the next line turns into trailing spaces.
-                        code = Encoding.Default.GetString(data);
+                        // Only the dataLen bytes returned are decoded; NULs inside them become
+                        // spaces.
+                        code = Encoding.Default.GetString(data, 0, (int)dataLen);
                         code = code.Replace("\0", " ");
                     }
                 }
@@ -151,9 +148,9 @@ namespace ValviRa.Windows.COM.GDCA
                     ret = MyRegGdcaCertificates.GdcaGetCode(2, data, ref dataLen, signature, ref signatureLen);
                     if (0 == ret)
                     {
-                        // Index 0 holds the signature decoded as text, including its 8 spare
-                        // bytes. Index 1 holds the Base64 of the data bytes.
-                        code = Encoding.Default.GetString(signature);
+                        // Index 0 holds the signatureLen bytes of the signature decoded as text.
+                        // Index 1 holds the Base64 of the data bytes.
+                        code = Encoding.Default.GetString(signature, 0, (int)signatureLen);
                         byte[] ccbt = new byte[(int)(dataLen + 8)];
                         Array.Copy(data, ccbt, (int)dataLen);
                         // Byte 0x01 becomes a space and 0x10 becomes a line feed before encoding.
@@ -252,7 +249,7 @@ namespace ValviRa.Windows.COM.GDCA
                     ret = MyRegGdcaCertificates.GdcaGetCode((uint)1, data, ref dataLen, signature, ref signatureLen);
                     if (0 == ret)
                     {
-                        code = Encoding.Default.GetString(signature);
+                        code = Encoding.Default.GetString(signature, 0, (int)signatureLen);
                         byte[] ccbt = new byte[(int)(dataLen + 8)];
                         Array.Copy(data, ccbt, (int)dataLen);
                         for (int i = 0; i < dataLen; i++)
@@ -306,11 +303,10 @@ namespace ValviRa.Windows.COM.GDCA
                             // Certificate type 1 goes to index 0 and is saved as the encryption
                             // certificate. Type 2 goes to index 1 as the signature certificate.
                             retCert[0] = Encoding.Default.GetString(certData,0,(int)certLenth);
-                            // The file is relative to the current working directory. OpenOrCreate
-                            // does not truncate, and the write covers all 8192 bytes, padding
-                            // included.
-                            FileStream fs = new FileStream("加密证书.cer", FileMode.OpenOrCreate);
-                            fs.Write(certData, 0, certData.Length);
+                            // The file is relative to the current working directory. It is
+                            // replaced and holds only the certLenth bytes of the certificate.
+                            FileStream fs = new FileStream("加密证书.cer", FileMode.Create);
+                            fs.Write(certData, 0, (int)certLenth);
                             fs.Flush();
                             fs.Close();
                         }
@@ -331,8 +327,8 @@ namespace ValviRa.Windows.COM.GDCA
                         try
                         {
                             retCert[1] = Encoding.Default.GetString(certData,0,(int)certLenth);
-                            FileStream fs = new FileStream("签名证书.cer", FileMode.OpenOrCreate);
-                            fs.Write(certData, 0, certData.Length);
+                            FileStream fs = new FileStream("签名证书.cer", FileMode.Create);
+                            fs.Write(certData, 0, (int)certLenth);
                             fs.Flush();
                             fs.Close();
                         }
@@ -368,9 +364,7 @@ namespace ValviRa.Windows.COM.GDCA
                     {
                         try
                         {
-                            // Unlike GdcaReadSignCert, the whole 8192-byte buffer is decoded, so
-                            // the string carries trailing NUL characters.
-                            retCert = Encoding.Default.GetString(certData);
+                            retCert = Encoding.Default.GetString(certData, 0, (int)certLenth);
                         }
                         catch (Exception err)
                         {
@@ -395,16 +389,15 @@ namespace ValviRa.Windows.COM.GDCA
             if (bSign == 1)
             {
                 strCertFile = AppDomain.CurrentDomain.BaseDirectory + "加密证书.cer";
-                // The encryption certificate is loaded by a relative path, resolved against the
-                // working directory. The signature certificate, by contrast, is loaded from the
-                // application base directory.
+                // Both certificates are loaded by a relative path, resolved against the working
+                // directory where GdcaReadSignCert wrote them.
                 x509 = X509Certificate.CreateFromCertFile("加密证书.cer");
                 strCertType = "加密证书";
             }
             if (bSign == 2)
             {
                 strCertFile = AppDomain.CurrentDomain.BaseDirectory + "签名证书.cer";
-                x509 = X509Certificate.CreateFromCertFile(strCertFile);
+                x509 = X509Certificate.CreateFromCertFile("签名证书.cer");
                 strCertType = "签名证书";
             }
             // Any bSign other than 1 or 2 leaves x509 null, and this constructor then throws.
@@ -424,6 +417,10 @@ namespace ValviRa.Windows.COM.GDCA
             return certInfo;
         }
         /// <summary>
+        /// GetCertIntPtr 最近返回的句柄所属的证书：保持引用，句柄在下次调用前一直有效
+        /// </summary>
+        private static X509Certificate handleCert;
+        /// <summary>
         /// 获取证书句柄
         /// </summary>
         /// <param name="bSign">1-加密证书，2-签名证书</param>
@@ -440,6 +437,7 @@ namespace ValviRa.Windows.COM.GDCA
             {
                 x509 = X509Certificate.CreateFromCertFile("签名证书.cer");
             }
+            handleCert = x509;
             return x509.Handle;
         }
 
@@ -616,6 +614,9 @@ namespace ValviRa.Windows.COM.GDCA
 
         [DllImport(MYDLLNAME)]
         public static extern int GdcaChangePIN(uint loginType, byte[] oldPIN, uint oldPINLen, byte[] newPIN, uint newPINLen, ref uint retrynum);
+
+        [DllImport(MYDLLNAME)]
+        public static extern int GdcaGetRetryNum(uint loginType, ref uint retrynum);
 
         [DllImport(MYDLLNAME)]
         public static extern int GdcaLogin(uint loginType, byte[] PIN, uint PINLen, ref uint retrynum);

@@ -13,12 +13,12 @@ namespace NORVOBEXCom.GDCA
         //0=>未连接客户端,1=>未插入USBKEY,2=>未登录
         public int GdcaGetLoginStatus()
         {
-            // The status out-value is discarded. The codes documented above are those of the
-            // call's return value.
+            // A failed call passes back its return code; otherwise the status filled by the DLL
+            // is returned.
             int bRet = 0;
             int status = 0;
             bRet = MyRegGdcaCertificates.GdcaLoginStatus(2, ref status);
-            return bRet;
+            return bRet == 0 ? status : bRet;
         }
 
         //检查是否需要PIN码0=> 插入USBKEY,且需要输入PIN码;1=> 未插入USBKEY;2=> 插入USBKEY,但不需要输入PIN码
@@ -62,12 +62,9 @@ namespace NORVOBEXCom.GDCA
         //剩余重试次数
         public uint OldPinRetryNum(string strOldPin, string strNewPin)
         {
-            // This issues a full change-PIN call with the given PINs and returns only the retry
-            // counter it reports.
+            // Only queries the count: no PIN is checked or changed and no retry is used up.
             uint retrynum = 0;
-            byte[] oldPin = System.Text.Encoding.Default.GetBytes(strOldPin);
-            byte[] newPin = System.Text.Encoding.Default.GetBytes(strNewPin);
-            MyRegGdcaCertificates.GdcaChangePIN(2, oldPin, (uint)oldPin.Length, newPin, (uint)newPin.Length, ref retrynum);
+            MyRegGdcaCertificates.GdcaGetRetryNum(2, ref retrynum);
             return retrynum;
         }
 
@@ -98,10 +95,9 @@ namespace NORVOBEXCom.GDCA
 
                     if (retX == 0)
                     {
-                        // The whole buffer is decoded, spare bytes included, and every NUL becomes
-                        // a space. For DataLen 10, the 18-byte buffer ends in at least 8 spaces,
-                        // which GetBLCode trims.
-                        yyzzStr = System.Text.Encoding.Default.GetString(Data);
+                        // Only the DataLen bytes returned are decoded; NULs inside them become
+                        // spaces.
+                        yyzzStr = System.Text.Encoding.Default.GetString(Data, 0, (int)DataLen);
                         yyzzStr = yyzzStr.Replace("\0", " ");
                        
                     }
@@ -143,7 +139,7 @@ namespace NORVOBEXCom.GDCA
                     ref SignLen);
                     if (retX == 0)
                     {
-                        Data = System.Text.Encoding.Default.GetString(pSignature);
+                        Data = System.Text.Encoding.Default.GetString(pSignature, 0, (int)SignLen);
                         byte[] byteData = new byte[DataLen + 8];
                         Array.Copy(pData, byteData, DataLen);
                         for (int i = 0; i < DataLen; i++)
@@ -260,7 +256,7 @@ namespace NORVOBEXCom.GDCA
                     {
                         // This is the same layout as GdcaGetBLCode_SignatureData: the signature as
                         // text in element 0 and the Base64 data in element 1.
-                        Data = System.Text.Encoding.Default.GetString(pSignature);
+                        Data = System.Text.Encoding.Default.GetString(pSignature, 0, (int)SignLen);
                         byte[] byteData = new byte[DataLen + 8];
                         Array.Copy(pData, byteData, DataLen);
                         for (int i = 0; i < DataLen; i++)
@@ -321,10 +317,11 @@ namespace NORVOBEXCom.GDCA
                         try
                         {
                             EncCert[0] = System.Text.ASCIIEncoding.Default.GetString(certData, 0, (int)certDataLen);
-                            // The file goes to the current working directory. GetCertIntPtr and
-                            // GetCertInfor read it back from there.
-                            FileStream aFileValve = new FileStream("加密证书.cer", FileMode.OpenOrCreate);
-                            aFileValve.Write(certData, 0, certData.Length);
+                            // The file goes to the current working directory, replaced and holding
+                            // only the certificate's bytes. GetCertIntPtr and GetCertInfor read it
+                            // back from there.
+                            FileStream aFileValve = new FileStream("加密证书.cer", FileMode.Create);
+                            aFileValve.Write(certData, 0, (int)certDataLen);
                             aFileValve.Flush();
                             aFileValve.Close();
                         }
@@ -348,9 +345,9 @@ namespace NORVOBEXCom.GDCA
                     {
                         try
                         {
-                            EncCert[1] = System.Text.ASCIIEncoding.Default.GetString(certData);
-                            FileStream aFileValve = new FileStream("签名证书.cer", FileMode.OpenOrCreate);
-                            aFileValve.Write(certData, 0, certData.Length);
+                            EncCert[1] = System.Text.ASCIIEncoding.Default.GetString(certData, 0, (int)certDataLen);
+                            FileStream aFileValve = new FileStream("签名证书.cer", FileMode.Create);
+                            aFileValve.Write(certData, 0, (int)certDataLen);
                             aFileValve.Flush();
                             aFileValve.Close();
                         }
@@ -387,7 +384,7 @@ namespace NORVOBEXCom.GDCA
                     {
                         try
                         {
-                          Cert = System.Text.ASCIIEncoding.Default.GetString(certData);
+                          Cert = System.Text.ASCIIEncoding.Default.GetString(certData, 0, (int)certDataLen);
                         }
                         catch (Exception ex)
                         {
@@ -402,9 +399,9 @@ namespace NORVOBEXCom.GDCA
         //获取证书信息
         public string[] GetCertInfor(int bSign) 
         {
-            // Reads the files written by GdcaReadSignCert. The array is issuer, subject, start
-            // date, end date and type label. Element 5 is never set. Dates use the current
-            // culture's long date format.
+            // Reads the files written by GdcaReadSignCert in the current directory. The array is
+            // issuer, subject, start date, end date and type label. Element 5 is never set. Dates
+            // use the current culture's long date format.
             string[] CertInfor = new string[6];
             X509Certificate Cert = null;
             string certType=null;
@@ -421,7 +418,7 @@ namespace NORVOBEXCom.GDCA
             if (bSign == 2)
             {
                 path =System.AppDomain.CurrentDomain.BaseDirectory + "签名证书.cer";
-                Cert = X509Certificate.CreateFromCertFile(path);
+                Cert = X509Certificate.CreateFromCertFile("签名证书.cer");
                 certType = "签名证书";
             }
             X509Certificate2 Cert1 = new X509Certificate2(Cert);
@@ -439,6 +436,10 @@ namespace NORVOBEXCom.GDCA
             return CertInfor;
         
         }
+        /// <summary>
+        /// GetCertIntPtr 最近返回的句柄所属的证书：保持引用，句柄在下次调用前一直有效
+        /// </summary>
+        private X509Certificate handleCert;
         //获取包含证书信息的IntPtr
         public  IntPtr GetCertIntPtr(int bSign) 
         {
@@ -454,6 +455,7 @@ namespace NORVOBEXCom.GDCA
             {
                 Cert = X509Certificate.CreateFromCertFile("签名证书.cer");
             }
+            handleCert = Cert;
             return Cert.Handle;
         }
 
@@ -483,11 +485,13 @@ namespace NORVOBEXCom.GDCA
 
                 if (EnvelopeDataLen > 0)
                 {
+                    // The update is given the certificate file Certs\sz_biaoyuan.cer with the data.
+                    Data = File.ReadAllBytes(ValviRa.Windows.CommonClass.ComClass.GetPath("\\Certs\\sz_biaoyuan.cer"));
+                    DataLen = (uint)Data.Length;
                     // The output buffer is twice the envelope size, so a 100-byte envelope gets a
-                    // 200-byte buffer.
+                    // 200-byte buffer; the open writes the decrypted length back into outDataLen.
                     outDataLen = EnvelopeDataLen * 2;
                     outData = new byte[outDataLen];
-                    outDataLen = 0;
 
                     retX = MyRegGdcaCertificates.GdcaOpenEnvelopeCode(
                         codeType,
@@ -496,8 +500,6 @@ namespace NORVOBEXCom.GDCA
                        outData,
                         ref outDataLen
                         );
-
-                    outDataLen = 0;
 
                     // The update runs only after the envelope opened successfully.
                     if (retX == 0)
