@@ -188,9 +188,10 @@ namespace BusinessLicense
             }
             catch (Exception ex)
             {
-                // Any failure from a vendor reader is logged and shown, and the licence labels are
-                // hidden. licdata is not reset here.
+                // Any failure from a vendor reader is logged and shown, the licence labels are
+                // hidden and licdata is cleared, so Print, Export and Details report no licence.
                 LogHelper.WriteLog(typeof(ElectronicLicense), "初始化Init函数：" + ex.Message);
+                licdata = null;//获取执照失败，执照为空
                 this.HideLable();//把要显示执照信息的label隐藏了
                 MessageBox.Show(ex.Message);
             }
@@ -365,6 +366,11 @@ namespace BusinessLicense
         #region “打印”按钮事件
         private void btn_Print_Click(object sender, EventArgs e)
         {
+            if (licdata == null)
+            {
+                MessageBox.Show("无营业执照信息！");
+                return;
+            }
             printDialog1.Document = printDocument1;
             if (printDialog1.ShowDialog() == DialogResult.OK)
             {
@@ -376,10 +382,12 @@ namespace BusinessLicense
                     printDocument1.DefaultPageSettings.Landscape = true;
                     printDocument1.Print();
                 }
-                catch
+                catch (Exception ex)
                 {
-                    // A printing error is not shown. The controller's end-of-print step is called
-                    // directly instead.
+                    // A printing error is logged and shown, then the controller's end-of-print
+                    // step is called directly.
+                    LogHelper.WriteLog(typeof(ElectronicLicense), "打印：" + ex.Message);
+                    MessageBox.Show(ex.Message);
                     printDocument1.PrintController.OnEndPrint(printDocument1, new System.Drawing.Printing.PrintEventArgs());
                 }
             }
@@ -466,7 +474,8 @@ namespace BusinessLicense
                 }
                 if (saveFileDialog1.ShowDialog() == DialogResult.OK && img1 != null)
                 {
-                    img1.Save(saveFileDialog1.FileName, ImageFormat.Jpeg);//图片格式
+                    ImageFormat[] formats = { ImageFormat.Jpeg, ImageFormat.Bmp, ImageFormat.Gif, ImageFormat.Png, ImageFormat.Wmf };
+                    img1.Save(saveFileDialog1.FileName, formats[Math.Max(saveFileDialog1.FilterIndex, 1) - 1]);//按所选的图片类型保存
                 }
             }
         }

@@ -203,7 +203,8 @@ namespace BusinessLicense
             {
                 if (saveFileDialog1.ShowDialog() == DialogResult.OK)
                 {
-                    img1.Save(saveFileDialog1.FileName, ImageFormat.Jpeg);//图片格式
+                    ImageFormat[] formats = { ImageFormat.Jpeg, ImageFormat.Bmp, ImageFormat.Gif, ImageFormat.Png, ImageFormat.Wmf };
+                    img1.Save(saveFileDialog1.FileName, formats[Math.Max(saveFileDialog1.FilterIndex, 1) - 1]);//按所选的图片类型保存
                 }
             }
         }
