@@ -15,7 +15,7 @@ namespace NORVOBEXElectronicCopy
     public partial class USCIForm : Form
     {
         DataAttributeClass.NORVOBEXCopyData m_data = null;
-        private static DataAttributeClass.licenseData m_licdata = new DataAttributeClass.licenseData();
+        private DataAttributeClass.licenseData m_licdata = new DataAttributeClass.licenseData();
         public USCIForm(string codeCopydata,string licInfo)
         {
             InitializeComponent();
@@ -121,8 +121,8 @@ namespace NORVOBEXElectronicCopy
 
         /// <summary>
         /// Leaves the designer defaults on screen when the code data is empty, fails to parse or
-        /// parses to null. A license parse failure is swallowed, and m_licdata, being static, keeps
-        /// whatever value it held before.
+        /// parses to null. An empty license or one that fails to parse leaves this form's m_licdata
+        /// empty, so no unified credit code is shown.
         /// </summary>
         void USCIForm_Load(object sender, EventArgs e)
         {          
@@ -146,7 +146,7 @@ namespace NORVOBEXElectronicCopy
                 try
                 {
                     ReadXML readXML_Lic = new ReadXML();
-                    m_licdata = readXML_Lic.GetLicenseXML(m_licInfo);
+                    m_licdata = readXML_Lic.GetLicenseXML(m_licInfo) ?? new DataAttributeClass.licenseData();
                 }
                 catch { }
             }
@@ -222,9 +222,11 @@ namespace NORVOBEXElectronicCopy
 
         private void printDocument1_PrintPage(object sender, PrintPageEventArgs e)
         {
-            Bitmap d = controlsToBitmap(panel1.Width, panel1.Height);
-            //打印時，使用計算的圖像注入到打印Graphics方法“
-            e.Graphics.DrawImage(d, 10, 10, d.Width, d.Height);
+            using (Bitmap d = controlsToBitmap(panel1.Width, panel1.Height))
+            {
+                //打印時，使用計算的圖像注入到打印Graphics方法“
+                e.Graphics.DrawImage(d, 10, 10, d.Width, d.Height);
+            }
         }
 
         /// <summary>
@@ -291,25 +293,33 @@ namespace NORVOBEXElectronicCopy
         private void EscBtn_MouseDown(object sender, MouseEventArgs e)
         {
             Image image = Image.FromFile(ComClass.GetPath("\\img\\btnImg\\close1.png"));
+            Image old = EscBtn.Image;
             EscBtn.Image = image;
+            if (old != null) old.Dispose();//释放换下的图片和它的文件
         }
 
         private void EscBtn_MouseUp(object sender, MouseEventArgs e)
         {
             Image image = Image.FromFile(ComClass.GetPath("\\img\\btnImg\\close.png"));
+            Image old = EscBtn.Image;
             EscBtn.Image = image;
+            if (old != null) old.Dispose();//释放换下的图片和它的文件
         }
 
         private void PrintBtn_MouseDown(object sender, MouseEventArgs e)
         {
             Image image = Image.FromFile(ComClass.GetPath("\\img\\btnImg\\print1.png"));
+            Image old = PrintBtn.Image;
             PrintBtn.Image = image;
+            if (old != null) old.Dispose();//释放换下的图片和它的文件
         }
 
         private void PrintBtn_MouseUp(object sender, MouseEventArgs e)
         {
             Image image = Image.FromFile(ComClass.GetPath("\\img\\btnImg\\print.png"));
+            Image old = PrintBtn.Image;
             PrintBtn.Image = image;
+            if (old != null) old.Dispose();//释放换下的图片和它的文件
         }
 
         private void PrintBtn_Click(object sender, EventArgs e)
@@ -325,8 +335,10 @@ namespace NORVOBEXElectronicCopy
                     printDocument1.DefaultPageSettings.Landscape = false;
                     printDocument1.Print();
                 }
-                catch
+                catch (Exception ex)
                 {
+                    LogHelper.WriteLog(typeof(USCIForm), "打印：" + ex.Message);
+                    MessageBox.Show(ex.Message);
                     printDocument1.PrintController.OnEndPrint(this.printDocument1, new PrintEventArgs());
                 }
             }

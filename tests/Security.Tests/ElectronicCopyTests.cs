@@ -69,6 +69,26 @@ namespace Security.Tests
         }
 
         [Fact]
+        public void USCIForm_WithoutAReadableLicenceShowsNoCodeOfAnEarlierForm()
+        {
+            using (USCIForm first = new USCIForm(Copy("深圳市示例科技有限公司", "2030-05-01"), Licence))
+            using (UiHelper ui = new UiHelper())
+            {
+                first.Show();
+                // 空执照与读不出的执照（ReadXML 提示出错并返回 null）
+                foreach (string lic in new string[] { "", "<Other/>" })
+                {
+                    using (USCIForm form = new USCIForm(Copy("深圳市示例商行", "2030-05-01"), lic))
+                    {
+                        form.Show();
+                        Assert.Equal("", Text(form, "usci"));
+                        Assert.Equal("深圳市示例商行", Text(form, "jgmc"));
+                    }
+                }
+            }
+        }
+
+        [Fact]
         public void USCIForm_PrintPageDrawsTheFieldsWithoutTheButtons()
         {
             using (USCIForm form = new USCIForm(Copy("深圳市示例科技有限公司", "2030-05-01"), Licence))
