@@ -18,8 +18,8 @@ namespace ValviRa.Windows.CommonClass
             StringBuilder sb = new StringBuilder();
 
             //查找匹配yyyy/mm/dd 格式，或者用-分割的日期      
-            Regex Zdate = new Regex(@"(d{2}|d{4})(/|-)(d{1,2})(/|-)(d {1,2})");       
-            if (Zdate.Match(strDate).Length == 0)
+            Regex Zdate = new Regex(@"(\d{2}|\d{4})(/|-)(\d{1,2})(/|-)(\d{1,2})");       
+            if (Zdate.Match(strDate).Length > 0)
             {
                 String[] strsplit = null;
                 // '-' takes precedence over '/' when both appear.
