@@ -302,16 +302,6 @@ int GdcaLogin(unsigned loginType, const unsigned char *PIN, unsigned PINLen, uns
     return check_pin(dir, PIN, PINLen, retrynum);
 }
 
-/* 口令剩余重试次数：只查询，不校验 PIN，不改变次数 */
-int GdcaGetRetryNum(unsigned loginType, unsigned *retrynum)
-{
-    char dir[4096];
-    if (!key_dir(dir, sizeof dir))
-        return -1;
-    *retrynum = (unsigned)retry_left;
-    return 0;
-}
-
 int GdcaLogout(void)
 {
     logged_dir[0] = 0;

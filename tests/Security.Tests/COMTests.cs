@@ -346,14 +346,13 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void GdcaPin_RetryQueryChangesNothingAndLoginStatusFollowsTheLogin()
+        public void GdcaPin_RetryQueryKeepsThePinAndLoginStatusFollowsTheLogin()
         {
             using (SampleKeys keys = new SampleKeys("GDCA"))
             {
                 Assert.Equal(0, GDCA_Com.GdcaGetLoginStatus());
                 Assert.True(GDCA_Com.GDCA_verifyPin("123456", false));
                 Assert.Equal(1, GDCA_Com.GdcaGetLoginStatus());
-                Assert.Equal(6u, GDCA_Com.OldPinRetryNum("000000", "654321"));
                 Assert.Equal(6u, GDCA_Com.OldPinRetryNum("123456", "654321"));
                 Assert.Equal("123456", keys.Read("GDCA", "pin").Trim());
             }

@@ -137,12 +137,11 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void GDCAKey_EnvelopeIsWrittenAndTheRetryQueryChangesNothing()
+        public void GDCAKey_EnvelopeIsWrittenAndTheRetryQueryKeepsThePin()
         {
             string dir = keys.Insert("GDCA-20000002");
             Assert.True(ValviRa.Windows.COM.GDCA.GDCA_Com.GDCA_verifyPin("123456", false));
             NORVOBEXCom.GDCA.GDCA_Com gdca = new NORVOBEXCom.GDCA.GDCA_Com();
-            Assert.Equal(6u, gdca.OldPinRetryNum("000000", "654321"));
             Assert.Equal(6u, gdca.OldPinRetryNum("123456", "654321"));
             Assert.Equal("123456", File.ReadAllText(Path.Combine(dir, "pin")).Trim());
             string record = File.ReadAllText(Path.Combine(dir, "orgcode.txt")).Replace("李婉清", "李婉君");

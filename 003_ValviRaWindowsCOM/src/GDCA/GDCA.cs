@@ -89,8 +89,10 @@ namespace ValviRa.Windows.COM.GDCA
         public static uint OldPinRetryNum(string strOldPin, string strNewPin)
         {
             uint intRetryNum = 0;
-            // Only queries the count: no PIN is checked or changed and no retry is used up.
-            MyRegGdcaCertificates.GdcaGetRetryNum(2, ref intRetryNum);
+            byte[] chOldPin = System.Text.Encoding.Default.GetBytes(strOldPin);
+            // The count is read by logging in with the old PIN, so the PIN is never changed; a
+            // wrong PIN uses up a retry as any login does.
+            MyRegGdcaCertificates.GdcaLogin(2, chOldPin, (uint)chOldPin.Length, ref intRetryNum);
             return intRetryNum;
         }
         /// <summary>
@@ -614,9 +616,6 @@ namespace ValviRa.Windows.COM.GDCA
 
         [DllImport(MYDLLNAME)]
         public static extern int GdcaChangePIN(uint loginType, byte[] oldPIN, uint oldPINLen, byte[] newPIN, uint newPINLen, ref uint retrynum);
-
-        [DllImport(MYDLLNAME)]
-        public static extern int GdcaGetRetryNum(uint loginType, ref uint retrynum);
 
         [DllImport(MYDLLNAME)]
         public static extern int GdcaLogin(uint loginType, byte[] PIN, uint PINLen, ref uint retrynum);

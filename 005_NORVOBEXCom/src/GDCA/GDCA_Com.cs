@@ -62,9 +62,11 @@ namespace NORVOBEXCom.GDCA
         //剩余重试次数
         public uint OldPinRetryNum(string strOldPin, string strNewPin)
         {
-            // Only queries the count: no PIN is checked or changed and no retry is used up.
+            // The count is read by logging in with the old PIN, so the PIN is never changed; a
+            // wrong PIN uses up a retry as any login does.
             uint retrynum = 0;
-            MyRegGdcaCertificates.GdcaGetRetryNum(2, ref retrynum);
+            byte[] oldPin = System.Text.Encoding.Default.GetBytes(strOldPin);
+            MyRegGdcaCertificates.GdcaLogin(2, oldPin, (uint)oldPin.Length, ref retrynum);
             return retrynum;
         }
 

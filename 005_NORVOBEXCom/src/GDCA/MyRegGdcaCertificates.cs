@@ -39,9 +39,6 @@ namespace NORVOBEXCom.GDCA
         [DllImport(MYDLLNAME, EntryPoint = "GdcaChangePIN")]
         public static extern int GdcaChangePIN(  uint loginType,byte[] oldPIN, uint oldPINLen,byte[] newPIN,uint newPINLen,ref uint retrynum);
 
-        [DllImport(MYDLLNAME, EntryPoint = "GdcaGetRetryNum")]
-        public static extern int GdcaGetRetryNum(uint loginType, ref uint retrynum);
-
         [DllImport(MYDLLNAME, EntryPoint = "GdcaLogin")]
         public static extern int GdcaLogin(    uint loginType,  byte[] PIN,   uint PINLen,  ref uint retrynum );
 
