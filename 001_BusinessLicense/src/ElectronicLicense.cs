@@ -404,11 +404,14 @@ namespace BusinessLicense
             System.Drawing.Image img = this.ShowCopy(licdata.EntTypeCode);
             // The date parts come from the label texts filled by Show, not from licdata, so the
             // copy matches what is on screen.
-            System.Drawing.Image imgCopy = CommonClass_BusinessLicense.TransferComToImage(img, licdata, this.AuthYear_lable.Text.Trim(), AuthMonth_lable.Text.Trim(), AuthDay_lable.Text.Trim());
-            // Width and height are swapped because the page is landscape while PaperSize reports
-            // the portrait size, in hundredths of an inch. For A4 (827 x 1169) the image is drawn
-            // 1149 wide and 797 high.
-            e.Graphics.DrawImage(imgCopy, 0, 0, intHeight-20, intWidth-30);
+            // The copy is drawn on the template itself; both are released once the page is drawn.
+            using (System.Drawing.Image imgCopy = CommonClass_BusinessLicense.TransferComToImage(img, licdata, this.AuthYear_lable.Text.Trim(), AuthMonth_lable.Text.Trim(), AuthDay_lable.Text.Trim()))
+            {
+                // Width and height are swapped because the page is landscape while PaperSize reports
+                // the portrait size, in hundredths of an inch. For A4 (827 x 1169) the image is drawn
+                // 1149 wide and 797 high.
+                e.Graphics.DrawImage(imgCopy, 0, 0, intHeight-20, intWidth-30);
+            }
         }
         #endregion
 
