@@ -208,7 +208,7 @@ namespace Security.Tests
         }
 
         /// <summary>NETCA 信封：加密证书的信封文本再 Base64，内容为新文本的 Base64（P7b）</summary>
-        private static string NetcaEnvelope(SampleKeys keys, string vendorOfCert, string text)
+        internal static string NetcaEnvelope(SampleKeys keys, string vendorOfCert, string text)
         {
             string p7b = Convert.ToBase64String(Encoding.UTF8.GetBytes(text));
             string sealedText = Envelope.Seal(keys.Read(vendorOfCert, "enc.cer"), Encoding.ASCII.GetBytes(p7b));
@@ -225,6 +225,7 @@ namespace Security.Tests
                 try
                 {
                     Assert.Equal(1, LicAndCopyUpdate_COM.SetLic_NETCA(NetcaEnvelope(keys, "NETCA", licence), true));
+                    Assert.Equal(licence, keys.Read("NETCA", "licence.xml"));
                 }
                 finally
                 {
@@ -452,6 +453,34 @@ namespace Security.Tests
                 Assert.Contains("<EncrytCert>" + Body(keys.Read("NETCA", "enc.cer")) + "</EncrytCert>", request);
                 Assert.Contains("<SignData>" + Convert.ToBase64String(Encoding.UTF8.GetBytes(keys.Read("NETCA", "licence.xml"))) + "</SignData>", request);
             }
+        }
+
+        // NETCA middleware handles and the key-selection form
+
+        private static int NetcaHandles()
+        {
+            FieldInfo handles = typeof(ValviRa.Windows.COM.NETCA.RegCACerts.Interop).GetField("handles", BindingFlags.NonPublic | BindingFlags.Static);
+            return ((System.Collections.IDictionary)handles.GetValue(null)).Count;
+        }
+
+        [Fact]
+        public void HashAllCertExtension_FreesTheCertificateHandles()
+        {
+            using (new SampleKeys("NETCA"))
+            {
+                int before = NetcaHandles();
+                Assert.True(GetNetcaCerts.HashAllCertExtension("10000001", "2.5.29.15"));
+                Assert.False(GetNetcaCerts.HashAllCertExtension("10000001", "1.2.3.4"));
+                Assert.Equal(before, NetcaHandles());
+            }
+        }
+
+        [Fact]
+        public void NetcaSelectUSBKeyFrom_DisposeReleasesTheForm()
+        {
+            NetcaSelectUSBKeyFrom form = new NetcaSelectUSBKeyFrom();
+            form.Dispose();
+            Assert.True(form.IsDisposed);
         }
     }
 }

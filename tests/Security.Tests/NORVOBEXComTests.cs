@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using NORVOBEXCom;
+using ValviRa.Windows.COM.NETCA;
 using Xunit;
 
 namespace Security.Tests
@@ -108,6 +110,20 @@ namespace Security.Tests
             List<string> enc = CloseForms(client.GetEncryptCertDetailInfor);
             Assert.Contains("DigitalSignature", Assert.Single(sign));
             Assert.Contains("KeyEncipherment", Assert.Single(enc));
+        }
+
+        [Fact]
+        public void NETCAEnvelope_IsWrittenWholeAndARefusedWriteIsNotSuccess()
+        {
+            keys.Insert("NETCA-10000001");
+            string licence = keys.Read("NETCA", "licence.xml").Replace("陈志明", "陈志强");
+            MethodInfo write = typeof(NORVOBEXClient_COM).Assembly.GetType("NORVOBEXCom.NETCA.EnvelopeDecrypt.EnvelopOpeator").GetMethod("WriteBussinessCodeFromEnvelop");
+            Assert.True(NetaUSBKeyManager.verifyPin("123456", false, "10000001"));
+            Assert.Equal(1, write.Invoke(null, new object[] { COMTests.NetcaEnvelope(keys, "NETCA", licence), false }));
+            Assert.Equal(licence, keys.Read("NETCA", "licence.xml"));
+            string notP7b = Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(
+                UsbKeyStubs.Envelope.Seal(keys.Read("NETCA", "enc.cer"), System.Text.Encoding.ASCII.GetBytes("not*p7b"))));
+            Assert.Equal(0, write.Invoke(null, new object[] { notP7b, false }));
         }
 
         [Fact]

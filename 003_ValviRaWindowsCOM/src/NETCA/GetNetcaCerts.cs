@@ -231,6 +231,7 @@ namespace ValviRa.Windows.COM.NETCA
 
             if (oidArray.Length == 0)
             {
+                Interop.NetcaPKICertFreeCert(hCert);
                 return true;
             }
             // oidArray is a semicolon-separated list such as "1.2.3;1.2.4". Every listed extension
@@ -248,6 +249,7 @@ namespace ValviRa.Windows.COM.NETCA
                 Marshal.FreeHGlobal(handShake);
                 if (bRet != 1)
                 {
+                    Interop.NetcaPKICertFreeCert(hCert);
                     return false;
                 }
                 // The extension value is allocated natively and must be freed here for every OID
@@ -259,6 +261,7 @@ namespace ValviRa.Windows.COM.NETCA
                
             }
  
+            Interop.NetcaPKICertFreeCert(hCert);
             return true;
         }
 
@@ -843,7 +846,7 @@ namespace ValviRa.Windows.COM.NETCA
                     //未找到锁
                     return "";
                 }
-                return "";
+                return "-1";
             }
             finally
             {

@@ -6,6 +6,10 @@ namespace ValviRa.Windows.COM.NETCA
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                this.ReleaseUSBKeyResource();
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();

@@ -55,7 +55,7 @@ namespace ValviRa.Windows.COM.NETCA
                 finally
                 {
                     disposed = true;
-                    GC.SuppressFinalize(this);
+                    base.Dispose();
                 }
             }
         }

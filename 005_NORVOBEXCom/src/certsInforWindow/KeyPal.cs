@@ -109,9 +109,9 @@ namespace NORVOBEXCom.certsInforWindow
             int encodingType = Marshal.ReadInt32(hCert);
             if (encodingType == NetcaDefine.X509_ASN_ENCODING || encodingType == (NetcaDefine.X509_ASN_ENCODING | NetcaDefine.PKCS_7_ASN_ENCODING))
             {
-                // 证书上下文（与 PCCERT_CONTEXT 同为 Pack = 1）：编码类型、编码数据指针、编码长度
-                IntPtr pbEncoded = Marshal.ReadIntPtr(hCert, 4);
-                int cbEncoded = Marshal.ReadInt32(hCert, 4 + IntPtr.Size);
+                // 证书上下文（与 PCCERT_CONTEXT 同为自然对齐）：编码类型、编码数据指针、编码长度
+                IntPtr pbEncoded = Marshal.ReadIntPtr(hCert, IntPtr.Size);
+                int cbEncoded = Marshal.ReadInt32(hCert, 2 * IntPtr.Size);
                 byte[] encoded = new byte[cbEncoded];
                 Marshal.Copy(pbEncoded, encoded, 0, cbEncoded);
                 return encoded;

@@ -21,7 +21,7 @@ namespace ValviRa.Windows.COM.NETCA.RegCACerts
         private class Keypair { public KeyFolder Key; public bool Enc; }
         private class Cert { public byte[] Der; public X509Certificate2 X509; }
         private class NetcaStore { public string Path; }
-        private class Enveloped { public string Pwd; }
+        private class Enveloped { public string Pwd; public byte[] Rest; }
         private class Base64Ctx { public StringBuilder Pending = new StringBuilder(); }
 
         /// <summary>crypt32 存储区中的一张证书及其属性</summary>
@@ -489,7 +489,10 @@ namespace ValviRa.Windows.COM.NETCA.RegCACerts
             return Get<Enveloped>(hEnv) == null ? 0 : 1;
         }
 
-        /// <summary>用持有信封所封加密证书的 NETCA Key 解密；需要已设置的正确口令或本进程中已验证过的口令</summary>
+        /// <summary>
+        /// 用持有信封所封加密证书的 NETCA Key 解密；需要已设置的正确口令或本进程中已验证过的口令。
+        /// 按 16 字节分组解密：末尾不足一组的明文留到 NetcaPKIMsgEnvelopedDataDecryptFinal 返回
+        /// </summary>
         public static int NetcaPKIMsgEnvelopedDataDecryptUpdate(IntPtr hEnv, byte[] cipher, int len, out IntPtr clear, out int clearLen)
         {
             clear = IntPtr.Zero;
@@ -512,11 +515,32 @@ namespace ValviRa.Windows.COM.NETCA.RegCACerts
                 {
                     return 0;
                 }
-                clear = Alloc(payload);
-                clearLen = payload.Length;
+                int whole = payload.Length / 16 * 16;
+                byte[] head = new byte[whole];
+                Array.Copy(payload, head, whole);
+                env.Rest = new byte[payload.Length - whole];
+                Array.Copy(payload, whole, env.Rest, 0, env.Rest.Length);
+                clear = Alloc(head);
+                clearLen = whole;
                 return 1;
             }
             return 0;
+        }
+
+        /// <summary>返回 Update 留下的末尾明文；Update 未成功时返回 0</summary>
+        public static int NetcaPKIMsgEnvelopedDataDecryptFinal(IntPtr hEnv, out IntPtr clear, out int clearLen)
+        {
+            clear = IntPtr.Zero;
+            clearLen = 0;
+            Enveloped env = Get<Enveloped>(hEnv);
+            if (env == null || env.Rest == null)
+            {
+                return 0;
+            }
+            clear = Alloc(env.Rest);
+            clearLen = env.Rest.Length;
+            env.Rest = null;
+            return 1;
         }
 
         public static void NetcaPKIMsgFreeEnvelopedData(IntPtr hEnv)
@@ -590,8 +614,8 @@ namespace ValviRa.Windows.COM.NETCA.RegCACerts
         #endregion
 
         #region crypt32 证书存储区
-        // CERT_CONTEXT（Pack = 1）：dwCertEncodingType(4) pbCertEncoded(8) cbCertEncoded(4) pCertInfo(8) hCertStore(8)
-        private const int ContextSize = 32;
+        // CERT_CONTEXT（自然对齐）：dwCertEncodingType、pbCertEncoded、cbCertEncoded、pCertInfo、hCertStore 各占一个指针宽度
+        private static readonly int ContextSize = 5 * IntPtr.Size;
 
         private static WinStore LoadWinStore(string path)
         {
@@ -627,10 +651,10 @@ namespace ValviRa.Windows.COM.NETCA.RegCACerts
             Marshal.Copy(entry.Der, 0, ctx.Info + 4, entry.Der.Length);
             IntPtr h = NewHandle(ctx, ContextSize);
             Marshal.WriteInt32(h, 0, 1);
-            Marshal.WriteIntPtr(h, 4, ctx.Encoded);
-            Marshal.WriteInt32(h, 12, entry.Der.Length);
-            Marshal.WriteIntPtr(h, 16, ctx.Info);
-            Marshal.WriteIntPtr(h, 24, IntPtr.Zero);
+            Marshal.WriteIntPtr(h, IntPtr.Size, ctx.Encoded);
+            Marshal.WriteInt32(h, 2 * IntPtr.Size, entry.Der.Length);
+            Marshal.WriteIntPtr(h, 3 * IntPtr.Size, ctx.Info);
+            Marshal.WriteIntPtr(h, 4 * IntPtr.Size, IntPtr.Zero);
             return h;
         }
 

@@ -209,8 +209,8 @@ namespace ValviRa.Windows.COM.SZCA
 
         private static string ReadDer(IntPtr ctx)
         {
-            IntPtr pb = System.Runtime.InteropServices.Marshal.ReadIntPtr(ctx, 4);
-            byte[] der = new byte[System.Runtime.InteropServices.Marshal.ReadInt32(ctx, 12)];
+            IntPtr pb = System.Runtime.InteropServices.Marshal.ReadIntPtr(ctx, IntPtr.Size);
+            byte[] der = new byte[System.Runtime.InteropServices.Marshal.ReadInt32(ctx, 2 * IntPtr.Size)];
             System.Runtime.InteropServices.Marshal.Copy(pb, der, 0, der.Length);
             return Convert.ToBase64String(der);
         }

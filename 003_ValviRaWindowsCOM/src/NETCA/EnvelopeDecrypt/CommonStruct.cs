@@ -75,7 +75,7 @@ namespace ValviRa.Windows.COM.NETCA.EnvelopeDecrypt
     }
 
     //证书上下文
-    [StructLayout(LayoutKind.Sequential, Pack=1)]
+    [StructLayout(LayoutKind.Sequential)]
     internal struct PCCERT_CONTEXT
     {
         public uint dwCertEncodingType; // Specifies the type of

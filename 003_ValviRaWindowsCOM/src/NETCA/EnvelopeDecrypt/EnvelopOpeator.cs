@@ -78,10 +78,12 @@ namespace ValviRa.Windows.COM.NETCA.EnvelopeDecrypt
             if (DialogResult.OK == _verifyPin.ShowDialog())
             {
                 SetCachePin(_verifyPin.GetUserPin());
+                _verifyPin.Dispose();
                 return 1;
             }
 
             // A cancelled dialog leaves the cache empty and returns 0.
+            _verifyPin.Dispose();
             ClearCachePin();
             return 0;
         }
@@ -121,6 +123,18 @@ namespace ValviRa.Windows.COM.NETCA.EnvelopeDecrypt
                     return 0;
 
                 byte[] clear = NetcaInteropHelper.GetByteArray(pClearData, iClearLen);
+                NetcaInterop.NetcaPKICryptoFreeMemory(pClearData);
+
+                // Final returns the bytes that Update held back, such as the last block, so the
+                // clear data is both parts joined.
+                iret = NetcaInterop.NetcaPKIMsgEnvelopedDataDecryptFinal(hEnvelopedData, out pClearData, out iClearLen);
+                if (1 != iret)
+                    return 0;
+
+                byte[] clearFinal = NetcaInteropHelper.GetByteArray(pClearData, iClearLen);
+                NetcaInterop.NetcaPKICryptoFreeMemory(pClearData);
+                Array.Resize(ref clear, clear.Length + clearFinal.Length);
+                clearFinal.CopyTo(clear, clear.Length - clearFinal.Length);
                 // Empty clear data counts as a failure.
                 if (clear.Length == 0)
                     return 0;

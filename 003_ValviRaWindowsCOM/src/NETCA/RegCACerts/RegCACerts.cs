@@ -6,10 +6,10 @@ namespace ValviRa.Windows.COM.NETCA.RegCACerts
     #region
 
     /// <summary>
-    /// Pack = 1 removes padding, so on 64-bit the pointer fields follow the 4-byte uint fields with
-    /// no gap; the native side must use the same packing or every later field is misread.
+    /// Natural alignment, as in the native CERT_CONTEXT: on 64-bit each pointer field starts on an
+    /// 8-byte boundary, so padding follows the 4-byte uint fields.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    [StructLayout(LayoutKind.Sequential)]
     internal struct PCCERT_CONTEXT
     {
         public uint dwCertEncodingType;

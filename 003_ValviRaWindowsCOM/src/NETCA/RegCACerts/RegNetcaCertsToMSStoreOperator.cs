@@ -71,9 +71,12 @@ namespace ValviRa.Windows.COM.NETCA.RegCACerts
             }
             IntPtr pValue;
             int ret = Interop.NetcaPKICertGetCertStringAttribute(certHandle, NETCA_PKI_CERT_ATTRIBUTE_ISSUER_CN, out pValue);
+            Interop.NetcaPKICertFreeCert(certHandle);
             if (ret == 1)
             {
-                return InteropHelper.GetUtf8String(pValue);
+                string issuerName = InteropHelper.GetUtf8String(pValue);
+                Interop.NetcaPKICryptoFreeMemory(pValue);
+                return issuerName;
             }
             return "";
         }
@@ -160,8 +163,10 @@ namespace ValviRa.Windows.COM.NETCA.RegCACerts
         {
             try
             {
+                IntPtr storeName = Marshal.StringToHGlobalUni("my");
                 IntPtr storeHandle = Interop.CertOpenStore(CERT_STORE_PROV_SYSTEM, 0, 0, CERT_STORE_OPEN_EXISTING_FLAG | CERT_SYSTEM_STORE_CURRENT_USER,
-                                       Marshal.StringToHGlobalUni("my"));
+                                       storeName);
+                Marshal.FreeHGlobal(storeName);
                 if (storeHandle == IntPtr.Zero)
                 {
                     return;
@@ -209,6 +214,7 @@ namespace ValviRa.Windows.COM.NETCA.RegCACerts
                                 Interop.CertDeleteCertificateFromStore(copyCertHandle);
                             }
                         }
+                        Marshal.FreeHGlobal(curContext);
                     }
                     matchedContext = Interop.CertEnumCertificatesInStore(storeHandle, matchedContext);
                 }
@@ -249,10 +255,13 @@ namespace ValviRa.Windows.COM.NETCA.RegCACerts
             Marshal.Copy(curContext, curBuffer, 0, Marshal.SizeOf(curCertContext));
             curCertContext = (PCCERT_CONTEXT)InteropHelper.BytesToStruct(curBuffer, curCertContext.GetType());
 
+            IntPtr storeName = Marshal.StringToHGlobalUni("my");
             IntPtr storeHandle = Interop.CertOpenStore(CERT_STORE_PROV_SYSTEM, 0, 0, CERT_STORE_OPEN_EXISTING_FLAG | CERT_SYSTEM_STORE_CURRENT_USER,
-                               Marshal.StringToHGlobalUni("my"));
+                               storeName);
+            Marshal.FreeHGlobal(storeName);
             if (storeHandle == IntPtr.Zero)
             {
+                Interop.CertFreeCertificateContext(curContext);
                 return false;
             }
             IntPtr prevContext = IntPtr.Zero;
@@ -281,6 +290,7 @@ namespace ValviRa.Windows.COM.NETCA.RegCACerts
                 matchedContext = Interop.CertEnumCertificatesInStore(storeHandle, matchedContext);
             }
             Interop.CertCloseStore(storeHandle, 0);
+            Interop.CertFreeCertificateContext(curContext);
             //移除NETCA_PKI_Handle
             IntPtr pStoreHandle = Interop.NetcaPKICertOpenStore(NETCA_PKI_CERT_STORE_TYPE_CURRENT_USER, InteropHelper.Utf8Encode("my"));
             if (pStoreHandle != IntPtr.Zero)
@@ -468,6 +478,8 @@ namespace ValviRa.Windows.COM.NETCA.RegCACerts
                 System.Runtime.InteropServices.Marshal.StructureToPtr(pCryData, pCryDataTemp, true);
 
                 Interop.CertSetCertificateContextProperty(curContext, CERT_FRIENDLY_NAME_PROP_ID, 0, pCryDataTemp);
+                System.Runtime.InteropServices.Marshal.FreeHGlobal(pCryDataTemp);
+                System.Runtime.InteropServices.Marshal.FreeHGlobal(pCryData.pbData);
             }
 
             // The same provider info is shared by every certificate of one key pair, so
@@ -479,6 +491,7 @@ namespace ValviRa.Windows.COM.NETCA.RegCACerts
             // The key-provider info links the Windows certificate to the device's private key
             // container, so Windows can find the key for signing.
             Interop.CertSetCertificateContextProperty(curContext, CERT_KEY_PROV_INFO_PROP_ID, 0, pProvInfo);
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(pProvInfo);
 
             if (CanRegisterCertStatus(hCert))
             {
@@ -487,6 +500,7 @@ namespace ValviRa.Windows.COM.NETCA.RegCACerts
                 if (HasInNetcaPKICertStore(hCert))
                 {
                     Interop.NetcaPKICertCloseStore(otherStoreHandle);
+                    Interop.CertFreeCertificateContext(curContext);
                     return true;
                 }
 
@@ -499,11 +513,14 @@ namespace ValviRa.Windows.COM.NETCA.RegCACerts
                 /*在Windows私人证书里添加*/
                 IntPtr storeHandle = Interop.CertOpenStore(CERT_STORE_PROV_SYSTEM, 0, 0, CERT_STORE_OPEN_EXISTING_FLAG | CERT_SYSTEM_STORE_CURRENT_USER,
                                strTrust);
+                Marshal.FreeHGlobal(strTrust);
                 IntPtr prevContext = IntPtr.Zero;
                 /*在当前证书里添加，并强制覆盖*/
                 Interop.CertAddCertificateContextToStore(storeHandle, curContext, CERT_STORE_ADD_REPLACE_EXISTING, out prevContext);
+                Interop.CertFreeCertificateContext(prevContext);
                 Interop.CertCloseStore(storeHandle, 0);
             }
+            Interop.CertFreeCertificateContext(curContext);
             return true;
         }
 
@@ -521,6 +538,7 @@ namespace ValviRa.Windows.COM.NETCA.RegCACerts
             retRest  = Interop.NetcaPKIGetKeypairMSProvInfo(hKeypair, out pInfo);
             if (retRest != 1)
             {
+                Interop.NetcaPKICryptoFreeKeypair(hKeypair);
                 return false;
             }
 

@@ -71,8 +71,10 @@ namespace NORVOBEXCom.NETCA.EnvelopeDecrypt
 			VerifyPinDlg.SetDeviceHandle(handle);
 			if (DialogResult.OK == VerifyPinDlg.ShowDialog())
 			{
+				VerifyPinDlg.Dispose();
 				return 1;
 			}
+			VerifyPinDlg.Dispose();
 			return 0;
 		}
 
@@ -95,11 +97,20 @@ namespace NORVOBEXCom.NETCA.EnvelopeDecrypt
 							
 				IntPtr hClearData;
 				int iClearDataLen;
-				// The whole cipher is passed in a single Update call, with no separate final step.
+				// The whole cipher is passed in a single Update call, and Final returns the bytes that
+				// Update held back, such as the last block.
 				iResult = NetcaInterop.NetcaPKIMsgEnvelopedDataDecryptUpdate(hEnvelopedData,cipher,cipherlen,out hClearData,out iClearDataLen); 
 				if(iResult != 1)
 					return 0;
 				byte[] Decodeinfobyte =  NetcaInteropHelper.GetByteArray(hClearData,iClearDataLen);
+				NetcaInterop.NetcaPKICryptoFreeMemory(hClearData);
+				iResult = NetcaInterop.NetcaPKIMsgEnvelopedDataDecryptFinal(hEnvelopedData,out hClearData,out iClearDataLen);
+				if(iResult != 1)
+					return 0;
+				byte[] DecodeinfobyteFinal =  NetcaInteropHelper.GetByteArray(hClearData,iClearDataLen);
+				NetcaInterop.NetcaPKICryptoFreeMemory(hClearData);
+				Array.Resize(ref Decodeinfobyte, Decodeinfobyte.Length + DecodeinfobyteFinal.Length);
+				DecodeinfobyteFinal.CopyTo(Decodeinfobyte, Decodeinfobyte.Length - DecodeinfobyteFinal.Length);
 				if(Decodeinfobyte.Length ==0)
 					return 0;
 				ASCIIEncoding asciiEncoding = new ASCIIEncoding();
@@ -202,9 +213,10 @@ namespace NORVOBEXCom.NETCA.EnvelopeDecrypt
 				throw exception2;
 			}
 
+			bool written;
 			try
 			{
-				obj2.NETCA_WriteCodeCardP7b2(clearstr, version);
+				written = obj2.NETCA_WriteCodeCardP7b2(clearstr, version);
 			}
 			catch (System.Exception exception3)
 			{
@@ -216,7 +228,8 @@ namespace NORVOBEXCom.NETCA.EnvelopeDecrypt
 				// block, so it never reaches this disconnect.
 				obj2.NETCA_DisConnectKey();
 			}
-			return 1;
+			// 1 only when the key accepted the write.
+			return written ? 1 : 0;
 		}
 		public static int WriteBussinessCodeFromEnvelop(string Envelop, bool needVerifyPin)
 		{
