@@ -206,8 +206,8 @@ namespace NORVOBEXCom
             }
             else if (type == "GDCA")
             {
-                // The GDCA licence string has its NUL padding turned into spaces, so it is trimmed
-                // here.
+                // NULs in the GDCA licence string are turned into spaces, so trailing ones are
+                // trimmed here.
                 str = gdca_Com.GdcaGetBLCode();
                 if (str != null)
                 {
