@@ -18,6 +18,11 @@ namespace updateNORVOBEX
         /// 中止下载标志：置为 true 时下载停止
         /// </summary>
         public static bool GAbortDownLoadEvent = false;
+
+        /// <summary>
+        /// 中止标志的锁：窗体关闭时在锁内置中止标志，下载线程在锁内确认未中止才向窗体投递，窗体关闭后不再投递
+        /// </summary>
+        public static readonly object AbortLock = new object();
         #endregion
 
         #region 下载升级包
@@ -49,16 +54,19 @@ namespace updateNORVOBEX
                     {
                         fileStream.Write(buffer, 0, count);
                         received += count;
-                        if (total > 0 && !GAbortDownLoadEvent)
+                        lock (AbortLock)
                         {
-                            // 进度条和百分比在窗体线程上更新
-                            int width = (int)(progressBox.MaximumSize.Width * received / total);
-                            string rate = (received * 100 / total) + "%";
-                            progressBox.BeginInvoke((MethodInvoker)delegate
+                            if (total > 0 && !GAbortDownLoadEvent)
                             {
-                                progressBox.Width = width;
-                                rateLabel.Text = rate;
-                            });
+                                // 进度条和百分比在窗体线程上更新
+                                int width = (int)(progressBox.MaximumSize.Width * received / total);
+                                string rate = (received * 100 / total) + "%";
+                                progressBox.BeginInvoke((MethodInvoker)delegate
+                                {
+                                    progressBox.Width = width;
+                                    rateLabel.Text = rate;
+                                });
+                            }
                         }
                     }
                     if (GAbortDownLoadEvent)

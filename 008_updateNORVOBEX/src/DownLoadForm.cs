@@ -65,16 +65,29 @@ namespace updateNORVOBEX
         {
             try
             {
-                Control.CheckForIllegalCrossThreadCalls = false;
                 bool bOk = CommonClass.DownLoadFile(_norvobexUrl, _strExeDir, pictureBox_proload, label_Rate);
-                ThreadExitEvent(bOk);
+                ThreadExitOnFormThread(bOk);
             }
             catch (System.Exception ex)
             {
                 // The native message box needs no owner window, so it can be shown straight from
                 // the worker thread.
                 MessageBox(0, "下载文件过程异常:" + ex.Message, "软件升级", MB_SETFOREGROUND | MB_ICONEXCLAMATION | MB_OK);
-                ThreadExitEvent(false);
+                ThreadExitOnFormThread(false);
+            }
+        }
+
+        /// <summary>
+        /// 下载线程结束时在窗体线程上执行 ThreadExitEvent；窗体已在关闭（取消或关闭窗口）时不再执行，结果由关闭它的操作决定
+        /// </summary>
+        private void ThreadExitOnFormThread(bool bOk)
+        {
+            lock (CommonClass.AbortLock)
+            {
+                if (!CommonClass.GAbortDownLoadEvent)
+                {
+                    BeginInvoke(new Action<bool>(ThreadExitEvent), bOk);
+                }
             }
         }
 
@@ -88,11 +101,14 @@ namespace updateNORVOBEX
         #region 事件处理与对外接口
         private void DownLoadForm_FormClosing(object sender, FormClosingEventArgs e)
         {
-            if (m_thread.IsAlive)
+            lock (CommonClass.AbortLock)
             {
-                // Closing only raises the shared abort flag; the worker thread itself is not
-                // stopped here.
-                CommonClass.GAbortDownLoadEvent = true;
+                if (m_thread.IsAlive)
+                {
+                    // Closing only raises the shared abort flag; the worker thread itself is not
+                    // stopped here, but it no longer posts to the form.
+                    CommonClass.GAbortDownLoadEvent = true;
+                }
             }
         }
 

@@ -82,17 +82,18 @@ namespace Security.Tests
             DownLoadForm form = new DownLoadForm();
             form._norvobexUrl = url + path;
             form._strExeDir = dir;
-            // 进度条和百分比只应在窗体线程上改变
+            // 进度条、百分比和窗体的关闭只应在窗体线程上发生
             int windowThread = Thread.CurrentThread.ManagedThreadId;
             EventHandler onChange = (s, e) => changedOffWindowThread |= Thread.CurrentThread.ManagedThreadId != windowThread;
             form.Controls.Find("label_Rate", true)[0].TextChanged += onChange;
             form.Controls.Find("pictureBox_proload", true)[0].SizeChanged += onChange;
+            form.FormClosing += (s, e) => onChange(s, e);
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
             timer.Tick += (s, e) => whileRunning(form);
             timer.Start();
             form.ShowDialog();
             timer.Stop();
-            // 下载线程最后在自己的线程上关闭窗体：等它结束并处理完它留下的消息，免得关掉下一个测试的消息框
+            // 等下载线程结束并处理完它投递的消息，免得它还在下载时下一个测试重置共用的中止标志
             Thread worker = (Thread)typeof(DownLoadForm).GetField("m_thread",
                 System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
             while (worker.IsAlive)
@@ -133,6 +134,42 @@ namespace Security.Tests
                 }
             });
             Assert.False(form.DownLoadOk);
+            Assert.False(File.Exists(file));
+        }
+
+        [Fact]
+        public void DownLoadForm_CancelConfirmedDuringSlowDownloadStaysCancelled()
+        {
+            string file = Path.Combine(dir, "ODCSetup.exe");
+            bool pressed = false;
+            DownLoadForm form;
+            // 确认框的模态循环中 Run 的计时器不再触发，由另一个计时器回答“是”
+            using (System.Windows.Forms.Timer yes = new System.Windows.Forms.Timer { Interval = 50 })
+            {
+                yes.Tick += (s, e) =>
+                {
+                    foreach (Form box in Application.OpenForms)
+                    {
+                        if (box.GetType().Name == "MessageBoxForm")
+                        {
+                            box.DialogResult = DialogResult.Yes;
+                            return;
+                        }
+                    }
+                };
+                yes.Start();
+                form = Run("slow/ODCSetup.exe", f =>
+                {
+                    if (!pressed && File.Exists(file) && new FileInfo(file).Length > 0)
+                    {
+                        pressed = true;
+                        ((Button)f.Controls.Find("button_Cancel", true)[0]).PerformClick();
+                    }
+                });
+            }
+            Assert.False(form.DownLoadOk);
+            Assert.Equal(DialogResult.Cancel, form.DialogResult);
+            Assert.False(changedOffWindowThread);
             Assert.False(File.Exists(file));
         }
 
