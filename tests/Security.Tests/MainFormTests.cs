@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using System.Runtime.InteropServices;
+using System.Text;
 using System.Windows.Forms;
 using ValviRa.Windows.COM.NETCA.EnvelopeDecrypt;
 using ValviRa.Windows.MainForm;
@@ -17,6 +18,7 @@ namespace Security.Tests
     public class MainFormTests : IDisposable
     {
         private readonly SampleKeys keys = SampleKeys.Empty();
+        private bool changedOffWindowThread;
 
         public MainFormTests()
         {
@@ -51,12 +53,26 @@ namespace Security.Tests
         }
 
         /// <summary>
-        /// 模态显示 form；每 100 毫秒调用一次 step（返回 true 时不再调用），30 秒后关闭窗口以免测试挂起
+        /// 模态显示 form；每 100 毫秒调用一次 step（返回 true 时不再调用），30 秒后关闭窗口以免测试挂起。
+        /// 窗口关闭、其中控件的显示或文字改变不在窗口线程上时置 changedOffWindowThread
         /// </summary>
-        private static DialogResult Drive(Form form, Func<bool> step)
+        private DialogResult Drive(Form form, Func<bool> step)
         {
             DateTime deadline = DateTime.Now.AddSeconds(30);
             bool done = false;
+            int windowThread = System.Threading.Thread.CurrentThread.ManagedThreadId;
+            EventHandler onChange = (s, e) => changedOffWindowThread |= System.Threading.Thread.CurrentThread.ManagedThreadId != windowThread;
+            form.FormClosing += (s, e) => onChange(s, e);
+            void Watch(Control parent)
+            {
+                foreach (Control c in parent.Controls)
+                {
+                    c.VisibleChanged += onChange;
+                    c.TextChanged += onChange;
+                    Watch(c);
+                }
+            }
+            Watch(form);
             using (Timer timer = new Timer())
             {
                 timer.Interval = 100;
@@ -75,13 +91,7 @@ namespace Security.Tests
                     timer.Start();
                 };
                 timer.Start();
-                DialogResult result = form.ShowDialog();
-                // 下载线程失败时在自己的线程上关闭窗体：处理完它留下的消息，免得关掉下一个测试的窗口
-                for (DateTime until = DateTime.Now.AddMilliseconds(300); DateTime.Now < until; )
-                {
-                    Application.DoEvents();
-                }
-                return result;
+                return form.ShowDialog();
             }
         }
 
@@ -203,6 +213,7 @@ namespace Security.Tests
                 });
 
                 Assert.Equal(DialogResult.OK, result);
+                Assert.False(changedOffWindowThread);
                 Assert.Equal(before, afterWrongPin);
                 Assert.Contains(ui.Texts, t => t.StartsWith("密码错误"));
                 Assert.Contains("电子营业执照下载成功！", ui.Texts);
@@ -225,6 +236,7 @@ namespace Security.Tests
                 }
             });
             Assert.Equal(DialogResult.Retry, result);
+            Assert.False(changedOffWindowThread);
             Assert.Contains("远程服务链接失败，请查看网络是否正常连接", errors);
         }
 
@@ -286,6 +298,57 @@ namespace Security.Tests
                 Assert.Equal(serverLicence, File.ReadAllText(Path.Combine(key, "licence.xml")).TrimEnd());
                 Assert.Equal("电子营业执照：无需更新营业执照信息", label_Lic.Text);
             }
+        }
+
+        /// <summary>
+        /// 在 ApplicationBase 以分隔符结尾的应用程序域中（程序的域如此，GDCA 写入路径接在其后；测试宿主的不是）
+        /// 先写执照再写副本，两次弹出的 PIN 窗口分别输入 pin、newPin，其间 Key 的 PIN 改为 newPin；返回两次写入的结果
+        /// </summary>
+        private static int[] WriteGdcaInProgramDomain(string key, string licence, string copy, string pin, string newPin)
+        {
+            AppDomainSetup setup = new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/') + "/" };
+            setup.ConfigurationFile = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
+            AppDomain domain = AppDomain.CreateDomain("program", null, setup);
+            try
+            {
+                domain.SetData("args", new[] { key, licence, copy, pin, newPin });
+                domain.DoCallBack(WriteGdca);
+                return (int[])domain.GetData("result");
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        private static void WriteGdca()
+        {
+            string[] args = (string[])AppDomain.CurrentDomain.GetData("args");
+            int[] result = new int[2];
+            using (Timer pinEntry = PinEntry(args[3]))
+            {
+                result[0] = LicAndCopyUpdate.SetLic_GDCA(args[1], true);
+            }
+            File.WriteAllText(Path.Combine(args[0], "pin"), args[4] + "\n");
+            using (Timer pinEntry = PinEntry(args[4]))
+            {
+                result[1] = LicAndCopyUpdate.SetCopy_GDCA(args[2], true);
+            }
+            AppDomain.CurrentDomain.SetData("result", result);
+        }
+
+        [Fact]
+        public void GdcaCopy_AsksForThePinWhenTheStoredOneNoLongerLogsIn()
+        {
+            string key = keys.Insert("GDCA-20000002");
+            string cert = File.ReadAllText(Path.Combine(key, "enc.cer"));
+            string licence = File.ReadAllText(Path.Combine(key, "licence.xml")).Replace("2808室", "2809室");
+            string record = File.ReadAllText(Path.Combine(key, "orgcode.txt")).Replace("2808室", "2809室");
+            int[] result = WriteGdcaInProgramDomain(key, UsbKeyStubs.Envelope.Seal(cert, Encoding.UTF8.GetBytes(licence)),
+                UsbKeyStubs.Envelope.Seal(cert, Encoding.UTF8.GetBytes(record)), File.ReadAllText(Path.Combine(key, "pin")).Trim(), "654321");
+
+            Assert.Equal(new[] { 0, 0 }, result);
+            Assert.Contains("2809室", File.ReadAllText(Path.Combine(key, "orgcode.txt")));
         }
 
         [Fact]

@@ -618,17 +618,22 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
                 byte[] pwdarray = Encoding.Default.GetBytes(LicAndCopyUpdate.password);
 
                 // Logs in to the key with the stored password bytes in the Default encoding. The
-                // envelope is opened only when the login returns 0; any other code leaves
-                // PIN_result at -1.
+                // envelope is opened only when the login returns 0; any other code means the
+                // stored password no longer logs in, so PWResult is reset and the PIN is asked for
+                // below.
                 reuslt = MyRegGdcaCertificates.GdcaLogin(COM.GDCA.GDCA_Com.CERT, pwdarray, (uint)pwdarray.Length, ref retryCount);
                 if (reuslt == 0)
                 {
                     PIN_result = COM.GDCA.GDCA_Com.GdcaOpenEnvelopeCode(COM.GDCA.GDCA_Com.ORGE,
                         SignEnvelop_Copy);
                 }
+                else
+                {
+                    LicAndCopyUpdate.PWResult = -1;
+                }
             }
-            // This is a separate if, not an else: it is still read after the block above, and that
-            // block never changes PWResult, so at most one branch runs.
+            // This is a separate if, not an else: it is read after the block above, which sets
+            // PWResult to -1 when the stored password fails, so the dialog then runs as well.
             if (LicAndCopyUpdate.PWResult == -1)
             {
 

@@ -41,6 +41,11 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
         /// </summary>
         public bool m_bLoading = false;
 
+        /// <summary>
+        /// 窗体开始关闭后为 true，下载线程不再向窗体投递
+        /// </summary>
+        private bool m_bClosing = false;
+
         public string odctype = "";
         public string m_deviceSN = "";
 
@@ -68,8 +73,9 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
         }
 
         /// <summary>
-        /// Runs on the download thread. The timer is stopped first so the dots stop. On success the
-        /// PIN input and organisation name are shown; on failure the dialog closes with Retry.
+        /// Runs on the window thread once the download thread ends. The timer is stopped first so
+        /// the dots stop. On success the PIN input and organisation name are shown; on failure the
+        /// dialog closes with Retry.
         /// </summary>
         public void ThreadExitEvent(bool bOK)
         {
@@ -120,24 +126,38 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
                 g_result_Lic = "";
                 if (this.DownLoadLicInfo(this.odctype))
                 {
-                    ThreadExitEvent(true);
+                    ThreadExitOnFormThread(true);
                 }
                 else
                 {
-                    ThreadExitEvent(false);
+                    ThreadExitOnFormThread(false);
                 }
             }
             catch (Exception ex)
             {
-                // The dialog is closed before the message appears. The Win32 box has no owner
-                // window and uses MB_SETFOREGROUND so it still comes to the front.
-                ThreadExitEvent(false);
+                // The dialog is asked to close before the message appears. The Win32 box has no
+                // owner window and uses MB_SETFOREGROUND so it still comes to the front.
+                ThreadExitOnFormThread(false);
                 MessageBox(0, "电子营业执照下载异常！" + ex.Message, "提示",  MB_SETFOREGROUND | MB_ICONERROR | MB_OK);
             }
             finally
             {
                 // Also cleared on failure, so ESC and confirm are never left blocked.
                 m_bLoading = false;
+            }
+        }
+
+        /// <summary>
+        /// 在窗体线程上执行 ThreadExitEvent；窗体已开始关闭时不再执行
+        /// </summary>
+        private void ThreadExitOnFormThread(bool bOK)
+        {
+            lock (this)
+            {
+                if (!m_bClosing)
+                {
+                    BeginInvoke(new Action<bool>(ThreadExitEvent), bOK);
+                }
             }
         }
 
@@ -188,14 +208,12 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
         {
             // Lets the form see ESC and Enter before the focused PIN box consumes them.
             this.KeyPreview = true;
-            // The download thread and the System.Timers.Timer callback both set control properties
-            // directly. With this off, those calls off the UI thread do not raise the cross-thread
-            // exception.
-            Control.CheckForIllegalCrossThreadCalls = false;
             this.Size = new Size(530, 190);
             this.textBox_Pin.UseSystemPasswordChar = true;
-            // Fires every 1000 ms on a pool thread, so a full cycle of dots takes four seconds.
+            // Fires every 1000 ms, so a full cycle of dots takes four seconds; the Elapsed handler
+            // runs on the window thread.
             myTimer = new System.Timers.Timer(1000);
+            myTimer.SynchronizingObject = this;
             myTimer.Elapsed += new System.Timers.ElapsedEventHandler(myTimer_Elapsed);
             myTimer.AutoReset = true;
             myTimer.Enabled = true;
@@ -543,7 +561,12 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
 
         private void LicDownloadProcess_FormClosing(object sender, FormClosingEventArgs e)
         {
-
+            lock (this)
+            {
+                m_bClosing = true;
+            }
+            // 下载中关闭时 ThreadExitEvent 不再执行，等待动画的计时器在这里停止
+            myTimer.Close();
         }
 
         /// <summary>
