@@ -750,7 +750,8 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
 
         /// <summary>
         /// This state is shared across calls: it is set by the GDCA licence opens and read by
-        /// SetCopy_GDCA. It persists for the life of the process.
+        /// SetCopy_GDCA, which resets PWResult when the stored password no longer logs in. It
+        /// persists for the life of the process.
         /// </summary>
         public static string password = null;
         public static int PWResult = -1;
