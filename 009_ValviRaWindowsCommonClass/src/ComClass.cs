@@ -110,7 +110,9 @@ namespace ValviRa.Windows.CommonClass
         /// </summary>
         public static void button_MouseEnterORLeave(Button btn, Form owner, string imgRelPath)
         {
+            Image old = btn.BackgroundImage;
             btn.BackgroundImage = Image.FromFile(GetPath(imgRelPath));
+            if (old != null) old.Dispose();//释放换下的图片和它的文件
         }
 
         /// <summary>
@@ -118,7 +120,9 @@ namespace ValviRa.Windows.CommonClass
         /// </summary>
         public static void pictureBox_MouseEnterORLeave(PictureBox box, Form owner, string enterOrLeave, string imgRelPath)
         {
+            Image old = box.BackgroundImage;
             box.BackgroundImage = Image.FromFile(GetPath(imgRelPath));
+            if (old != null) old.Dispose();//释放换下的图片和它的文件
             box.Cursor = enterOrLeave == "Enter" ? Cursors.Hand : Cursors.Default;
         }
         #endregion
