@@ -261,19 +261,20 @@ namespace Security.Tests
         }
 
         /// <summary>
-        /// Runs the GDCA write in an application domain whose ApplicationBase ends with a separator,
-        /// as a program's does (the GDCA write path appends file names to it); the test host's does not.
+        /// Runs work in an application domain whose ApplicationBase ends with a separator, as a
+        /// program's does (the GDCA write path appends file names to it); the test host's does not.
+        /// work reads the domain's "args" and sets its "result".
         /// </summary>
-        private static int SetCopyGdcaInProgramDomain(string envelope, string password)
+        internal static object InProgramDomain(CrossAppDomainDelegate work, object args)
         {
             AppDomainSetup setup = new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/') + "/" };
+            setup.ConfigurationFile = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
             AppDomain domain = AppDomain.CreateDomain("program", null, setup);
             try
             {
-                domain.SetData("envelope", envelope);
-                domain.SetData("password", password);
-                domain.DoCallBack(SetCopyGdca);
-                return (int)domain.GetData("result");
+                domain.SetData("args", args);
+                domain.DoCallBack(work);
+                return domain.GetData("result");
             }
             finally
             {
@@ -281,11 +282,16 @@ namespace Security.Tests
             }
         }
 
+        private static int SetCopyGdcaInProgramDomain(string envelope, string password)
+        {
+            return (int)InProgramDomain(SetCopyGdca, new[] { envelope, password });
+        }
+
         private static void SetCopyGdca()
         {
-            AppDomain domain = AppDomain.CurrentDomain;
-            LicAndCopyUpdate_COM.password = (string)domain.GetData("password");
-            domain.SetData("result", LicAndCopyUpdate_COM.SetCopy_GDCA((string)domain.GetData("envelope"), false));
+            string[] args = (string[])AppDomain.CurrentDomain.GetData("args");
+            LicAndCopyUpdate_COM.password = args[1];
+            AppDomain.CurrentDomain.SetData("result", LicAndCopyUpdate_COM.SetCopy_GDCA(args[0], false));
         }
 
         [Fact]

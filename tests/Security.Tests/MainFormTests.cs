@@ -292,19 +292,7 @@ namespace Security.Tests
         /// </summary>
         private static int[] WriteGdcaInProgramDomain(string key, string licence, string copy, string pin, string newPin)
         {
-            AppDomainSetup setup = new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/') + "/" };
-            setup.ConfigurationFile = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
-            AppDomain domain = AppDomain.CreateDomain("program", null, setup);
-            try
-            {
-                domain.SetData("args", new[] { key, licence, copy, pin, newPin });
-                domain.DoCallBack(WriteGdca);
-                return (int[])domain.GetData("result");
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-            }
+            return (int[])COMTests.InProgramDomain(WriteGdca, new[] { key, licence, copy, pin, newPin });
         }
 
         private static void WriteGdca()
