@@ -218,14 +218,14 @@ namespace ValviRa.Windows.CommonClass
                         }
                         // This runs after the BaseInfo loop. If EntRegNO was absent or shorter
                         // than eight characters, this line throws and the method returns null.
-                        string tempStr1 = licdata.EntRegNO.Trim().Substring(0, 8);
+                        string regNoPrefix = licdata.EntRegNO.Trim().Substring(0, 8);
                         if (licdata.EntRegNO.Trim().Length == 18)
                         {
                             // For 18-character numbers with these prefixes, USCI is the trimmed
                             // registration number and the USCI element is ignored. For all other
                             // numbers the element's text is used, and it is null if the element
                             // was absent.
-                            if (tempStr1 == "91440300" || tempStr1 == "92440300")
+                            if (regNoPrefix == "91440300" || regNoPrefix == "92440300")
                             {
                                 licdata.USCI = licdata.EntRegNO.Trim();
                             }
