@@ -61,7 +61,7 @@ namespace updateNORVOBEX
             InitializeComponent();
         }
 
-        public void RunNetcaUpdateCertThread()
+        public void RunDownLoadThread()
         {
             try
             {
@@ -93,7 +93,7 @@ namespace updateNORVOBEX
 
         private void DownLoadForm_Load(object sender, EventArgs e)
         {
-            m_thread = new Thread(RunNetcaUpdateCertThread);
+            m_thread = new Thread(RunDownLoadThread);
             m_thread.Start();
         }
         #endregion
