@@ -7,7 +7,7 @@ namespace ValviRa.Windows.MainForm.USBNotification
     {
         public const uint WM_DEVICECHANGE = 0x0219;
         public const uint DBT_DEVICEARRIVAL = 0x8000;
-        public const uint DBT_DEVICETYPEHANGED = 0x0007; //设备类型 已更改
+        public const uint DBT_DEVNODES_CHANGED = 0x0007; //设备树已更改
         public const uint DBT_DEVICEREMOVECOMPLETE = 0x8004; //移除设备完成
 
         [StructLayout(LayoutKind.Sequential)]
@@ -35,8 +35,6 @@ namespace ValviRa.Windows.MainForm.USBNotification
         {
             try
             {
-                IntPtr Result = IntPtr.Zero;
-
                 DEV_BROADCAST_DEVICEINTERFACE Broadcast = new DEV_BROADCAST_DEVICEINTERFACE();
                 Guid classGuid = new Guid(GUID_DEVINTERFACE_USB_DEVICE);   //USB    
 
@@ -47,14 +45,12 @@ namespace ValviRa.Windows.MainForm.USBNotification
                 Broadcast.dbcc_classguid = classGuid;
                 Broadcast.dbcc_devicetype = (int)DBT_DEVTYP_DEVICEINTERFACE;
 
-                // Flag 0 makes hHandle a window handle, so WM_DEVICECHANGE messages go to that
-                // window. The returned handle is zero on failure.
-                Result = RegisterDeviceNotification(hHandle, Broadcast, DEVICE_NOTIFY_WINDOW_HANDLE);
-                return Result;
+                // DEVICE_NOTIFY_WINDOW_HANDLE makes hHandle a window handle, so WM_DEVICECHANGE
+                // messages go to that window. The returned handle is zero on failure.
+                return RegisterDeviceNotification(hHandle, Broadcast, DEVICE_NOTIFY_WINDOW_HANDLE);
             }
-            catch (Exception err)
+            catch (Exception)
             {
-                var str = err.Message;
                 // An exception gives the same zero result as a failed registration, so callers
                 // only need to check for zero.
                 return IntPtr.Zero;
