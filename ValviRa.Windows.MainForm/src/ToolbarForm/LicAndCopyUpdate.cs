@@ -13,7 +13,7 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
     class LicAndCopyUpdate
     {
         private static ValviRa.Windows.MainForm.NORVOBEXServiceReference.ServiceSoapClient norvobexService = new NORVOBEXServiceReference.ServiceSoapClient("ServiceSoap");
-        private static ValviRa.Windows.COM.WebReference.Service norvobexService1 = new COM.WebReference.Service();
+        private static ValviRa.Windows.COM.WebReference.Service norvobexWebService = new COM.WebReference.Service();
 
         #region NETCA
         private static string GetCert_NETCA()
@@ -27,8 +27,8 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
             {
                 if (strCerts[i] != null)
                 {
-                    bool b = JudgeCert.isEncryptCert(strCerts[i]);
-                    if (b)
+                    bool isEncryptCert = JudgeCert.isEncryptCert(strCerts[i]);
+                    if (isEncryptCert)
                     {
                         rightCert = strCerts[i];
                     }
@@ -47,8 +47,8 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
             {
                 if (strCerts[i] != null)
                 {
-                    bool b = JudgeCert.isEncryptCert(strCerts[i]);
-                    if (b)
+                    bool isEncryptCert = JudgeCert.isEncryptCert(strCerts[i]);
+                    if (isEncryptCert)
                     {
                         rightCert = strCerts[i];
                     }
@@ -160,10 +160,10 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
 
             // A certificate that is not an encryption certificate is replaced by "", which is
             // still sent on.
-            bool b = JudgeCert.isEncryptCert(strCert);
+            bool isEncryptCert = JudgeCert.isEncryptCert(strCert);
 
             string rightCert = "";
-            if (b)
+            if (isEncryptCert)
             {
                 rightCert = strCert;
             }
@@ -209,11 +209,11 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
             //证书
             string certbody = GetCert_SZCA();
 
-            string blCode = COM.SZCA.SZCA_Com.GetCCCode();
+            string ccCode = COM.SZCA.SZCA_Com.GetCCCode();
 
-            string SignData_Code_SZCA = COM.SZCA.SZCA_Com.EnvelopEncrypt(blCode);
+            string SignData_Code_SZCA = COM.SZCA.SZCA_Com.EnvelopEncrypt(ccCode);
 
-            string NatureData_Code_SZCA = COM.SZCA.SZCA_Com.Base64Encode(blCode);
+            string NatureData_Code_SZCA = COM.SZCA.SZCA_Com.Base64Encode(ccCode);
 
 
             string resultCopy = LicCodeUpdate("SZCA", "Code", certbody, SignData_Code_SZCA, NatureData_Code_SZCA);
@@ -251,14 +251,14 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
 
         public static string GetCopyUpdate_BJCA()
         {
-            string blCode = COM.BJCA.BJCA_COM.GetCCCode();
+            string ccCode = COM.BJCA.BJCA_COM.GetCCCode();
 
             string certbody = COM.BJCA.BJCA_COM.GetUserEncCert();
-            string SignData_Code_BJCA = COM.BJCA.BJCA_COM.EnvelopEncrypt(certbody, blCode);
+            string SignData_Code_BJCA = COM.BJCA.BJCA_COM.EnvelopEncrypt(certbody, ccCode);
 
 
             string NatureData_Code_BJCA = "";
-            byte[] bytes = System.Text.Encoding.Default.GetBytes(blCode);
+            byte[] bytes = System.Text.Encoding.Default.GetBytes(ccCode);
             if (bytes != null)
                 NatureData_Code_BJCA = Convert.ToBase64String(bytes);
 
@@ -333,8 +333,8 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
             string reslutWriteInfo = blCode + "&&&" + copyCode;
             LogHelper.WriteLog(typeof(LicAndCopyUpdate), "SetLic_BJCA-----\nreslutWriteInfo：" + reslutWriteInfo + "！\n");
 
-            bool iResultLic = COM.BJCA.BJCA_COM.SetBLCode(reslutWriteInfo);
-            if (iResultLic)
+            bool bResultLic = COM.BJCA.BJCA_COM.SetBLCode(reslutWriteInfo);
+            if (bResultLic)
             {
                 return 0;
             }
@@ -381,8 +381,8 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
             string copyCode = writeInfo.Substring(index + 1);
             string reslutWriteInfo = blCode + "&&&" + copyCode;
             LogHelper.WriteLog(typeof(LicAndCopyUpdate), "SetCopy_BJCA-----\nreslutWriteInfo：" + reslutWriteInfo + "！\n");
-            bool iResultCopy = COM.BJCA.BJCA_COM.SetCCCode(reslutWriteInfo);
-            if (iResultCopy)
+            bool bResultCopy = COM.BJCA.BJCA_COM.SetCCCode(reslutWriteInfo);
+            if (bResultCopy)
             {
                 return 0;
             }
@@ -431,8 +431,8 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
             {
                 if (strCerts[i] != null)
                 {
-                    bool b = JudgeCert.isEncryptCert(strCerts[i].Trim());
-                    if (b)
+                    bool isEncryptCert = JudgeCert.isEncryptCert(strCerts[i].Trim());
+                    if (isEncryptCert)
                     {
                         rightCert = strCerts[i];
                         rightCert = rightCert.Replace("\r", "");
@@ -613,7 +613,7 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
             // through to the dialog below.
             if (LicAndCopyUpdate.PWResult != -1)
             {
-                int reuslt = 0;
+                int loginResult = 0;
                 uint retryCount = 0;
                 byte[] pwdarray = Encoding.Default.GetBytes(LicAndCopyUpdate.password);
 
@@ -621,8 +621,8 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
                 // envelope is opened only when the login returns 0; any other code means the
                 // stored password no longer logs in, so PWResult is reset and the PIN is asked for
                 // below.
-                reuslt = MyRegGdcaCertificates.GdcaLogin(COM.GDCA.GDCA_Com.CERT, pwdarray, (uint)pwdarray.Length, ref retryCount);
-                if (reuslt == 0)
+                loginResult = MyRegGdcaCertificates.GdcaLogin(COM.GDCA.GDCA_Com.CERT, pwdarray, (uint)pwdarray.Length, ref retryCount);
+                if (loginResult == 0)
                 {
                     PIN_result = COM.GDCA.GDCA_Com.GdcaOpenEnvelopeCode(COM.GDCA.GDCA_Com.ORGE,
                         SignEnvelop_Copy);
@@ -637,10 +637,10 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
             if (LicAndCopyUpdate.PWResult == -1)
             {
 
-                VerifyPin verifyPinNORVOBEX = new COM.GDCA.VerifyPin();
-                if (DialogResult.OK == verifyPinNORVOBEX.ShowDialog())
+                VerifyPin verifyPin = new COM.GDCA.VerifyPin();
+                if (DialogResult.OK == verifyPin.ShowDialog())
                 {
-                    LicAndCopyUpdate.password = verifyPinNORVOBEX.passwordString;
+                    LicAndCopyUpdate.password = verifyPin.passwordString;
                     PIN_result = COM.GDCA.GDCA_Com.GdcaOpenEnvelopeCode(COM.GDCA.GDCA_Com.ORGE,
                         SignEnvelop_Copy);
                 }
@@ -707,7 +707,7 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
         /// This mirrors the Lic branch of LicCodeUpdate but without the try/catch, so service
         /// exceptions propagate to the caller.
         /// </summary>
-        private static string LicUpdate(string odctype, string certbody, string SignData_Lic_NETCA, string NatureData_Lic_NETCA)
+        private static string LicUpdate(string odctype, string certbody, string SignData, string NatureData)
         {
             ValviRa.Windows.MainForm.NORVOBEXServiceReference.UserInfo userInfoEntity = new NORVOBEXServiceReference.UserInfo();
 
@@ -719,8 +719,8 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
 
             ValviRa.Windows.MainForm.NORVOBEXServiceReference.DataCert myDataCert = new NORVOBEXServiceReference.DataCert();
             myDataCert.EncrytCert = certbody;//证书
-            myDataCert.SignData = SignData_Lic_NETCA;
-            myDataCert.NatureData = NatureData_Lic_NETCA;
+            myDataCert.SignData = SignData;
+            myDataCert.NatureData = NatureData;
 
             string resultLic = norvobexService.UpdateGSXX(userInfoEntity, myDataCert);
             return resultLic;
@@ -728,7 +728,7 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
         /// <summary>
         /// This mirrors the Code branch of LicCodeUpdate without exception handling.
         /// </summary>
-        private static string CopyUpdate(string odctype, string certbody, string SignData_Code_NETCA, string NatureData_Code_NETCA)
+        private static string CopyUpdate(string odctype, string certbody, string SignData, string NatureData)
         {
             ValviRa.Windows.MainForm.NORVOBEXServiceReference.UserInfo userInfoEntity = new NORVOBEXServiceReference.UserInfo();
 
@@ -740,8 +740,8 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
 
             ValviRa.Windows.MainForm.NORVOBEXServiceReference.DataCert myDataCert = new NORVOBEXServiceReference.DataCert();
             myDataCert.EncrytCert = certbody;//证书
-            myDataCert.SignData = SignData_Code_NETCA;
-            myDataCert.NatureData = NatureData_Code_NETCA;
+            myDataCert.SignData = SignData;
+            myDataCert.NatureData = NatureData;
 
             string resultCopy = norvobexService.UpdateJGDM(userInfoEntity, myDataCert);
 
