@@ -66,12 +66,10 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
         {
             string certbody = GetCert_NETCAWithSN(deviceSN);
             LogHelper.WriteLog(typeof(LicAndCopyUpdate), "NETCA-----\ncertbody：" + certbody + "！\n");
-            string result = null;
             string SignData_Lic_NETCA = null;
             string NatureData_Lic_NETCA = null;
             LogHelper.WriteLog(typeof(LicAndCopyUpdate), "NatureData_Lic_NETCA：" + NatureData_Lic_NETCA + "！\n");
-            result = LicCodeUpdate("NETCA", "Lic", certbody, SignData_Lic_NETCA, NatureData_Lic_NETCA);
-            return result;
+            return LicCodeUpdate("NETCA", "Lic", certbody, SignData_Lic_NETCA, NatureData_Lic_NETCA);
         }
 
         public static string GetLicUpdate_NETCA(string deviceSN = "")
@@ -102,8 +100,7 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
 
             string NatureData_Lic_NETCA = null;
             LogHelper.WriteLog(typeof(LicAndCopyUpdate), "NatureData_Lic_NETCA：" + NatureData_Lic_NETCA + "！\n");
-            string resultLic = LicCodeUpdate("NETCA", "Lic", certbody, SignData_Lic_NETCA, NatureData_Lic_NETCA);
-            return resultLic;
+            return LicCodeUpdate("NETCA", "Lic", certbody, SignData_Lic_NETCA, NatureData_Lic_NETCA);
         }
 
         public static string GetCopyUpdate_NETCA(string deviceSN = "")
@@ -138,17 +135,13 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
         public static int SetLic_NETCA(string SignEnvelop_Lic, bool isInputPin, string deviceSN = "")
         {
             // The return value is the envelope writer's result, passed through unchanged.
-            int PIN_result = COM.NETCA.EnvelopeDecrypt.EnvelopOpeator.WriteBussinessCodeFromEnvelop(SignEnvelop_Lic, isInputPin, deviceSN);
-
-            return PIN_result;
+            return COM.NETCA.EnvelopeDecrypt.EnvelopOpeator.WriteBussinessCodeFromEnvelop(SignEnvelop_Lic, isInputPin, deviceSN);
 
         }
 
         public static int SetCopy_NETCA(string SignEnvelop_Copy, bool isInputPin, string deviceSN = "")
         {
-            int PIN_result = COM.NETCA.EnvelopeDecrypt.EnvelopOpeator.WriteOrgeCodeFromEnvelop(SignEnvelop_Copy, isInputPin, deviceSN);
-
-            return PIN_result;
+            return COM.NETCA.EnvelopeDecrypt.EnvelopOpeator.WriteOrgeCodeFromEnvelop(SignEnvelop_Copy, isInputPin, deviceSN);
         }
 
         #endregion
@@ -184,8 +177,7 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
             //Base64编码
             string NatureData_Lic_SZCA = COM.SZCA.SZCA_Com.Base64Encode(jsonBlCode);
             LogHelper.WriteLog(typeof(LicAndCopyUpdate), "NatureData_Lic_SZCA：" + NatureData_Lic_SZCA + "！\n");
-            string resultLic = LicCodeUpdate("SZCA", "Lic", certbody, SignData_Lic_SZCA, NatureData_Lic_SZCA);
-            return resultLic;
+            return LicCodeUpdate("SZCA", "Lic", certbody, SignData_Lic_SZCA, NatureData_Lic_SZCA);
         }
 
         public static string DownloadLic_SZCA()
@@ -200,8 +192,7 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
 
             string NatureData_Lic_SZCA = "";
             LogHelper.WriteLog(typeof(LicAndCopyUpdate), "NatureData_Lic_SZCA：" + NatureData_Lic_SZCA + "！\n");
-            string resultLic = LicCodeUpdate("SZCA", "Lic", certbody, SignData_Lic_SZCA, NatureData_Lic_SZCA);
-            return resultLic;
+            return LicCodeUpdate("SZCA", "Lic", certbody, SignData_Lic_SZCA, NatureData_Lic_SZCA);
         }
 
         public static string GetCopyUpdate_SZCA()
@@ -216,9 +207,7 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
             string NatureData_Code_SZCA = COM.SZCA.SZCA_Com.Base64Encode(ccCode);
 
 
-            string resultCopy = LicCodeUpdate("SZCA", "Code", certbody, SignData_Code_SZCA, NatureData_Code_SZCA);
-
-            return resultCopy;
+            return LicCodeUpdate("SZCA", "Code", certbody, SignData_Code_SZCA, NatureData_Code_SZCA);
         }
         #endregion
 
@@ -245,8 +234,7 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
             LogHelper.WriteLog(typeof(LicAndCopyUpdate), "SignData_Lic_BJCA：" + SignData_Lic_BJCA + "！\n");
             LogHelper.WriteLog(typeof(LicAndCopyUpdate), "NatureData_Lic_BJCA：" + NatureData_Lic_BJCA + "！\n");
 
-            string resultLic = LicCodeUpdate("BJCA", "Lic", certbody, SignData_Lic_BJCA, NatureData_Lic_BJCA);
-            return resultLic;
+            return LicCodeUpdate("BJCA", "Lic", certbody, SignData_Lic_BJCA, NatureData_Lic_BJCA);
         }
 
         public static string GetCopyUpdate_BJCA()
@@ -266,9 +254,7 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
             LogHelper.WriteLog(typeof(LicAndCopyUpdate), "BJCA-----\nSignData_Code_BJCA：" + SignData_Code_BJCA + "！\n");
             LogHelper.WriteLog(typeof(LicAndCopyUpdate), "BJCA-----\nNatureData_Code_BJCA：" + NatureData_Code_BJCA + "！\n");
 
-            string resultCopy = LicCodeUpdate("BJCA", "Code", certbody, SignData_Code_BJCA, NatureData_Code_BJCA);
-
-            return resultCopy;
+            return LicCodeUpdate("BJCA", "Code", certbody, SignData_Code_BJCA, NatureData_Code_BJCA);
 
         }
 
@@ -284,9 +270,7 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
             LogHelper.WriteLog(typeof(LicAndCopyUpdate), "BJCA-----\nSignData_Code_BJCA：" + SignData_Lic_BJCA + "！\n");
             LogHelper.WriteLog(typeof(LicAndCopyUpdate), "BJCA-----\nNatureData_Code_BJCA：" + NatureData_Lic_BJCA + "！\n");
 
-            string resultLic = LicCodeUpdate("BJCA", "Lic", certbody, SignData_Lic_BJCA, NatureData_Lic_BJCA);
-
-            return resultLic;
+            return LicCodeUpdate("BJCA", "Lic", certbody, SignData_Lic_BJCA, NatureData_Lic_BJCA);
 
         }
 
@@ -320,7 +304,7 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
 
             LogHelper.WriteLog(typeof(LicAndCopyUpdate), "SetLic_BJCA-----\nwriteInfo：" + writeInfo + "！\n");
 
-            byte[] splitByte = new byte[] { (byte)16 };
+            byte[] splitByte = new byte[] { 16 };
             string splitStr = System.Text.Encoding.Default.GetString(splitByte);
             int index = writeInfo.IndexOf(splitStr);
             if (index == -1)
@@ -369,7 +353,7 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
 
             // Same split-and-rejoin rule as SetLic_BJCA: the text before the first byte 16 and the
             // text after it are joined with "&&&".
-            byte[] splitByte = new byte[] { (byte)16 };
+            byte[] splitByte = new byte[] { 16 };
             string splitStr = System.Text.Encoding.Default.GetString(splitByte);
             int index = writeInfo.IndexOf(splitStr);
             if (index == -1)
@@ -404,8 +388,7 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
 
             string Lic_info = COM.SZCA.SZCA_Com.Base64Decode(blCode);
 
-            int iResultLic = COM.SZCA.SZCA_Com.SetBLCode(Lic_info);
-            return iResultLic;
+            return COM.SZCA.SZCA_Com.SetBLCode(Lic_info);
 
         }
 
@@ -413,8 +396,7 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
         {
             string copyCode = COM.SZCA.SZCA_Com.EnvelopDecrypt(SignEnvelop_Copy);
             string Copy_Info = COM.SZCA.SZCA_Com.Base64Decode(copyCode);
-            int iResultCopy = COM.SZCA.SZCA_Com.SetCCCode(Copy_Info);
-            return iResultCopy;
+            return COM.SZCA.SZCA_Com.SetCCCode(Copy_Info);
 
         }
         #endregion
@@ -467,8 +449,7 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
 
             LogHelper.WriteLog(typeof(LicAndCopyUpdate), "NatureData_Lic_GDCA：" + NatureData_Lic_GDCA + "！\n");
 
-            string resultLic = LicCodeUpdate("GDCA", "Lic", certbody, SignData_Lic_GDCA, NatureData_Lic_GDCA);
-            return resultLic;
+            return LicCodeUpdate("GDCA", "Lic", certbody, SignData_Lic_GDCA, NatureData_Lic_GDCA);
 
         }
 
@@ -488,8 +469,7 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
 
             LogHelper.WriteLog(typeof(LicAndCopyUpdate), "NatureData_Lic_GDCA：" + NatureData_Lic_GDCA + "！\n");
 
-            string resultLic = LicCodeUpdate("GDCA", "Lic", certbody, SignData_Lic_GDCA, NatureData_Lic_GDCA);
-            return resultLic;
+            return LicCodeUpdate("GDCA", "Lic", certbody, SignData_Lic_GDCA, NatureData_Lic_GDCA);
 
         }
 
@@ -509,9 +489,7 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
             }
             string NatureData_Code_GDCA = GdcaCodeData_Code[1];
 
-            string resultCopy = LicCodeUpdate("GDCA", "Code", certbody, SignData_Code_GDCA, NatureData_Code_GDCA);
-
-            return resultCopy;
+            return LicCodeUpdate("GDCA", "Code", certbody, SignData_Code_GDCA, NatureData_Code_GDCA);
         }
 
         public static int SetLic_GDCAWithPassword(string SignEnvelop_Lic, string inPassword)
@@ -722,8 +700,7 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
             myDataCert.SignData = SignData;
             myDataCert.NatureData = NatureData;
 
-            string resultLic = norvobexService.UpdateGSXX(userInfoEntity, myDataCert);
-            return resultLic;
+            return norvobexService.UpdateGSXX(userInfoEntity, myDataCert);
         }
         /// <summary>
         /// This mirrors the Code branch of LicCodeUpdate without exception handling.
@@ -743,9 +720,7 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
             myDataCert.SignData = SignData;
             myDataCert.NatureData = NatureData;
 
-            string resultCopy = norvobexService.UpdateJGDM(userInfoEntity, myDataCert);
-
-            return resultCopy;
+            return norvobexService.UpdateJGDM(userInfoEntity, myDataCert);
         }
 
         /// <summary>
