@@ -65,7 +65,7 @@ namespace ValviRa.Windows.MainForm.NORVOBEXUpdate
                 {
                     return "更新返回信息有误，请联系客服稍后再试！";
                 }
-                if (Array.IndexOf(LicDownloadProcess.resultArry, result) >= 0)
+                if (Array.IndexOf(LicDownloadProcess.noDataResults, result) >= 0)
                 {
                     return result;
                 }

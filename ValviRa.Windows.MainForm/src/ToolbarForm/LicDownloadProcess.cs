@@ -27,7 +27,7 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
         public const int MB_ICONERROR = 16;
         public const int MB_OK = 0;
         [DllImport("User32.dll")]
-        public static extern int MessageBox(int h, string m, string c, int type);
+        public static extern int MessageBox(int hWnd, string text, string caption, int type);
 
         System.Timers.Timer myTimer;
         /// <summary>
@@ -91,10 +91,10 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
                 textBox_Pin.Focus();
                 try
                 {
-                    string[] s_res = CommonClass_MainForm.getJGDM(odctype, m_deviceSN);
+                    string[] jgdm = CommonClass_MainForm.getJGDM(odctype, m_deviceSN);
                     // For these two codes the name comes from NetcaCrypto_GetFirstSignCertWithSN
                     // on the device serial, whatever odctype is.
-                    if (s_res[1] == "-2" || s_res[1] == "-1")
+                    if (jgdm[1] == "-2" || jgdm[1] == "-1")
                     {
                         // Cleared first so that if the fallback call throws, the label stays empty
                         // rather than keeping older text.
@@ -103,7 +103,7 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
                     }
                     else
                     {
-                        label_shenzhen.Text = s_res[1];
+                        label_shenzhen.Text = jgdm[1];
                     }
                 }
                 catch
@@ -229,7 +229,7 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
         /// <summary>
         /// 服务在没有数据可写时返回的信息
         /// </summary>
-        internal static readonly string[] resultArry = new string[10] {"接口发生异常","请输入正确的CALX参数","加密证书有误",
+        internal static readonly string[] noDataResults = new string[10] {"接口发生异常","请输入正确的CALX参数","加密证书有误",
                                                           "不是有效的加密证书","验签失败","代码库中未获取到该机构信息","未获取到执照信息.","无需更新营业执照信息","无需更新组织机构代码副本","获取签名失败"};
 
         #region 控件相关方法
@@ -266,9 +266,9 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
                 // Services return one of these exact texts in place of a licence. result stays
                 // null unless one matches, so the check below is true only for a listed error
                 // text.
-                for (int i = 0; i < resultArry.Length; i++)
+                for (int i = 0; i < noDataResults.Length; i++)
                 {
-                    if (resultArry[i].Equals(g_result_Lic))
+                    if (noDataResults[i].Equals(g_result_Lic))
                     {
                         result = g_result_Lic;
                     }
@@ -555,7 +555,7 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
             if (e.KeyChar == '\r')//回车
             {
                 // The handler never reads its EventArgs, so null is passed.
-                button1_Click(button_download, null);
+                button_download_Click(button_download, null);
             }
         }
 
@@ -573,7 +573,7 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
         /// Order matters: block while downloading, reject an empty PIN, verify the PIN with the
         /// key, then write. A write result of true closes with OK, false with Cancel.
         /// </summary>
-        private void button1_Click(object sender, EventArgs e)
+        private void button_download_Click(object sender, EventArgs e)
         {
             if (m_bLoading)
             {
@@ -746,7 +746,7 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
             this.button_download.TabIndex = 2;
             this.button_download.Text = "确    定";
             this.button_download.UseVisualStyleBackColor = false;
-            this.button_download.Click += new System.EventHandler(this.button1_Click);
+            this.button_download.Click += new System.EventHandler(this.button_download_Click);
             // 
             // button_cancel
             // 
