@@ -13,7 +13,7 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
     class LicAndCopyUpdate
     {
         private static ValviRa.Windows.MainForm.NORVOBEXServiceReference.ServiceSoapClient norvobexService = new NORVOBEXServiceReference.ServiceSoapClient("ServiceSoap");
-        private static ValviRa.Windows.COM.WebReference.Service norvobexService1 = new COM.WebReference.Service();
+        private static ValviRa.Windows.COM.WebReference.Service norvobexWebService = new COM.WebReference.Service();
 
         #region NETCA
         private static string GetCert_NETCA()
@@ -27,8 +27,8 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
             {
                 if (strCerts[i] != null)
                 {
-                    bool b = JudgeCert.isEncryptCert(strCerts[i]);
-                    if (b)
+                    bool isEncryptCert = JudgeCert.isEncryptCert(strCerts[i]);
+                    if (isEncryptCert)
                     {
                         rightCert = strCerts[i];
                     }
@@ -47,8 +47,8 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
             {
                 if (strCerts[i] != null)
                 {
-                    bool b = JudgeCert.isEncryptCert(strCerts[i]);
-                    if (b)
+                    bool isEncryptCert = JudgeCert.isEncryptCert(strCerts[i]);
+                    if (isEncryptCert)
                     {
                         rightCert = strCerts[i];
                     }
@@ -66,12 +66,10 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
         {
             string certbody = GetCert_NETCAWithSN(deviceSN);
             LogHelper.WriteLog(typeof(LicAndCopyUpdate), "NETCA-----\ncertbody：" + certbody + "！\n");
-            string result = null;
             string SignData_Lic_NETCA = null;
             string NatureData_Lic_NETCA = null;
             LogHelper.WriteLog(typeof(LicAndCopyUpdate), "NatureData_Lic_NETCA：" + NatureData_Lic_NETCA + "！\n");
-            result = LicCodeUpdate("NETCA", "Lic", certbody, SignData_Lic_NETCA, NatureData_Lic_NETCA);
-            return result;
+            return LicCodeUpdate("NETCA", "Lic", certbody, SignData_Lic_NETCA, NatureData_Lic_NETCA);
         }
 
         public static string GetLicUpdate_NETCA(string deviceSN = "")
@@ -102,8 +100,7 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
 
             string NatureData_Lic_NETCA = null;
             LogHelper.WriteLog(typeof(LicAndCopyUpdate), "NatureData_Lic_NETCA：" + NatureData_Lic_NETCA + "！\n");
-            string resultLic = LicCodeUpdate("NETCA", "Lic", certbody, SignData_Lic_NETCA, NatureData_Lic_NETCA);
-            return resultLic;
+            return LicCodeUpdate("NETCA", "Lic", certbody, SignData_Lic_NETCA, NatureData_Lic_NETCA);
         }
 
         public static string GetCopyUpdate_NETCA(string deviceSN = "")
@@ -138,17 +135,13 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
         public static int SetLic_NETCA(string SignEnvelop_Lic, bool isInputPin, string deviceSN = "")
         {
             // The return value is the envelope writer's result, passed through unchanged.
-            int PIN_result = COM.NETCA.EnvelopeDecrypt.EnvelopOpeator.WriteBussinessCodeFromEnvelop(SignEnvelop_Lic, isInputPin, deviceSN);
-
-            return PIN_result;
+            return COM.NETCA.EnvelopeDecrypt.EnvelopOpeator.WriteBussinessCodeFromEnvelop(SignEnvelop_Lic, isInputPin, deviceSN);
 
         }
 
         public static int SetCopy_NETCA(string SignEnvelop_Copy, bool isInputPin, string deviceSN = "")
         {
-            int PIN_result = COM.NETCA.EnvelopeDecrypt.EnvelopOpeator.WriteOrgeCodeFromEnvelop(SignEnvelop_Copy, isInputPin, deviceSN);
-
-            return PIN_result;
+            return COM.NETCA.EnvelopeDecrypt.EnvelopOpeator.WriteOrgeCodeFromEnvelop(SignEnvelop_Copy, isInputPin, deviceSN);
         }
 
         #endregion
@@ -160,10 +153,10 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
 
             // A certificate that is not an encryption certificate is replaced by "", which is
             // still sent on.
-            bool b = JudgeCert.isEncryptCert(strCert);
+            bool isEncryptCert = JudgeCert.isEncryptCert(strCert);
 
             string rightCert = "";
-            if (b)
+            if (isEncryptCert)
             {
                 rightCert = strCert;
             }
@@ -184,8 +177,7 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
             //Base64编码
             string NatureData_Lic_SZCA = COM.SZCA.SZCA_Com.Base64Encode(jsonBlCode);
             LogHelper.WriteLog(typeof(LicAndCopyUpdate), "NatureData_Lic_SZCA：" + NatureData_Lic_SZCA + "！\n");
-            string resultLic = LicCodeUpdate("SZCA", "Lic", certbody, SignData_Lic_SZCA, NatureData_Lic_SZCA);
-            return resultLic;
+            return LicCodeUpdate("SZCA", "Lic", certbody, SignData_Lic_SZCA, NatureData_Lic_SZCA);
         }
 
         public static string DownloadLic_SZCA()
@@ -200,8 +192,7 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
 
             string NatureData_Lic_SZCA = "";
             LogHelper.WriteLog(typeof(LicAndCopyUpdate), "NatureData_Lic_SZCA：" + NatureData_Lic_SZCA + "！\n");
-            string resultLic = LicCodeUpdate("SZCA", "Lic", certbody, SignData_Lic_SZCA, NatureData_Lic_SZCA);
-            return resultLic;
+            return LicCodeUpdate("SZCA", "Lic", certbody, SignData_Lic_SZCA, NatureData_Lic_SZCA);
         }
 
         public static string GetCopyUpdate_SZCA()
@@ -209,16 +200,14 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
             //证书
             string certbody = GetCert_SZCA();
 
-            string blCode = COM.SZCA.SZCA_Com.GetCCCode();
+            string ccCode = COM.SZCA.SZCA_Com.GetCCCode();
 
-            string SignData_Code_SZCA = COM.SZCA.SZCA_Com.EnvelopEncrypt(blCode);
+            string SignData_Code_SZCA = COM.SZCA.SZCA_Com.EnvelopEncrypt(ccCode);
 
-            string NatureData_Code_SZCA = COM.SZCA.SZCA_Com.Base64Encode(blCode);
+            string NatureData_Code_SZCA = COM.SZCA.SZCA_Com.Base64Encode(ccCode);
 
 
-            string resultCopy = LicCodeUpdate("SZCA", "Code", certbody, SignData_Code_SZCA, NatureData_Code_SZCA);
-
-            return resultCopy;
+            return LicCodeUpdate("SZCA", "Code", certbody, SignData_Code_SZCA, NatureData_Code_SZCA);
         }
         #endregion
 
@@ -245,20 +234,19 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
             LogHelper.WriteLog(typeof(LicAndCopyUpdate), "SignData_Lic_BJCA：" + SignData_Lic_BJCA + "！\n");
             LogHelper.WriteLog(typeof(LicAndCopyUpdate), "NatureData_Lic_BJCA：" + NatureData_Lic_BJCA + "！\n");
 
-            string resultLic = LicCodeUpdate("BJCA", "Lic", certbody, SignData_Lic_BJCA, NatureData_Lic_BJCA);
-            return resultLic;
+            return LicCodeUpdate("BJCA", "Lic", certbody, SignData_Lic_BJCA, NatureData_Lic_BJCA);
         }
 
         public static string GetCopyUpdate_BJCA()
         {
-            string blCode = COM.BJCA.BJCA_COM.GetCCCode();
+            string ccCode = COM.BJCA.BJCA_COM.GetCCCode();
 
             string certbody = COM.BJCA.BJCA_COM.GetUserEncCert();
-            string SignData_Code_BJCA = COM.BJCA.BJCA_COM.EnvelopEncrypt(certbody, blCode);
+            string SignData_Code_BJCA = COM.BJCA.BJCA_COM.EnvelopEncrypt(certbody, ccCode);
 
 
             string NatureData_Code_BJCA = "";
-            byte[] bytes = System.Text.Encoding.Default.GetBytes(blCode);
+            byte[] bytes = System.Text.Encoding.Default.GetBytes(ccCode);
             if (bytes != null)
                 NatureData_Code_BJCA = Convert.ToBase64String(bytes);
 
@@ -266,9 +254,7 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
             LogHelper.WriteLog(typeof(LicAndCopyUpdate), "BJCA-----\nSignData_Code_BJCA：" + SignData_Code_BJCA + "！\n");
             LogHelper.WriteLog(typeof(LicAndCopyUpdate), "BJCA-----\nNatureData_Code_BJCA：" + NatureData_Code_BJCA + "！\n");
 
-            string resultCopy = LicCodeUpdate("BJCA", "Code", certbody, SignData_Code_BJCA, NatureData_Code_BJCA);
-
-            return resultCopy;
+            return LicCodeUpdate("BJCA", "Code", certbody, SignData_Code_BJCA, NatureData_Code_BJCA);
 
         }
 
@@ -284,9 +270,7 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
             LogHelper.WriteLog(typeof(LicAndCopyUpdate), "BJCA-----\nSignData_Code_BJCA：" + SignData_Lic_BJCA + "！\n");
             LogHelper.WriteLog(typeof(LicAndCopyUpdate), "BJCA-----\nNatureData_Code_BJCA：" + NatureData_Lic_BJCA + "！\n");
 
-            string resultLic = LicCodeUpdate("BJCA", "Lic", certbody, SignData_Lic_BJCA, NatureData_Lic_BJCA);
-
-            return resultLic;
+            return LicCodeUpdate("BJCA", "Lic", certbody, SignData_Lic_BJCA, NatureData_Lic_BJCA);
 
         }
 
@@ -320,7 +304,7 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
 
             LogHelper.WriteLog(typeof(LicAndCopyUpdate), "SetLic_BJCA-----\nwriteInfo：" + writeInfo + "！\n");
 
-            byte[] splitByte = new byte[] { (byte)16 };
+            byte[] splitByte = new byte[] { 16 };
             string splitStr = System.Text.Encoding.Default.GetString(splitByte);
             int index = writeInfo.IndexOf(splitStr);
             if (index == -1)
@@ -333,8 +317,8 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
             string reslutWriteInfo = blCode + "&&&" + copyCode;
             LogHelper.WriteLog(typeof(LicAndCopyUpdate), "SetLic_BJCA-----\nreslutWriteInfo：" + reslutWriteInfo + "！\n");
 
-            bool iResultLic = COM.BJCA.BJCA_COM.SetBLCode(reslutWriteInfo);
-            if (iResultLic)
+            bool bResultLic = COM.BJCA.BJCA_COM.SetBLCode(reslutWriteInfo);
+            if (bResultLic)
             {
                 return 0;
             }
@@ -369,7 +353,7 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
 
             // Same split-and-rejoin rule as SetLic_BJCA: the text before the first byte 16 and the
             // text after it are joined with "&&&".
-            byte[] splitByte = new byte[] { (byte)16 };
+            byte[] splitByte = new byte[] { 16 };
             string splitStr = System.Text.Encoding.Default.GetString(splitByte);
             int index = writeInfo.IndexOf(splitStr);
             if (index == -1)
@@ -381,8 +365,8 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
             string copyCode = writeInfo.Substring(index + 1);
             string reslutWriteInfo = blCode + "&&&" + copyCode;
             LogHelper.WriteLog(typeof(LicAndCopyUpdate), "SetCopy_BJCA-----\nreslutWriteInfo：" + reslutWriteInfo + "！\n");
-            bool iResultCopy = COM.BJCA.BJCA_COM.SetCCCode(reslutWriteInfo);
-            if (iResultCopy)
+            bool bResultCopy = COM.BJCA.BJCA_COM.SetCCCode(reslutWriteInfo);
+            if (bResultCopy)
             {
                 return 0;
             }
@@ -404,8 +388,7 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
 
             string Lic_info = COM.SZCA.SZCA_Com.Base64Decode(blCode);
 
-            int iResultLic = COM.SZCA.SZCA_Com.SetBLCode(Lic_info);
-            return iResultLic;
+            return COM.SZCA.SZCA_Com.SetBLCode(Lic_info);
 
         }
 
@@ -413,8 +396,7 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
         {
             string copyCode = COM.SZCA.SZCA_Com.EnvelopDecrypt(SignEnvelop_Copy);
             string Copy_Info = COM.SZCA.SZCA_Com.Base64Decode(copyCode);
-            int iResultCopy = COM.SZCA.SZCA_Com.SetCCCode(Copy_Info);
-            return iResultCopy;
+            return COM.SZCA.SZCA_Com.SetCCCode(Copy_Info);
 
         }
         #endregion
@@ -431,8 +413,8 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
             {
                 if (strCerts[i] != null)
                 {
-                    bool b = JudgeCert.isEncryptCert(strCerts[i].Trim());
-                    if (b)
+                    bool isEncryptCert = JudgeCert.isEncryptCert(strCerts[i].Trim());
+                    if (isEncryptCert)
                     {
                         rightCert = strCerts[i];
                         rightCert = rightCert.Replace("\r", "");
@@ -467,8 +449,7 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
 
             LogHelper.WriteLog(typeof(LicAndCopyUpdate), "NatureData_Lic_GDCA：" + NatureData_Lic_GDCA + "！\n");
 
-            string resultLic = LicCodeUpdate("GDCA", "Lic", certbody, SignData_Lic_GDCA, NatureData_Lic_GDCA);
-            return resultLic;
+            return LicCodeUpdate("GDCA", "Lic", certbody, SignData_Lic_GDCA, NatureData_Lic_GDCA);
 
         }
 
@@ -488,8 +469,7 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
 
             LogHelper.WriteLog(typeof(LicAndCopyUpdate), "NatureData_Lic_GDCA：" + NatureData_Lic_GDCA + "！\n");
 
-            string resultLic = LicCodeUpdate("GDCA", "Lic", certbody, SignData_Lic_GDCA, NatureData_Lic_GDCA);
-            return resultLic;
+            return LicCodeUpdate("GDCA", "Lic", certbody, SignData_Lic_GDCA, NatureData_Lic_GDCA);
 
         }
 
@@ -509,9 +489,7 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
             }
             string NatureData_Code_GDCA = GdcaCodeData_Code[1];
 
-            string resultCopy = LicCodeUpdate("GDCA", "Code", certbody, SignData_Code_GDCA, NatureData_Code_GDCA);
-
-            return resultCopy;
+            return LicCodeUpdate("GDCA", "Code", certbody, SignData_Code_GDCA, NatureData_Code_GDCA);
         }
 
         public static int SetLic_GDCAWithPassword(string SignEnvelop_Lic, string inPassword)
@@ -613,7 +591,7 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
             // through to the dialog below.
             if (LicAndCopyUpdate.PWResult != -1)
             {
-                int reuslt = 0;
+                int loginResult = 0;
                 uint retryCount = 0;
                 byte[] pwdarray = Encoding.Default.GetBytes(LicAndCopyUpdate.password);
 
@@ -621,8 +599,8 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
                 // envelope is opened only when the login returns 0; any other code means the
                 // stored password no longer logs in, so PWResult is reset and the PIN is asked for
                 // below.
-                reuslt = MyRegGdcaCertificates.GdcaLogin(COM.GDCA.GDCA_Com.CERT, pwdarray, (uint)pwdarray.Length, ref retryCount);
-                if (reuslt == 0)
+                loginResult = MyRegGdcaCertificates.GdcaLogin(COM.GDCA.GDCA_Com.CERT, pwdarray, (uint)pwdarray.Length, ref retryCount);
+                if (loginResult == 0)
                 {
                     PIN_result = COM.GDCA.GDCA_Com.GdcaOpenEnvelopeCode(COM.GDCA.GDCA_Com.ORGE,
                         SignEnvelop_Copy);
@@ -637,10 +615,10 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
             if (LicAndCopyUpdate.PWResult == -1)
             {
 
-                VerifyPin verifyPinNORVOBEX = new COM.GDCA.VerifyPin();
-                if (DialogResult.OK == verifyPinNORVOBEX.ShowDialog())
+                VerifyPin verifyPin = new COM.GDCA.VerifyPin();
+                if (DialogResult.OK == verifyPin.ShowDialog())
                 {
-                    LicAndCopyUpdate.password = verifyPinNORVOBEX.passwordString;
+                    LicAndCopyUpdate.password = verifyPin.passwordString;
                     PIN_result = COM.GDCA.GDCA_Com.GdcaOpenEnvelopeCode(COM.GDCA.GDCA_Com.ORGE,
                         SignEnvelop_Copy);
                 }
@@ -707,7 +685,7 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
         /// This mirrors the Lic branch of LicCodeUpdate but without the try/catch, so service
         /// exceptions propagate to the caller.
         /// </summary>
-        private static string LicUpdate(string odctype, string certbody, string SignData_Lic_NETCA, string NatureData_Lic_NETCA)
+        private static string LicUpdate(string odctype, string certbody, string SignData, string NatureData)
         {
             ValviRa.Windows.MainForm.NORVOBEXServiceReference.UserInfo userInfoEntity = new NORVOBEXServiceReference.UserInfo();
 
@@ -719,16 +697,15 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
 
             ValviRa.Windows.MainForm.NORVOBEXServiceReference.DataCert myDataCert = new NORVOBEXServiceReference.DataCert();
             myDataCert.EncrytCert = certbody;//证书
-            myDataCert.SignData = SignData_Lic_NETCA;
-            myDataCert.NatureData = NatureData_Lic_NETCA;
+            myDataCert.SignData = SignData;
+            myDataCert.NatureData = NatureData;
 
-            string resultLic = norvobexService.UpdateGSXX(userInfoEntity, myDataCert);
-            return resultLic;
+            return norvobexService.UpdateGSXX(userInfoEntity, myDataCert);
         }
         /// <summary>
         /// This mirrors the Code branch of LicCodeUpdate without exception handling.
         /// </summary>
-        private static string CopyUpdate(string odctype, string certbody, string SignData_Code_NETCA, string NatureData_Code_NETCA)
+        private static string CopyUpdate(string odctype, string certbody, string SignData, string NatureData)
         {
             ValviRa.Windows.MainForm.NORVOBEXServiceReference.UserInfo userInfoEntity = new NORVOBEXServiceReference.UserInfo();
 
@@ -740,12 +717,10 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
 
             ValviRa.Windows.MainForm.NORVOBEXServiceReference.DataCert myDataCert = new NORVOBEXServiceReference.DataCert();
             myDataCert.EncrytCert = certbody;//证书
-            myDataCert.SignData = SignData_Code_NETCA;
-            myDataCert.NatureData = NatureData_Code_NETCA;
+            myDataCert.SignData = SignData;
+            myDataCert.NatureData = NatureData;
 
-            string resultCopy = norvobexService.UpdateJGDM(userInfoEntity, myDataCert);
-
-            return resultCopy;
+            return norvobexService.UpdateJGDM(userInfoEntity, myDataCert);
         }
 
         /// <summary>
