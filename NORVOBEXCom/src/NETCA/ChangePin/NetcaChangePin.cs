@@ -38,8 +38,8 @@ namespace NORVOBEXCom.NETCA.ChangePin
             int iDeviceCount = 0;
 
             // Only devices that can install certificates are listed, with PIN caching off.
-            IntPtr device_array = Interop.NetcaPKICryptoGetAllDevices(NETCA_PKI_DEVICE_TYPE_ANY, NETCA_PKI_DEVICE_FLAG_CAN_INSTALL_CERT | NETCA_PKI_DEVICE_FLAG_NOT_CACHE_PIN);
-            if (device_array == IntPtr.Zero)
+            IntPtr hDeviceArray = Interop.NetcaPKICryptoGetAllDevices(NETCA_PKI_DEVICE_TYPE_ANY, NETCA_PKI_DEVICE_FLAG_CAN_INSTALL_CERT | NETCA_PKI_DEVICE_FLAG_NOT_CACHE_PIN);
+            if (hDeviceArray == IntPtr.Zero)
             {
                 return ret;
             }
@@ -48,23 +48,22 @@ namespace NORVOBEXCom.NETCA.ChangePin
             // throws.
             try
             {
-                iDeviceCount = Interop.NetcaPKICryptoGetDeviceCount(device_array);
+                iDeviceCount = Interop.NetcaPKICryptoGetDeviceCount(hDeviceArray);
                 for (index = 0; index < iDeviceCount; ++index)
                 {
-                    IntPtr device = Interop.NetcaPKICryptoGetDevice(device_array, index);
-                    if (device != IntPtr.Zero)
+                    IntPtr hDevice = Interop.NetcaPKICryptoGetDevice(hDeviceArray, index);
+                    if (hDevice != IntPtr.Zero)
                     {
                         // PINs are ASCII-encoded, so characters outside ASCII become '?'.
-                        byte[] pdwPin = System.Text.Encoding.ASCII.GetBytes(oldPin);
-                        byte[] pdwNewPin = System.Text.Encoding.ASCII.GetBytes(NewPin);
+                        byte[] OldpPWD = System.Text.Encoding.ASCII.GetBytes(oldPin);
+                        byte[] NewpPWD = System.Text.Encoding.ASCII.GetBytes(NewPin);
 
-                        int dwPinSize =0;
-                        // 1 is NETCA_PKI_USER_PWD, so the user PIN is changed rather than the SO
-                        // PIN.
-                        ret = Interop.NetcaPKICryptoChangePwd(device, 1, pdwPin, pdwNewPin,out dwPinSize);
+                        int iRetry =0;
+                        // The user PIN is changed rather than the SO PIN.
+                        ret = Interop.NetcaPKICryptoChangePwd(hDevice, NETCA_PKI_USER_PWD, OldpPWD, NewpPWD,out iRetry);
                         // Each device is freed right after its call, before the next one is
                         // fetched.
-                        Interop.NetcaPKICryptoFreeDevice(device);
+                        Interop.NetcaPKICryptoFreeDevice(hDevice);
 
                     }
                 }
@@ -72,7 +71,7 @@ namespace NORVOBEXCom.NETCA.ChangePin
             }
             finally
             {
-                Interop.NetcaPKICryptoFreeDevices(device_array);
+                Interop.NetcaPKICryptoFreeDevices(hDeviceArray);
             }
         }
 
