@@ -26,7 +26,7 @@ namespace NORVOBEXCom.NETCA.EnvelopeDecrypt
 		private static IntPtr GetDeviceHandle()
 		{
 			int i = 0;
-			int iCount = 0;
+			int iDevCount = 0;
 			if(bCreateCache == false)
 			{
 				try
@@ -37,44 +37,43 @@ namespace NORVOBEXCom.NETCA.EnvelopeDecrypt
 						bCreateCache = true;
 					}
 				}
-				catch(System.Exception exception1)
+				catch(System.Exception ex)
 				{
-					exception1.ToString();
+					ex.ToString();
 				}			
 			}
-			IntPtr hDevices = NetcaInterop.NetcaPKICryptoGetAllDevices(NetcaDefine.NETCA_PKI_DEVICE_TYPE_ANY,NetcaDefine.NETCA_PKI_DEVICE_FLAG_CAN_INSTALL_CERT);
-			if (hDevices == IntPtr.Zero)
+			IntPtr hDeviceArray = NetcaInterop.NetcaPKICryptoGetAllDevices(NetcaDefine.NETCA_PKI_DEVICE_TYPE_ANY,NetcaDefine.NETCA_PKI_DEVICE_FLAG_CAN_INSTALL_CERT);
+			if (hDeviceArray == IntPtr.Zero)
 			{
 				return IntPtr.Zero;
 			}
 			try
 			{
-				iCount = NetcaInterop.NetcaPKICryptoGetDeviceCount(hDevices);
+				iDevCount = NetcaInterop.NetcaPKICryptoGetDeviceCount(hDeviceArray);
 				// Only the first listed device is returned. An empty list falls through to
 				// IntPtr.Zero.
-				for (i = 0; i < iCount; i++)
+				for (i = 0; i < iDevCount; i++)
 				{
-					IntPtr hDevice = NetcaInterop.NetcaPKICryptoGetDevice(hDevices, i);
-					return hDevice;
+					return NetcaInterop.NetcaPKICryptoGetDevice(hDeviceArray, i);
 				}
 			}
 			finally
 			{
-				NetcaInterop.NetcaPKICryptoFreeDevices(hDevices);
+				NetcaInterop.NetcaPKICryptoFreeDevices(hDeviceArray);
 			}
 			return IntPtr.Zero;
 		}
 	    	
 		private static int VerifyPin(IntPtr handle)
 		{
-			VerifyPin VerifyPinDlg = new VerifyPin();
-			VerifyPinDlg.SetDeviceHandle(handle);
-			if (DialogResult.OK == VerifyPinDlg.ShowDialog())
+			VerifyPin verifyPinDlg = new VerifyPin();
+			verifyPinDlg.SetDeviceHandle(handle);
+			if (DialogResult.OK == verifyPinDlg.ShowDialog())
 			{
-				VerifyPinDlg.Dispose();
+				verifyPinDlg.Dispose();
 				return 1;
 			}
-			VerifyPinDlg.Dispose();
+			verifyPinDlg.Dispose();
 			return 0;
 		}
 
@@ -82,7 +81,7 @@ namespace NORVOBEXCom.NETCA.EnvelopeDecrypt
 		{
 			clearstr = "";
 			clearlen = 0;
-			int	iResult;
+			int	iret;
 			IntPtr hEnvelopedData = NetcaInterop.NetcaPKIMsgNewEnvelopedData(0);
 			if (hEnvelopedData == IntPtr.Zero)
 			{
@@ -91,32 +90,32 @@ namespace NORVOBEXCom.NETCA.EnvelopeDecrypt
 
 			try
 			{
-        				iResult = NetcaInterop.NetcaPKIMsgEnvelopedDataDecryptInit(hEnvelopedData);
-				if(iResult != 1)
+        				iret = NetcaInterop.NetcaPKIMsgEnvelopedDataDecryptInit(hEnvelopedData);
+				if(iret != 1)
 					return 0;   
 							
-				IntPtr hClearData;
-				int iClearDataLen;
+				IntPtr pClearData;
+				int iClearLen;
 				// The whole cipher is passed in a single Update call, and Final returns the bytes that
 				// Update held back, such as the last block.
-				iResult = NetcaInterop.NetcaPKIMsgEnvelopedDataDecryptUpdate(hEnvelopedData,cipher,cipherlen,out hClearData,out iClearDataLen); 
-				if(iResult != 1)
+				iret = NetcaInterop.NetcaPKIMsgEnvelopedDataDecryptUpdate(hEnvelopedData,cipher,cipherlen,out pClearData,out iClearLen); 
+				if(iret != 1)
 					return 0;
-				byte[] Decodeinfobyte =  NetcaInteropHelper.GetByteArray(hClearData,iClearDataLen);
-				NetcaInterop.NetcaPKICryptoFreeMemory(hClearData);
-				iResult = NetcaInterop.NetcaPKIMsgEnvelopedDataDecryptFinal(hEnvelopedData,out hClearData,out iClearDataLen);
-				if(iResult != 1)
+				byte[] clear =  NetcaInteropHelper.GetByteArray(pClearData,iClearLen);
+				NetcaInterop.NetcaPKICryptoFreeMemory(pClearData);
+				iret = NetcaInterop.NetcaPKIMsgEnvelopedDataDecryptFinal(hEnvelopedData,out pClearData,out iClearLen);
+				if(iret != 1)
 					return 0;
-				byte[] DecodeinfobyteFinal =  NetcaInteropHelper.GetByteArray(hClearData,iClearDataLen);
-				NetcaInterop.NetcaPKICryptoFreeMemory(hClearData);
-				Array.Resize(ref Decodeinfobyte, Decodeinfobyte.Length + DecodeinfobyteFinal.Length);
-				DecodeinfobyteFinal.CopyTo(Decodeinfobyte, Decodeinfobyte.Length - DecodeinfobyteFinal.Length);
-				if(Decodeinfobyte.Length ==0)
+				byte[] clearFinal =  NetcaInteropHelper.GetByteArray(pClearData,iClearLen);
+				NetcaInterop.NetcaPKICryptoFreeMemory(pClearData);
+				Array.Resize(ref clear, clear.Length + clearFinal.Length);
+				clearFinal.CopyTo(clear, clear.Length - clearFinal.Length);
+				if(clear.Length ==0)
 					return 0;
 				ASCIIEncoding asciiEncoding = new ASCIIEncoding();
 				// ASCII maps each byte to one char, so clearlen equals the decrypted byte count.
 				// Any byte above 0x7F becomes '?'.
-				clearstr = asciiEncoding.GetString(Decodeinfobyte);
+				clearstr = asciiEncoding.GetString(clear);
 				clearlen = clearstr.Length;
 
 				return 1;
@@ -127,57 +126,55 @@ namespace NORVOBEXCom.NETCA.EnvelopeDecrypt
         				NetcaInterop.NetcaPKIMsgFreeEnvelopedData(hEnvelopedData);
 			}
 		}
-		private static int getBase64Decode(string encodestr,out byte[] DecodeBasestr)
+		private static int getBase64Decode(string encodestr,out byte[] decodedData)
 		{
 
-			string str1 = encodestr;
-			DecodeBasestr = new byte[1];
+			decodedData = new byte[1];
 			IntPtr hBase64 = NetcaInterop.NetcaPKICryptoNewBase64(0,Base64EncodeFlagNoNL);
 			if (hBase64 == IntPtr.Zero)
 			{
-				System.Exception e = new NetcaOperatorException(0, "创建base64解密句柄失败！");
-				throw e;
+				throw new NetcaOperatorException(0, "创建base64解密句柄失败！");
 			}
 			try
 			{
-				int iResult;
+				int iret;
 				ASCIIEncoding asciiEncoding = new ASCIIEncoding();
-				byte[] base64codestr = new byte[str1.Length];
+				byte[] pBase64data = new byte[encodestr.Length];
 				// ASCII yields one byte per char, so the buffer is exactly the string length.
-				asciiEncoding.GetBytes(str1,0,str1.Length,base64codestr,0);
+				asciiEncoding.GetBytes(encodestr,0,encodestr.Length,pBase64data,0);
 
-				if(base64codestr.Length == 0)
+				if(pBase64data.Length == 0)
 					return 0;
-				IntPtr outputdata;
-				int outdatalen;
-				iResult = NetcaInterop.NetcaPKICryptoBase64Update(hBase64,base64codestr,base64codestr.Length,out outputdata,out outdatalen);
-				if(iResult != 1)
+				IntPtr pOut;
+				int nOutLen;
+				iret = NetcaInterop.NetcaPKICryptoBase64Update(hBase64,pBase64data,pBase64data.Length,out pOut,out nOutLen);
+				if(iret != 1)
 				{
 					return 0;
 				}
 					
-				byte[] DecodeBase64Part0 =  NetcaInteropHelper.GetByteArray(outputdata,outdatalen);
+				byte[] DecodeBase64Part0 =  NetcaInteropHelper.GetByteArray(pOut,nOutLen);
 				// The library-owned output is copied into a managed array before it is freed.
-				NetcaInterop.NetcaPKICryptoFreeMemory(outputdata);		
+				NetcaInterop.NetcaPKICryptoFreeMemory(pOut);		
 	
 				System.Text.Encoding.Default.GetString(DecodeBase64Part0); 
 
 				// Final may return trailing bytes that Update held back, so both parts are joined
 				// below.
-				iResult = NetcaInterop.NetcaPKICryptoBase64Final(hBase64,out outputdata,out outdatalen);
+				iret = NetcaInterop.NetcaPKICryptoBase64Final(hBase64,out pOut,out nOutLen);
 
-				if(iResult != 1)
+				if(iret != 1)
 				{
 					return 0;
 				}
-				byte[] DecodeBase64Part1 =  NetcaInteropHelper.GetByteArray(outputdata,outdatalen);
-				NetcaInterop.NetcaPKICryptoFreeMemory(outputdata);
+				byte[] DecodeBase64Part1 =  NetcaInteropHelper.GetByteArray(pOut,nOutLen);
+				NetcaInterop.NetcaPKICryptoFreeMemory(pOut);
 
-				DecodeBasestr = new byte[DecodeBase64Part0.Length + DecodeBase64Part1.Length];
-				DecodeBase64Part0.CopyTo(DecodeBasestr,0);
-				DecodeBase64Part1.CopyTo(DecodeBasestr,DecodeBase64Part0.Length);
+				decodedData = new byte[DecodeBase64Part0.Length + DecodeBase64Part1.Length];
+				DecodeBase64Part0.CopyTo(decodedData,0);
+				DecodeBase64Part1.CopyTo(decodedData,DecodeBase64Part0.Length);
 
-				if(DecodeBasestr.Length == 0)
+				if(decodedData.Length == 0)
 					return 0;
 
 				return 1;
@@ -196,37 +193,37 @@ namespace NORVOBEXCom.NETCA.EnvelopeDecrypt
 			{
 				EnvelopOpeator.EnvelopDecode(Envelop,out clearstr,out clearlen, needVerifyPin);
 			}
-			catch (System.Exception exception1)
+			catch (System.Exception ex)
 			{
-				throw exception1;
+				throw ex;
 			}
 
-			 NETCA_CODECARDCOMLib.Key obj2 = new NETCA_CODECARDCOMLib.Key();
+			 NETCA_CODECARDCOMLib.Key cardkey = new NETCA_CODECARDCOMLib.Key();
 			try
 			{
 				// This connects without logging in and with an empty PIN. Any PIN check has
 				// already happened in EnvelopDecode.
-				obj2.NETCA_ConnectKey(LOGINTYPE.NETCA_LOGINTYPE_NOLOGIN, "");
+				cardkey.NETCA_ConnectKey(LOGINTYPE.NETCA_LOGINTYPE_NOLOGIN, "");
 			}
-			catch (System.Exception exception2)
+			catch (System.Exception ex)
 			{
-				throw exception2;
+				throw ex;
 			}
 
 			bool written;
 			try
 			{
-				written = obj2.NETCA_WriteCodeCardP7b2(clearstr, version);
+				written = cardkey.NETCA_WriteCodeCardP7b2(clearstr, version);
 			}
-			catch (System.Exception exception3)
+			catch (System.Exception ex)
 			{
-				throw exception3;
+				throw ex;
 			}
 			finally
 			{
 				// Disconnect runs even if the write throws. A failed connect throws before this
 				// block, so it never reaches this disconnect.
-				obj2.NETCA_DisConnectKey();
+				cardkey.NETCA_DisConnectKey();
 			}
 			// 1 only when the key accepted the write.
 			return written ? 1 : 0;
@@ -249,39 +246,34 @@ namespace NORVOBEXCom.NETCA.EnvelopeDecrypt
 			// NetcaOperatorException.
 			if(Encodestr.Length == 0)
 			{
-				System.Exception e = new NetcaOperatorException(256, "base64数据长度为0！");
-				throw e;
+				throw new NetcaOperatorException(256, "base64数据长度为0！");
 			}
 			clearstr = "";
             clearlen = 0;
-			byte[] DecodeBasestr;
+			byte[] decodedData;
 			// Failures are reported as NetcaOperatorException with codes 256 to 260, never as a
 			// return value other than 1.
-			if(getBase64Decode(Encodestr,out DecodeBasestr) == 0)
+			if(getBase64Decode(Encodestr,out decodedData) == 0)
 			{
-				System.Exception e = new NetcaOperatorException(257, "base64解码失败！");
-				throw e;
+				throw new NetcaOperatorException(257, "base64解码失败！");
 			}
 
 			IntPtr handle =  GetDeviceHandle();
 			if(handle == IntPtr.Zero)
 			{	
-				System.Exception e = new NetcaOperatorException(258, "获取设备句柄失败！");
-				throw e;
+				throw new NetcaOperatorException(258, "获取设备句柄失败！");
 			}
 			if(needVerifyPin && VerifyPin(handle) == 0)
 			{
 				NetcaInterop.NetcaPKICryptoFreeDevice(handle);
-				System.Exception e = new NetcaOperatorException(259, "验证PIN码失败！");
-				throw e;
+				throw new NetcaOperatorException(259, "验证PIN码失败！");
 			}
 			// Decryption does not take the device handle, so the handle is released as soon as the
 			// optional PIN dialog has closed.
 			NetcaInterop.NetcaPKICryptoFreeDevice(handle);
-			if(decryptbystep(DecodeBasestr,DecodeBasestr.Length,out clearstr,out clearlen)== 0) 
+			if(decryptbystep(decodedData,decodedData.Length,out clearstr,out clearlen)== 0) 
 			{
-				System.Exception e = new NetcaOperatorException(260, "解密数字信封失败！");
-				throw e;
+				throw new NetcaOperatorException(260, "解密数字信封失败！");
 			}
 
 			return 1;

@@ -42,7 +42,7 @@ namespace ValviRa.Windows.COM.NETCA.EnvelopeDecrypt
         /// </summary>
         private static IntPtr GetDeviceHandle()//获取加密解密需要的
         {
-            int iret = 0;
+            int i = 0;
             int iDevCount = 0;
             IntPtr hDeviceArray = NetcaInterop.NetcaPKICryptoGetAllDevices(NetcaDefine.NETCA_PKI_DEVICE_TYPE_ANY, 0);
             if (IntPtr.Zero == hDeviceArray)
@@ -54,9 +54,9 @@ namespace ValviRa.Windows.COM.NETCA.EnvelopeDecrypt
             {
                 iDevCount = NetcaInterop.NetcaPKICryptoGetDeviceCount(hDeviceArray);
 
-                for (iret = 0; iret < iDevCount; iret++)
+                for (i = 0; i < iDevCount; i++)
                 {
-                    return NetcaInterop.NetcaPKICryptoGetDevice(hDeviceArray, iret);
+                    return NetcaInterop.NetcaPKICryptoGetDevice(hDeviceArray, i);
                 }
             }
             finally
@@ -73,17 +73,17 @@ namespace ValviRa.Windows.COM.NETCA.EnvelopeDecrypt
                 return 1;
 
             ClearCachePin();
-            VerifyPin _verifyPin = new VerifyPin();
-            _verifyPin.SetDeviceHandle(handle);
-            if (DialogResult.OK == _verifyPin.ShowDialog())
+            VerifyPin verifyPinDlg = new VerifyPin();
+            verifyPinDlg.SetDeviceHandle(handle);
+            if (DialogResult.OK == verifyPinDlg.ShowDialog())
             {
-                SetCachePin(_verifyPin.GetUserPin());
-                _verifyPin.Dispose();
+                SetCachePin(verifyPinDlg.GetUserPin());
+                verifyPinDlg.Dispose();
                 return 1;
             }
 
             // A cancelled dialog leaves the cache empty and returns 0.
-            _verifyPin.Dispose();
+            verifyPinDlg.Dispose();
             ClearCachePin();
             return 0;
         }
@@ -105,9 +105,9 @@ namespace ValviRa.Windows.COM.NETCA.EnvelopeDecrypt
                     ASCIIEncoding asciiEncoding = new ASCIIEncoding();
                     // ASCII uses one byte per character, so the buffer is exactly Length bytes.
                     // Non-ASCII characters become '?'.
-                    byte[] strPwd = new byte[GWirteCachePin.Length];
-                    asciiEncoding.GetBytes(GWirteCachePin, 0, GWirteCachePin.Length, strPwd, 0);
-                    iret = NetcaInterop.NetcaPKIMsgEnvelopedDataSetPwd(hEnvelopedData, strPwd);
+                    byte[] pwdBytes = new byte[GWirteCachePin.Length];
+                    asciiEncoding.GetBytes(GWirteCachePin, 0, GWirteCachePin.Length, pwdBytes, 0);
+                    iret = NetcaInterop.NetcaPKIMsgEnvelopedDataSetPwd(hEnvelopedData, pwdBytes);
                 }
 
                 iret = NetcaInterop.NetcaPKIMsgEnvelopedDataDecryptInit(hEnvelopedData);
@@ -154,10 +154,10 @@ namespace ValviRa.Windows.COM.NETCA.EnvelopeDecrypt
             return 1;
         }
         //解base64码
-        private static int getBase64Decode(string encodestr, out byte[] DecodeBasestr)
+        private static int getBase64Decode(string encodestr, out byte[] decodedData)
         {
             // Starts as a one-byte array so the out value is never null on a failure return.
-            DecodeBasestr = new byte[1];
+            decodedData = new byte[1];
             IntPtr hBase64 = NetcaInterop.NetcaPKICryptoNewBase64(0, Base64EncodeFlagNoNL);
             if (IntPtr.Zero == hBase64)
             {
@@ -184,10 +184,10 @@ namespace ValviRa.Windows.COM.NETCA.EnvelopeDecrypt
 
                 // The native buffer is copied into a managed array before it is freed, so this
                 // order must stay.
-                byte[] data1 = NetcaInteropHelper.GetByteArray(pOut, nOutLen);
+                byte[] DecodeBase64Part0 = NetcaInteropHelper.GetByteArray(pOut, nOutLen);
                 NetcaInterop.NetcaPKICryptoFreeMemory(pOut);
 
-                string getdata1 = Encoding.Default.GetString(data1);
+                Encoding.Default.GetString(DecodeBase64Part0);
 
                 // Final may return bytes that Update held back. The result joins both parts, so 40
                 // bytes plus 2 bytes gives 42.
@@ -195,14 +195,14 @@ namespace ValviRa.Windows.COM.NETCA.EnvelopeDecrypt
                 if (1 != iret)
                     return 0;
 
-                byte[] data2 = NetcaInteropHelper.GetByteArray(pOut, nOutLen);
+                byte[] DecodeBase64Part1 = NetcaInteropHelper.GetByteArray(pOut, nOutLen);
                 NetcaInterop.NetcaPKICryptoFreeMemory(pOut);
 
-                DecodeBasestr = new byte[data1.Length + data2.Length];
-                data1.CopyTo(DecodeBasestr, 0);
-                data2.CopyTo(DecodeBasestr, data1.Length);
+                decodedData = new byte[DecodeBase64Part0.Length + DecodeBase64Part1.Length];
+                DecodeBase64Part0.CopyTo(decodedData, 0);
+                DecodeBase64Part1.CopyTo(decodedData, DecodeBase64Part0.Length);
 
-                if (DecodeBasestr.Length == 0)
+                if (decodedData.Length == 0)
                     return 0;
             }
             finally
@@ -305,9 +305,9 @@ namespace ValviRa.Windows.COM.NETCA.EnvelopeDecrypt
 
             clearstr = "";
             clearlen = 0;
-            byte[] DecodeBasestr;
+            byte[] decodedData;
             //去base64码
-            if (0 == getBase64Decode(Encodestr, out DecodeBasestr))
+            if (0 == getBase64Decode(Encodestr, out decodedData))
             {
                 throw new NetcaOperatorException(257, "base64解码失败！");
             }
@@ -343,7 +343,7 @@ namespace ValviRa.Windows.COM.NETCA.EnvelopeDecrypt
 
             // Decryption depends on the cached PIN. With needVerifyPin false and an empty cache,
             // no password is supplied.
-            if (0 == decryptbystep(DecodeBasestr, DecodeBasestr.Length, out clearstr, out clearlen))
+            if (0 == decryptbystep(decodedData, decodedData.Length, out clearstr, out clearlen))
             {
                 throw new NetcaOperatorException(260, "解密数字信封失败！");
             }
