@@ -51,10 +51,9 @@ namespace ValviRa.Windows.COM.NETCA
         public static int CERT_STORE_PROV_SYSTEM = 10;
 
         /// <summary>
-        /// These evaluate to 0x10000 and 0x20000. They are static rather than const, so they can be
-        /// reassigned at run time.
+        /// These are static rather than const, so they can be reassigned at run time.
         /// </summary>
-        public static int CERT_SYSTEM_STORE_CURRENT_USER = 0x00010000 << 0;
-        public static int CERT_SYSTEM_STORE_LOCAL_MACHINE = 0x00010000 << 1;
+        public static int CERT_SYSTEM_STORE_CURRENT_USER = 0x00010000;
+        public static int CERT_SYSTEM_STORE_LOCAL_MACHINE = 0x00020000;
     }
 }

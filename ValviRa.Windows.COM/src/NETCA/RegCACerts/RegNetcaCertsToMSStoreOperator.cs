@@ -30,10 +30,7 @@ namespace ValviRa.Windows.COM.NETCA.RegCACerts
         public const int X509_ASN_ENCODING = 0x00000001;
         public const int PKCS_7_ASN_ENCODING = 0x00010000;
         public const int NETCA_PKI_CERT_ATTRIBUTE_SUBJECT_DISPLAY_NAME = 16;//(PKCS9_FRIENDLY_NAME+1)，备注名
-        /// <summary>
-        /// This works out to (12 + 1) - 6 - 1 = 6.
-        /// </summary>
-        public const int NETCA_PKI_CERT_ATTRIBUTE_KEYUSAGE = (12 + 1) - 6 - 1;//密钥用法
+        public const int NETCA_PKI_CERT_ATTRIBUTE_KEYUSAGE = 6;//密钥用法
         public const int CERT_FRIENDLY_NAME_PROP_ID = 11;//友好名称
         public const int CERT_KEY_PROV_INFO_PROP_ID = 2;
         public const int NETCA_PKI_CERT_STORE_TYPE_CURRENT_USER = 0;
@@ -171,7 +168,7 @@ namespace ValviRa.Windows.COM.NETCA.RegCACerts
                 {
                     return;
                 }
-                IntPtr curContext = IntPtr.Zero;
+                IntPtr pProvInfoBuffer = IntPtr.Zero;
                 IntPtr prevContext = IntPtr.Zero;
                 IntPtr matchedContext = IntPtr.Zero;
                 /*清理非法证书*/
@@ -185,16 +182,16 @@ namespace ValviRa.Windows.COM.NETCA.RegCACerts
                     // with no key-provider property are skipped.
                     if (Interop.CertGetCertificateContextProperty(matchedContext, CERT_KEY_PROV_INFO_PROP_ID, IntPtr.Zero, ref cbData))
                     {
-                        curContext = Marshal.AllocHGlobal((Int32)cbData);
-                        if (Interop.CertGetCertificateContextProperty(matchedContext, CERT_KEY_PROV_INFO_PROP_ID, curContext, ref cbData))
+                        pProvInfoBuffer = Marshal.AllocHGlobal((Int32)cbData);
+                        if (Interop.CertGetCertificateContextProperty(matchedContext, CERT_KEY_PROV_INFO_PROP_ID, pProvInfoBuffer, ref cbData))
                         {
-                            CRYPT_KEY_PROV_INFO_Ex pKeyProvR = (CRYPT_KEY_PROV_INFO_Ex)System.Runtime.InteropServices.Marshal.PtrToStructure(curContext, typeof(CRYPT_KEY_PROV_INFO_Ex));
+                            CRYPT_KEY_PROV_INFO_Ex keyProvInfo = (CRYPT_KEY_PROV_INFO_Ex)System.Runtime.InteropServices.Marshal.PtrToStructure(pProvInfoBuffer, typeof(CRYPT_KEY_PROV_INFO_Ex));
                             // Certificates bound to one of the two NETCA providers are removed
                             // whatever their issuer. Only those with an empty provider name go on
                             // to the issuer-name check.
-                            if ("" != pKeyProvR.pwszProvName)
+                            if ("" != keyProvInfo.pwszProvName)
                             {
-                                if (0 == String.Compare(pKeyProvR.pwszProvName, "NETCA CRYPTO RSA Cryptographic Provider"))
+                                if (0 == String.Compare(keyProvInfo.pwszProvName, "NETCA CRYPTO RSA Cryptographic Provider"))
                                 {
                                     // A duplicate is deleted rather than matchedContext itself,
                                     // because matchedContext is still needed as the previous
@@ -202,7 +199,7 @@ namespace ValviRa.Windows.COM.NETCA.RegCACerts
                                     IntPtr copyCertHandle = Interop.CertDuplicateCertificateContext(matchedContext);
                                     Interop.CertDeleteCertificateFromStore(copyCertHandle);
                                 }
-                                if (0 == String.Compare(pKeyProvR.pwszProvName, "NETCA SM2 CNG Provider"))
+                                if (0 == String.Compare(keyProvInfo.pwszProvName, "NETCA SM2 CNG Provider"))
                                 {
                                     IntPtr copyCertHandle = Interop.CertDuplicateCertificateContext(matchedContext);
                                     Interop.CertDeleteCertificateFromStore(copyCertHandle);
@@ -214,7 +211,7 @@ namespace ValviRa.Windows.COM.NETCA.RegCACerts
                                 Interop.CertDeleteCertificateFromStore(copyCertHandle);
                             }
                         }
-                        Marshal.FreeHGlobal(curContext);
+                        Marshal.FreeHGlobal(pProvInfoBuffer);
                     }
                     matchedContext = Interop.CertEnumCertificatesInStore(storeHandle, matchedContext);
                 }
@@ -236,13 +233,13 @@ namespace ValviRa.Windows.COM.NETCA.RegCACerts
             }
             /*1.获取encode*/
             IntPtr pEncodeValue;
-            int pEncodeValueLen;
-            ret = Interop.NetcaPKICertGetCertEncode(hCert, NETCA_PKI_CERT_ENCODE_DER, out pEncodeValue, out pEncodeValueLen);
+            int nEncodeValueLen;
+            ret = Interop.NetcaPKICertGetCertEncode(hCert, NETCA_PKI_CERT_ENCODE_DER, out pEncodeValue, out nEncodeValueLen);
             if (ret != 1)
             {
                 return false;
             }
-            IntPtr curContext = Interop.CertCreateCertificateContext(X509_ASN_ENCODING, pEncodeValue, (int)pEncodeValueLen);
+            IntPtr curContext = Interop.CertCreateCertificateContext(X509_ASN_ENCODING, pEncodeValue, nEncodeValueLen);
             Interop.NetcaPKICryptoFreeMemory(pEncodeValue);
 
             if (curContext == IntPtr.Zero)
@@ -266,21 +263,20 @@ namespace ValviRa.Windows.COM.NETCA.RegCACerts
             }
             IntPtr prevContext = IntPtr.Zero;
             IntPtr matchedContext = Interop.CertEnumCertificatesInStore(storeHandle, prevContext);
-            PCCERT_CONTEXT mateCertContext = new PCCERT_CONTEXT();
-            Byte[] mateCertBuffer = new Byte[1024];
+            PCCERT_CONTEXT matchedCertContext = new PCCERT_CONTEXT();
+            Byte[] matchedCertBuffer = new Byte[1024];
             while (matchedContext != IntPtr.Zero)
             {
-                mateCertContext = new PCCERT_CONTEXT();
-                mateCertBuffer = new Byte[1024];
+                matchedCertContext = new PCCERT_CONTEXT();
+                matchedCertBuffer = new Byte[1024];
                 // Only the first SizeOf(PCCERT_CONTEXT) bytes are copied out of the native
                 // context. The 1024-byte buffer just has to be at least that large.
-                Marshal.Copy(matchedContext, mateCertBuffer, 0, Marshal.SizeOf(mateCertContext));
-                mateCertContext = (PCCERT_CONTEXT)InteropHelper.BytesToStruct(mateCertBuffer, mateCertContext.GetType());
+                Marshal.Copy(matchedContext, matchedCertBuffer, 0, Marshal.SizeOf(matchedCertContext));
+                matchedCertContext = (PCCERT_CONTEXT)InteropHelper.BytesToStruct(matchedCertBuffer, matchedCertContext.GetType());
 
-                // 65537 is X509_ASN_ENCODING | PKCS_7_ASN_ENCODING. The comparison uses the
-                // certificate info blocks, so it matches on issuer and serial rather than on the
-                // raw bytes.
-                if (true == Interop.CertCompareCertificate(65537, mateCertContext.pCertInfo, curCertContext.pCertInfo))
+                // The comparison uses the certificate info blocks, so it matches on issuer and
+                // serial rather than on the raw bytes.
+                if (true == Interop.CertCompareCertificate(X509_ASN_ENCODING | PKCS_7_ASN_ENCODING, matchedCertContext.pCertInfo, curCertContext.pCertInfo))
                 {
                     // Only the first matching certificate is deleted. The loop stops here because
                     // the deleted context cannot be passed to CertEnumCertificatesInStore again.
@@ -430,13 +426,13 @@ namespace ValviRa.Windows.COM.NETCA.RegCACerts
             }
             /*1.获取encode*/
             IntPtr pEncodeValue;
-            int pEncodeValueLen = 0;
-            ret = Interop.NetcaPKICertGetCertEncode(hCert, NETCA_PKI_CERT_ENCODE_DER, out pEncodeValue, out pEncodeValueLen);
+            int nEncodeValueLen = 0;
+            ret = Interop.NetcaPKICertGetCertEncode(hCert, NETCA_PKI_CERT_ENCODE_DER, out pEncodeValue, out nEncodeValueLen);
             if (ret != 1)
             {
                 return false;
             }
-            IntPtr curContext = Interop.CertCreateCertificateContext(X509_ASN_ENCODING, pEncodeValue, (int)pEncodeValueLen);
+            IntPtr curContext = Interop.CertCreateCertificateContext(X509_ASN_ENCODING, pEncodeValue, nEncodeValueLen);
             Interop.NetcaPKICryptoFreeMemory(pEncodeValue);
 
             if (curContext == IntPtr.Zero)
@@ -495,29 +491,29 @@ namespace ValviRa.Windows.COM.NETCA.RegCACerts
 
             if (CanRegisterCertStatus(hCert))
             {
-                IntPtr otherStoreHandle = Interop.NetcaPKICertOpenStore(NETCA_PKI_CERT_STORE_TYPE_CURRENT_USER, InteropHelper.Utf8Encode("my"));
+                IntPtr netcaStoreHandle = Interop.NetcaPKICertOpenStore(NETCA_PKI_CERT_STORE_TYPE_CURRENT_USER, InteropHelper.Utf8Encode("my"));
                 /*在NETCA_PKI_Handle里检查证书是否存在,存在则退出*/
                 if (HasInNetcaPKICertStore(hCert))
                 {
-                    Interop.NetcaPKICertCloseStore(otherStoreHandle);
+                    Interop.NetcaPKICertCloseStore(netcaStoreHandle);
                     Interop.CertFreeCertificateContext(curContext);
                     return true;
                 }
 
                 /*添加到NETCA_PKI_Handle*/
-                ret = Interop.NetcaPKICertAddStoreCert(otherStoreHandle, hCert);
-                Interop.NetcaPKICertCloseStore(otherStoreHandle);
+                ret = Interop.NetcaPKICertAddStoreCert(netcaStoreHandle, hCert);
+                Interop.NetcaPKICertCloseStore(netcaStoreHandle);
 
 
-                IntPtr strTrust = Marshal.StringToHGlobalUni("my");
+                IntPtr storeName = Marshal.StringToHGlobalUni("my");
                 /*在Windows私人证书里添加*/
                 IntPtr storeHandle = Interop.CertOpenStore(CERT_STORE_PROV_SYSTEM, 0, 0, CERT_STORE_OPEN_EXISTING_FLAG | CERT_SYSTEM_STORE_CURRENT_USER,
-                               strTrust);
-                Marshal.FreeHGlobal(strTrust);
-                IntPtr prevContext = IntPtr.Zero;
+                               storeName);
+                Marshal.FreeHGlobal(storeName);
+                IntPtr storedContext = IntPtr.Zero;
                 /*在当前证书里添加，并强制覆盖*/
-                Interop.CertAddCertificateContextToStore(storeHandle, curContext, CERT_STORE_ADD_REPLACE_EXISTING, out prevContext);
-                Interop.CertFreeCertificateContext(prevContext);
+                Interop.CertAddCertificateContextToStore(storeHandle, curContext, CERT_STORE_ADD_REPLACE_EXISTING, out storedContext);
+                Interop.CertFreeCertificateContext(storedContext);
                 Interop.CertCloseStore(storeHandle, 0);
             }
             Interop.CertFreeCertificateContext(curContext);
@@ -527,16 +523,16 @@ namespace ValviRa.Windows.COM.NETCA.RegCACerts
         /*当Windows里没有该证书，则在我的个人证书里添加*/
         private static bool RegKeyPairCerts(IntPtr hKeypair)
         {
-            int nCount = 0, i = 0, retRest = 0;
+            int nCount = 0, i = 0, ret = 0;
 
-            IntPtr pPubKeyHandle = IntPtr.Zero;
+            IntPtr hCert = IntPtr.Zero;
             if (hKeypair == IntPtr.Zero)
             {
                 return false;
             }
             CRYPT_KEY_PROV_INFO pInfo = new CRYPT_KEY_PROV_INFO();
-            retRest  = Interop.NetcaPKIGetKeypairMSProvInfo(hKeypair, out pInfo);
-            if (retRest != 1)
+            ret  = Interop.NetcaPKIGetKeypairMSProvInfo(hKeypair, out pInfo);
+            if (ret != 1)
             {
                 Interop.NetcaPKICryptoFreeKeypair(hKeypair);
                 return false;
@@ -545,12 +541,12 @@ namespace ValviRa.Windows.COM.NETCA.RegCACerts
             nCount = Interop.NetcaPKICryptoGetCertificateCount(hKeypair);
             for (i = 0; i < nCount; i++)
             {
-                retRest = Interop.NetcaPKICryptoGetCertificate(hKeypair, i, out pPubKeyHandle);
-                if (retRest == 1)
+                ret = Interop.NetcaPKICryptoGetCertificate(hKeypair, i, out hCert);
+                if (ret == 1)
                 {
-                    RegCert(pPubKeyHandle, pInfo);
+                    RegCert(hCert, pInfo);
                     // Kept so that UnRegNetcaCertsToMSStore can remove it again.
-                    CertHandleList.Add(pPubKeyHandle);
+                    CertHandleList.Add(hCert);
                 }
             }
 
