@@ -42,15 +42,15 @@ namespace ValviRa.Windows.COM.NETCA
         /// </summary>
         private static bool isCanUseForSignature(IntPtr hCert)
         {
-            int nType =0 ;
+            int nKeyUsage =0 ;
             int nRet =0 ;
-            nRet = Interop.NetcaPKICertGetCertIntegerAttribute(hCert, NETCA_PKI_CERT_ATTRIBUTE_KEYUSAGE, out nType);
+            nRet = Interop.NetcaPKICertGetCertIntegerAttribute(hCert, NETCA_PKI_CERT_ATTRIBUTE_KEYUSAGE, out nKeyUsage);
             if (nRet != 1)
             {
                 return false;
             }
-            if( ( (nType & KEY_USAGE_DIGITAL_SIGNATURE) == KEY_USAGE_DIGITAL_SIGNATURE )
-                || ( (nType & KEY_USAGE_NON_REPUDIATION) == KEY_USAGE_NON_REPUDIATION )){
+            if( ( (nKeyUsage & KEY_USAGE_DIGITAL_SIGNATURE) == KEY_USAGE_DIGITAL_SIGNATURE )
+                || ( (nKeyUsage & KEY_USAGE_NON_REPUDIATION) == KEY_USAGE_NON_REPUDIATION )){
                 return true;
             }
             return false;
@@ -60,7 +60,7 @@ namespace ValviRa.Windows.COM.NETCA
         /// or null when none encodes. The shared list is replaced first, so the result never
         /// carries certificates from an earlier device.
         /// </summary>
-        private static string[] getKeyPair(IntPtr hDevice, int certEncodeFlag)
+        private static string[] getDeviceCerts(IntPtr hDevice, int certEncodeFlag)
         {   GCacheCerts = new System.Collections.Generic.List<string>();
             int nCount = Interop.NetcaPKICryptoGetKeypairCount(hDevice);
 
@@ -122,12 +122,11 @@ namespace ValviRa.Windows.COM.NETCA
                     // after the bytes are copied into managed memory.
                     if (1 == Interop.NetcaPKICertGetCertEncode(hCert, certEncodeFlag, out pCert, out nLen))
                     {
-                        byte[] tBytes = InteropHelper.GetByteArray(pCert, nLen);
+                        byte[] certBytes = InteropHelper.GetByteArray(pCert, nLen);
                         // The encoded bytes are turned into text with the system ANSI code page.
                         // This is fine for the Base64 forms, but DER output is binary and does not
                         // survive as text.
-                        string strCert = Encoding.Default.GetString(tBytes);
-                        strResult = strCert;
+                        strResult = Encoding.Default.GetString(certBytes);
                         GCacheCerts.Add(strResult);
 
                         Interop.NetcaPKICryptoFreeMemory(pCert);
@@ -236,27 +235,27 @@ namespace ValviRa.Windows.COM.NETCA
             }
             // oidArray is a semicolon-separated list such as "1.2.3;1.2.4". Every listed extension
             // must be present, and the first missing one gives false.
-            string[] array = oidArray.Split(';');
-            foreach (string oid in array)
+            string[] oids = oidArray.Split(';');
+            foreach (string oid in oids)
             {
-                IntPtr handShake = Marshal.StringToHGlobalAnsi(oid);
-                IntPtr Value = IntPtr.Zero;
+                IntPtr pOid = Marshal.StringToHGlobalAnsi(oid);
+                IntPtr pValue = IntPtr.Zero;
                 int iIsCritical;
                 int nValueLen;
                 // Only oid.Length bytes of the ANSI copy are passed. This matches the string
                 // length only while the OIDs are plain ASCII.
-                int bRet = Interop.NetcaPKICertFindExtension(hCert, InteropHelper.GetByteArray(handShake, oid.Length), out iIsCritical, out Value, out nValueLen);
-                Marshal.FreeHGlobal(handShake);
-                if (bRet != 1)
+                int nRet = Interop.NetcaPKICertFindExtension(hCert, InteropHelper.GetByteArray(pOid, oid.Length), out iIsCritical, out pValue, out nValueLen);
+                Marshal.FreeHGlobal(pOid);
+                if (nRet != 1)
                 {
                     Interop.NetcaPKICertFreeCert(hCert);
                     return false;
                 }
                 // The extension value is allocated natively and must be freed here for every OID
                 // that is found.
-                if (Value != IntPtr.Zero)
+                if (pValue != IntPtr.Zero)
                 {
-                    Interop.NetcaPKICryptoFreeMemory(Value);
+                    Interop.NetcaPKICryptoFreeMemory(pValue);
                 }
                
             }
@@ -336,8 +335,7 @@ namespace ValviRa.Windows.COM.NETCA
                     System.Windows.Forms.MessageBox.Show("hDeviceSet == IntPtr.Zero");
                     return 0;
                 }
-               int theCount = Interop.NetcaPKICryptoGetDeviceCount(hDeviceSet);
-                iResult = theCount;
+                iResult = Interop.NetcaPKICryptoGetDeviceCount(hDeviceSet);
                System.Windows.Forms.MessageBox.Show("nCount =" + iResult);
             }
             catch
@@ -379,8 +377,7 @@ namespace ValviRa.Windows.COM.NETCA
                     return 0;
                 }
 
-                int nCount = Interop.NetcaPKICryptoGetDeviceCount(hDeviceSet);
-                iResult = nCount;
+                iResult = Interop.NetcaPKICryptoGetDeviceCount(hDeviceSet);
                 hOutDeviceSet = hDeviceSet;               
             }
             catch
@@ -405,8 +402,7 @@ namespace ValviRa.Windows.COM.NETCA
                 {
                     return 0;
                 }
-                int theCount = Interop.NetcaPKICryptoGetDeviceCount(hDeviceSet);
-                iResult = theCount;
+                iResult = Interop.NetcaPKICryptoGetDeviceCount(hDeviceSet);
                 // The set is freed here only on the success path. Only the count is returned.
                 Interop.NetcaPKICryptoFreeDevices(hDeviceSet);
             }
@@ -545,9 +541,7 @@ namespace ValviRa.Windows.COM.NETCA
                     if (nCount == 1)
                     {
                         //只有一个设备
-                        IntPtr hDevice = Interop.NetcaPKICryptoGetDevice(hDeviceSet, 0);
-
-                        return hDevice;
+                        return Interop.NetcaPKICryptoGetDevice(hDeviceSet, 0);
                     }
                     else if (nCount > 1)
                     {
@@ -556,8 +550,7 @@ namespace ValviRa.Windows.COM.NETCA
                             DialogResult dlgResult = frmSelect.ShowDialog();
                             if (dlgResult == DialogResult.OK)
                             {
-                                IntPtr hDevice = frmSelect.GetSelectDevice();
-                                return hDevice;
+                                return frmSelect.GetSelectDevice();
                             }
                             return IntPtr.Zero;
                         }
@@ -566,8 +559,7 @@ namespace ValviRa.Windows.COM.NETCA
                 }
                 else
                 {//UIFLAG_DEFAULTUI
-                    IntPtr hDevice = Interop.NetcaPKICryptoGetDevice(hDeviceSet, 0);
-                    return hDevice;
+                    return Interop.NetcaPKICryptoGetDevice(hDeviceSet, 0);
                 }//endof if (UIFLAG_SHOWUI == UIFlag)
                 
                 // This line is reached only when UIFLAG_SHOWUI is used and no device was chosen.
@@ -598,7 +590,7 @@ namespace ValviRa.Windows.COM.NETCA
                 {
                     return null;
                 }
-                ResultCerts = getKeyPair(hSelectDevice, certEncodeFlag);
+                ResultCerts = getDeviceCerts(hSelectDevice, certEncodeFlag);
 
                 Interop.NetcaPKICryptoFreeDevice(hSelectDevice);
                 return ResultCerts;
@@ -622,7 +614,7 @@ namespace ValviRa.Windows.COM.NETCA
                 {
                     return null;
                 }
-                   ResultCerts = getKeyPair(hSelectDevice, certEncodeFlag);
+                   ResultCerts = getDeviceCerts(hSelectDevice, certEncodeFlag);
                 
                 Interop.NetcaPKICryptoFreeDevice(hSelectDevice);
                 return ResultCerts;
@@ -676,8 +668,8 @@ namespace ValviRa.Windows.COM.NETCA
         }
 
         /// <summary>
-        /// This static buffer is shared by getKeyPair and getCertEncode and is rebuilt on every
-        /// getKeyPair call.
+        /// This static buffer is shared by getDeviceCerts and getCertEncode and is rebuilt on every
+        /// getDeviceCerts call.
         /// </summary>
         private static System.Collections.Generic.List<string> GCacheCerts = new System.Collections.Generic.List<string>();
 
@@ -691,7 +683,7 @@ namespace ValviRa.Windows.COM.NETCA
         /// <summary>
         /// 读取指定证书文件的内容
         /// </summary>
-        /// <param name="filename"></param>
+        /// <param name="fileName"></param>
         /// <returns>证书文件的内容</returns>
         static private string GetCertEncode(string fileName)
         {
@@ -703,9 +695,6 @@ namespace ValviRa.Windows.COM.NETCA
             fs.Read(rBytes, 0, rBytes.Length);
             fs.Close();
 
-            string strCert =
-              System.Text.Encoding.Default.GetString(rBytes);
-
             return System.Text.Encoding.Default.GetString(rBytes);
         }
 
@@ -713,7 +702,7 @@ namespace ValviRa.Windows.COM.NETCA
         //读取客户证书
         public static string getCodeCard(string deviceSN = "")
         {
-            string strTemp = "",strResult;
+            string strPin = "",strResult;
             
             bool bRet;
             NETCA_CODECARDCOMLib.IKey hCodeCard;
@@ -727,7 +716,7 @@ namespace ValviRa.Windows.COM.NETCA
                     hCodeCard.NETCA_SetOption(NETCA_CODECARDCOMLib.NETCA_OPTION.NETCA_OPTION_CONNECT_FITER, "0");
                     hCodeCard.NETCA_SetOption(NETCA_CODECARDCOMLib.NETCA_OPTION.NETCA_OPTION_CONNECT_KEYSN, deviceSN);
                 }
-                bRet = hCodeCard.NETCA_ConnectKey(NETCA_CODECARDCOMLib.LOGINTYPE.NETCA_LOGINTYPE_NOLOGIN, strTemp);
+                bRet = hCodeCard.NETCA_ConnectKey(NETCA_CODECARDCOMLib.LOGINTYPE.NETCA_LOGINTYPE_NOLOGIN, strPin);
                 if (!bRet)
                 {
                     return "-1";
@@ -778,7 +767,7 @@ namespace ValviRa.Windows.COM.NETCA
             NETCA_CODECARDCOMLib.IKey hCodeCard;
             hCodeCard = new NETCA_CODECARDCOMLib.Key();
 
-            string strTemp = "";
+            string strPin = "";
             bool bRet;
             try
             {
@@ -787,7 +776,7 @@ namespace ValviRa.Windows.COM.NETCA
                     hCodeCard.NETCA_SetOption(NETCA_CODECARDCOMLib.NETCA_OPTION.NETCA_OPTION_CONNECT_FITER, "0");
                     hCodeCard.NETCA_SetOption(NETCA_CODECARDCOMLib.NETCA_OPTION.NETCA_OPTION_CONNECT_KEYSN, deviceSN);
                 }
-                bRet = hCodeCard.NETCA_ConnectKey(NETCA_CODECARDCOMLib.LOGINTYPE.NETCA_LOGINTYPE_NOLOGIN, strTemp);
+                bRet = hCodeCard.NETCA_ConnectKey(NETCA_CODECARDCOMLib.LOGINTYPE.NETCA_LOGINTYPE_NOLOGIN, strPin);
                 if (!bRet)
                 {
                     return "-1";
@@ -812,7 +801,7 @@ namespace ValviRa.Windows.COM.NETCA
         //读取企业证书
         public static string getBusinessLic(string deviceSN = "")
         {
-            string strTemp = "";
+            string strPin = "";
 
             bool bRet;
             NETCA_CODECARDCOMLib.IKey hCodeCard;
@@ -824,7 +813,7 @@ namespace ValviRa.Windows.COM.NETCA
                     hCodeCard.NETCA_SetOption(NETCA_CODECARDCOMLib.NETCA_OPTION.NETCA_OPTION_CONNECT_FITER, "0");
                     hCodeCard.NETCA_SetOption(NETCA_CODECARDCOMLib.NETCA_OPTION.NETCA_OPTION_CONNECT_KEYSN, deviceSN);
                 }
-                bRet = hCodeCard.NETCA_ConnectKey(NETCA_CODECARDCOMLib.LOGINTYPE.NETCA_LOGINTYPE_NOLOGIN, strTemp);
+                bRet = hCodeCard.NETCA_ConnectKey(NETCA_CODECARDCOMLib.LOGINTYPE.NETCA_LOGINTYPE_NOLOGIN, strPin);
                 if (!bRet)
                 {
                     return "-1";
@@ -857,7 +846,7 @@ namespace ValviRa.Windows.COM.NETCA
         //读取企业证书
         public static string getBusinessLicSignData(string deviceSN = "")
         {
-            string strTemp = "";
+            string strPin = "";
             bool bRet;
             NETCA_CODECARDCOMLib.IKey hCodeCard;
             hCodeCard = new NETCA_CODECARDCOMLib.Key();
@@ -868,7 +857,7 @@ namespace ValviRa.Windows.COM.NETCA
                     hCodeCard.NETCA_SetOption(NETCA_CODECARDCOMLib.NETCA_OPTION.NETCA_OPTION_CONNECT_FITER, "0");
                     hCodeCard.NETCA_SetOption(NETCA_CODECARDCOMLib.NETCA_OPTION.NETCA_OPTION_CONNECT_KEYSN, deviceSN);
                 }
-                bRet = hCodeCard.NETCA_ConnectKey(NETCA_CODECARDCOMLib.LOGINTYPE.NETCA_LOGINTYPE_NOLOGIN, strTemp);
+                bRet = hCodeCard.NETCA_ConnectKey(NETCA_CODECARDCOMLib.LOGINTYPE.NETCA_LOGINTYPE_NOLOGIN, strPin);
                 if (!bRet)
                 {
                     return "-1";
