@@ -18,9 +18,9 @@ namespace ValviRa.Windows.COM.NETCA
         {
             IntPtr lpcSerial = IntPtr.Zero;
 
-            int pcLen = Interop.NetcaPKICryptoGetSerialNumber(hDevice, out lpcSerial);
+            int nRet = Interop.NetcaPKICryptoGetSerialNumber(hDevice, out lpcSerial);
             // Only a return of 1 counts as success. Any other value yields an empty serial.
-            if (pcLen != 1)
+            if (nRet != 1)
             {
                 return "";
             }
