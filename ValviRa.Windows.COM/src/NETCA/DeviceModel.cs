@@ -15,7 +15,7 @@ namespace ValviRa.Windows.COM.NETCA
         /// IntPtr.Zero means no device handle is held, and ReleaseResource skips it.
         /// </summary>
         private IntPtr _Device = IntPtr.Zero;
-        private List<IntPtr> _List_CertInfo = new List<IntPtr>();
+        private List<IntPtr> _CertList = new List<IntPtr>();
 
         public string SN
         {
@@ -63,8 +63,8 @@ namespace ValviRa.Windows.COM.NETCA
         /// </summary>
         public List<IntPtr> CertList
         {
-            get { return _List_CertInfo; }
-            set { _List_CertInfo = value; }
+            get { return _CertList; }
+            set { _CertList = value; }
         }
 
         /// <summary>
@@ -80,9 +80,9 @@ namespace ValviRa.Windows.COM.NETCA
 
             // Every entry is passed to NetcaPKICertFreeCert, so the list may hold only certificate
             // handles this model owns.
-            foreach (IntPtr _cert in CertList)
+            foreach (IntPtr hCert in CertList)
             {
-                Interop.NetcaPKICertFreeCert(_cert);
+                Interop.NetcaPKICertFreeCert(hCert);
             }
         }
 
