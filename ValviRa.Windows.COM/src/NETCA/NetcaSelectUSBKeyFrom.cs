@@ -70,9 +70,9 @@ namespace ValviRa.Windows.COM.NETCA
 
         public void ReleaseUSBKeyResource()
         {
-            foreach (NetcaSelectUSBKeyModel obj in List_USBKeyInfo)
+            foreach (NetcaSelectUSBKeyModel usbKeyInfo in List_USBKeyInfo)
             {
-                Interop.NetcaPKICryptoFreeDevice(obj.USBKeyDevice);
+                Interop.NetcaPKICryptoFreeDevice(usbKeyInfo.USBKeyDevice);
             }
 
             List_USBKeyInfo.RemoveRange(0, List_USBKeyInfo.Count);
@@ -103,7 +103,7 @@ namespace ValviRa.Windows.COM.NETCA
 
             Int32 i = 0;
             Int32 nDeviceNum = 0;
-            IntPtr hAllDevices = Interop.NetcaPKICryptoGetAllDevices(-1, 0);
+            IntPtr hAllDevices = Interop.NetcaPKICryptoGetAllDevices(NETCA_PKI_DEVICE_TYPE_ANY, 0);
             try
             {
                 // Returning here still runs the finally block. No devices leaves the list empty
@@ -117,21 +117,21 @@ namespace ValviRa.Windows.COM.NETCA
                 // already added.
                 for (i = 0; i < nDeviceNum; i++)
                 {
-                    NetcaSelectUSBKeyModel obj = new NetcaSelectUSBKeyModel();
+                    NetcaSelectUSBKeyModel usbKeyInfo = new NetcaSelectUSBKeyModel();
 
                     IntPtr hDevice = Interop.NetcaPKICryptoGetDevice(hAllDevices, i);
 
-                    obj.USBKeyDevice = hDevice;
+                    usbKeyInfo.USBKeyDevice = hDevice;
 
-                    obj.ShowCertName = GetNetcaCerts.getFirstSignCertNameByDevice(hDevice);
+                    usbKeyInfo.ShowCertName = GetNetcaCerts.getFirstSignCertNameByDevice(hDevice);
                     // Falls back to the device serial number when the key has no signing
                     // certificate name.
-                    if ( obj.ShowCertName == null || obj.ShowCertName == "")
+                    if ( usbKeyInfo.ShowCertName == null || usbKeyInfo.ShowCertName == "")
                     {
-                        obj.ShowCertName = NetaUSBKeyManager.getDeviceSN(hDevice);
+                        usbKeyInfo.ShowCertName = NetaUSBKeyManager.getDeviceSN(hDevice);
                     }
 
-                    List_USBKeyInfo.Add(obj);
+                    List_USBKeyInfo.Add(usbKeyInfo);
                 }
             }
             catch (Exception)
@@ -183,7 +183,7 @@ namespace ValviRa.Windows.COM.NETCA
             int panelStartY = 25;
             int panelStartX = 50;
             int deviceIndex = 0;
-            foreach (NetcaSelectUSBKeyModel obj in List_USBKeyInfo)
+            foreach (NetcaSelectUSBKeyModel usbKeyInfo in List_USBKeyInfo)
             {
                 String imgPath = ComClass.GetDllPath(@"\img\mulSelectUSBKey\cert.png");
                 Image img = new Bitmap(imgPath);
@@ -199,7 +199,7 @@ namespace ValviRa.Windows.COM.NETCA
 
                 Label label_certName = new Label();
                 label_certName.Location = new Point(panelStartX + 60, deviceIndex * 60 + panelStartY + 5);
-                label_certName.Text = obj.ShowCertName;
+                label_certName.Text = usbKeyInfo.ShowCertName;
                 label_certName.MinimumSize = new Size(230, 32);
                 label_certName.MaximumSize = new Size(230, 32);
                 label_certName.Font = new System.Drawing.Font("微软雅黑", 11F, System.Drawing.FontStyle.Regular);
@@ -210,9 +210,9 @@ namespace ValviRa.Windows.COM.NETCA
                 btn.Location = new Point(panelStartX + 300, deviceIndex * 60 + panelStartY);
                 btn.MaximumSize = new Size(78, 30);
                 btn.MinimumSize = new Size(78, 30);
-                String img_larPath = ComClass.GetPath(@"\img\mulSelectUSBKey\Btn_Connect.png");
-                Image img_lar = new Bitmap(img_larPath);
-                btn.BackgroundImage = img_lar;
+                String connectImgPath = ComClass.GetPath(@"\img\mulSelectUSBKey\Btn_Connect.png");
+                Image connectImg = new Bitmap(connectImgPath);
+                btn.BackgroundImage = connectImg;
                 btn.Click += new EventHandler(Btn_SelectUSBKey_Click);
                 btn.userIndex = deviceIndex;
 
