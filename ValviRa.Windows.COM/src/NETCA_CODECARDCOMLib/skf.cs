@@ -32,12 +32,12 @@ namespace NETCA_CODECARDCOMLib
     public interface IKey
     {
         [DispId(1)]
-        bool NETCA_ConnectKey([In] LOGINTYPE LOGINTYPE, [In, MarshalAs(UnmanagedType.BStr)] string pin);
+        bool NETCA_ConnectKey([In] LOGINTYPE loginType, [In, MarshalAs(UnmanagedType.BStr)] string pin);
         [DispId(5)]
         void NETCA_DisConnectKey();
         [DispId(7)]
         [return: MarshalAs(UnmanagedType.BStr)]
-        string NETCA_ReadCodeCardString([In] CODECARDTYPE CODECARDTYPE);
+        string NETCA_ReadCodeCardString([In] CODECARDTYPE codeCardType);
         [DispId(10)]
         bool NETCA_WriteCodeCardP7b2([In, MarshalAs(UnmanagedType.BStr)] string codeCardP7b, [In] CODECARDFILEVERSION fileVersion);
         [DispId(11)]
