@@ -28,7 +28,7 @@ namespace ValviRa.Windows.COM.GDCA
             int status = 0;
             // A failed call passes back its return code; otherwise the status filled by the DLL
             // is returned.
-            ret = MyRegGdcaCertificates.GdcaLoginStatus(2, ref status);
+            ret = MyRegGdcaCertificates.GdcaLoginStatus(CERT, ref status);
             return ret == 0 ? status : ret;
         }
         /// <summary>
@@ -80,7 +80,7 @@ namespace ValviRa.Windows.COM.GDCA
             // DLL depends on that code page for non-ASCII input.
             byte[] chOldPin = System.Text.Encoding.Default.GetBytes(strOldPin);
             byte[] chNewPin = System.Text.Encoding.Default.GetBytes(strNewPin);
-            ret = MyRegGdcaCertificates.GdcaChangePIN(2, chOldPin, (uint)chOldPin.Length, chNewPin, (uint)chNewPin.Length, ref intRetryNum);
+            ret = MyRegGdcaCertificates.GdcaChangePIN(CERT, chOldPin, (uint)chOldPin.Length, chNewPin, (uint)chNewPin.Length, ref intRetryNum);
             return ret;
         }
         /// <summary>
@@ -92,7 +92,7 @@ namespace ValviRa.Windows.COM.GDCA
             byte[] chOldPin = System.Text.Encoding.Default.GetBytes(strOldPin);
             // The count is read by logging in with the old PIN, so the PIN is never changed; a
             // wrong PIN uses up a retry as any login does.
-            MyRegGdcaCertificates.GdcaLogin(2, chOldPin, (uint)chOldPin.Length, ref intRetryNum);
+            MyRegGdcaCertificates.GdcaLogin(CERT, chOldPin, (uint)chOldPin.Length, ref intRetryNum);
             return intRetryNum;
         }
         /// <summary>
@@ -108,12 +108,12 @@ namespace ValviRa.Windows.COM.GDCA
             {
                 // First call with null buffers only asks for the lengths. The second call fills
                 // buffers of that size plus 8 spare bytes.
-                ret = MyRegGdcaCertificates.GdcaGetCode((uint)2, null, ref dataLen, null, ref signatureLen);
+                ret = MyRegGdcaCertificates.GdcaGetCode(CERT, null, ref dataLen, null, ref signatureLen);
                 if (ret == 0)
                 {
                     byte[] data = new byte[(int)(dataLen + 8)];
                     byte[] signature = new byte[(int)(signatureLen + 8)];
-                    ret = MyRegGdcaCertificates.GdcaGetCode((uint)2, data, ref dataLen, signature, ref signatureLen);
+                    ret = MyRegGdcaCertificates.GdcaGetCode(CERT, data, ref dataLen, signature, ref signatureLen);
                     if (0 == ret)
                     {
                         // Only the dataLen bytes returned are decoded; NULs inside them become
@@ -142,12 +142,12 @@ namespace ValviRa.Windows.COM.GDCA
             uint signatureLen = 0;
             try
             {
-                ret = MyRegGdcaCertificates.GdcaGetCode(2, null, ref dataLen, null, ref signatureLen);
+                ret = MyRegGdcaCertificates.GdcaGetCode(CERT, null, ref dataLen, null, ref signatureLen);
                 if (ret == 0)
                 {
                     byte[] data = new byte[(int)(dataLen + 8)];
                     byte[] signature = new byte[(int)(signatureLen + 8)];
-                    ret = MyRegGdcaCertificates.GdcaGetCode(2, data, ref dataLen, signature, ref signatureLen);
+                    ret = MyRegGdcaCertificates.GdcaGetCode(CERT, data, ref dataLen, signature, ref signatureLen);
                     if (0 == ret)
                     {
                         // Index 0 holds the signatureLen bytes of the signature decoded as text.
@@ -193,14 +193,14 @@ namespace ValviRa.Windows.COM.GDCA
             uint signatureLen = 0;
             try
             {
-                // Certificate type 1 is used for the CC data here, while the business licence
-                // methods use type 2.
-                ret = MyRegGdcaCertificates.GdcaGetCode((uint)1, null, ref dataLen, null, ref signatureLen);
+                // The CC data is read with ORGE here, while the business licence methods use
+                // CERT.
+                ret = MyRegGdcaCertificates.GdcaGetCode(ORGE, null, ref dataLen, null, ref signatureLen);
                 if (ret == 0)
                 {
                     byte[] data = new byte[(int)(dataLen + 8)];
                     byte[] signature = new byte[(int)(signatureLen + 8)];
-                    ret = MyRegGdcaCertificates.GdcaGetCode((uint)1, data, ref dataLen, signature, ref signatureLen);
+                    ret = MyRegGdcaCertificates.GdcaGetCode(ORGE, data, ref dataLen, signature, ref signatureLen);
                     if (0 == ret)
                     {
                         byte[] ccbt = new byte[(int)(dataLen + 8)];
@@ -243,12 +243,12 @@ namespace ValviRa.Windows.COM.GDCA
             uint signatureLen = 0;
             try
             {
-                ret = MyRegGdcaCertificates.GdcaGetCode((uint)1, null, ref dataLen, null, ref signatureLen);
+                ret = MyRegGdcaCertificates.GdcaGetCode(ORGE, null, ref dataLen, null, ref signatureLen);
                 if (ret == 0)
                 {
                     byte[] data = new byte[(int)(dataLen + 8)];
                     byte[] signature = new byte[(int)(signatureLen + 8)];
-                    ret = MyRegGdcaCertificates.GdcaGetCode((uint)1, data, ref dataLen, signature, ref signatureLen);
+                    ret = MyRegGdcaCertificates.GdcaGetCode(ORGE, data, ref dataLen, signature, ref signatureLen);
                     if (0 == ret)
                     {
                         code = Encoding.Default.GetString(signature, 0, (int)signatureLen);
@@ -474,14 +474,14 @@ namespace ValviRa.Windows.COM.GDCA
                 if (certLen > 0)
                 {
                     path = AppDomain.CurrentDomain.SetupInformation.ApplicationBase;
-                    // codeType 1 selects the organization-code envelope and 2 the business-licence
-                    // envelope. Any other value leaves path as the bare directory, and opening it
+                    // codeType ORGE selects the organization-code envelope and CERT the
+                    // business-licence envelope. Any other value leaves path as the bare directory, and opening it
                     // throws.
-                    if (codeType == 1)
+                    if (codeType == ORGE)
                     {
                         path += "EnvelopeData\\机构代码证数字信封.dat";
                     }
-                    else if (codeType == 2)
+                    else if (codeType == CERT)
                     {
                         path += "EnvelopeData\\营业执照数字信封.dat";
                     }
@@ -550,7 +550,7 @@ namespace ValviRa.Windows.COM.GDCA
 
             byte[] pinCode = Encoding.Default.GetBytes(pin);
             // The showError parameter is not read; a message box is always shown on failure.
-            status = MyRegGdcaCertificates.GdcaLogin(2, pinCode, (uint)pinCode.Length, ref retryNum);
+            status = MyRegGdcaCertificates.GdcaLogin(CERT, pinCode, (uint)pinCode.Length, ref retryNum);
             if (status == 0)
             {
                 return true;
