@@ -54,18 +54,14 @@ namespace ValviRa.Windows.COM.GDCA
         /// </summary>
         public static int RegGdca()
         {
-            int ret = 0;
-            ret = MyRegGdcaCertificates.RegGdcaCertificates();
-            return ret;
+            return MyRegGdcaCertificates.RegGdcaCertificates();
         }
         /// <summary>
         /// 删除广东CA证书
         /// </summary>
         public static int UnRegGdca()
         {
-            int ret = 0;
-            ret = MyRegGdcaCertificates.UnRegGdcaCertificates();
-            return ret;
+            return MyRegGdcaCertificates.UnRegGdcaCertificates();
         }
         /// <summary>
         /// 修改密码
@@ -74,14 +70,12 @@ namespace ValviRa.Windows.COM.GDCA
         /// <param name="strNewPin"> 新口令</param>
         public static int ModifyPIN(string strOldPin, string strNewPin)
         {
-            int ret = 0;
             uint intRetryNum = 0;
             // PINs are converted with the system ANSI code page, so the byte length passed to the
             // DLL depends on that code page for non-ASCII input.
             byte[] chOldPin = System.Text.Encoding.Default.GetBytes(strOldPin);
             byte[] chNewPin = System.Text.Encoding.Default.GetBytes(strNewPin);
-            ret = MyRegGdcaCertificates.GdcaChangePIN(CERT, chOldPin, (uint)chOldPin.Length, chNewPin, (uint)chNewPin.Length, ref intRetryNum);
-            return ret;
+            return MyRegGdcaCertificates.GdcaChangePIN(CERT, chOldPin, (uint)chOldPin.Length, chNewPin, (uint)chNewPin.Length, ref intRetryNum);
         }
         /// <summary>
         /// 获取口令剩余错误尝试次数
@@ -404,17 +398,11 @@ namespace ValviRa.Windows.COM.GDCA
             }
             // Any bSign other than 1 or 2 leaves x509 null, and this constructor then throws.
             X509Certificate2 x509Cert2 = new X509Certificate2(x509);
-            string str = x509Cert2.Issuer;            
-            certInfo[0] = str;
-            string str1 = x509Cert2.Subject;
-            certInfo[1] = str1;
-            string str2;
+            certInfo[0] = x509Cert2.Issuer;
+            certInfo[1] = x509Cert2.Subject;
             // Dates are formatted as long date strings in the current culture, without the time.
-            str2=Convert.ToDateTime(x509Cert2.NotBefore.Date).ToLongDateString();
-            certInfo[2] = str2;
-            string str3;
-            str3=Convert.ToDateTime(x509Cert2.NotAfter.Date).ToLongDateString();
-            certInfo[3] = str3;
+            certInfo[2] = x509Cert2.NotBefore.Date.ToLongDateString();
+            certInfo[3] = x509Cert2.NotAfter.Date.ToLongDateString();
             certInfo[4] = strCertType;
             return certInfo;
         }
