@@ -70,24 +70,24 @@ namespace ValviRa.Windows.COM.GDCA
         /// <param name="strNewPin"> 新口令</param>
         public static int ModifyPIN(string strOldPin, string strNewPin)
         {
-            uint intRetryNum = 0;
+            uint retryNum = 0;
             // PINs are converted with the system ANSI code page, so the byte length passed to the
             // DLL depends on that code page for non-ASCII input.
-            byte[] chOldPin = System.Text.Encoding.Default.GetBytes(strOldPin);
-            byte[] chNewPin = System.Text.Encoding.Default.GetBytes(strNewPin);
-            return MyRegGdcaCertificates.GdcaChangePIN(CERT, chOldPin, (uint)chOldPin.Length, chNewPin, (uint)chNewPin.Length, ref intRetryNum);
+            byte[] oldPin = System.Text.Encoding.Default.GetBytes(strOldPin);
+            byte[] newPin = System.Text.Encoding.Default.GetBytes(strNewPin);
+            return MyRegGdcaCertificates.GdcaChangePIN(CERT, oldPin, (uint)oldPin.Length, newPin, (uint)newPin.Length, ref retryNum);
         }
         /// <summary>
         /// 获取口令剩余错误尝试次数
         /// </summary>
         public static uint OldPinRetryNum(string strOldPin, string strNewPin)
         {
-            uint intRetryNum = 0;
-            byte[] chOldPin = System.Text.Encoding.Default.GetBytes(strOldPin);
+            uint retryNum = 0;
+            byte[] oldPin = System.Text.Encoding.Default.GetBytes(strOldPin);
             // The count is read by logging in with the old PIN, so the PIN is never changed; a
             // wrong PIN uses up a retry as any login does.
-            MyRegGdcaCertificates.GdcaLogin(CERT, chOldPin, (uint)chOldPin.Length, ref intRetryNum);
-            return intRetryNum;
+            MyRegGdcaCertificates.GdcaLogin(CERT, oldPin, (uint)oldPin.Length, ref retryNum);
+            return retryNum;
         }
         /// <summary>
         /// 获取营业执照加密数据
@@ -129,8 +129,8 @@ namespace ValviRa.Windows.COM.GDCA
         public static string[] GdcaGetBLCode_SignatureData()
         {
             string[] retArr = new string[2];
-            string code = null;
-            string norvobex_sign = null;
+            string signData = null;
+            string natureData = null;
             int ret = 0;
             uint dataLen = 0;
             uint signatureLen = 0;
@@ -146,27 +146,27 @@ namespace ValviRa.Windows.COM.GDCA
                     {
                         // Index 0 holds the signatureLen bytes of the signature decoded as text.
                         // Index 1 holds the Base64 of the data bytes.
-                        code = Encoding.Default.GetString(signature, 0, (int)signatureLen);
-                        byte[] ccbt = new byte[(int)(dataLen + 8)];
-                        Array.Copy(data, ccbt, (int)dataLen);
+                        signData = Encoding.Default.GetString(signature, 0, (int)signatureLen);
+                        byte[] byteData = new byte[(int)(dataLen + 8)];
+                        Array.Copy(data, byteData, (int)dataLen);
                         // Byte 0x01 becomes a space and 0x10 becomes a line feed before encoding.
                         // For example, bytes 41 01 42 10 become "A B\n".
                         for (int i = 0; i < dataLen; i++)
                         {
-                            if (0x01 == ccbt[i])
+                            if (0x01 == byteData[i])
                             {
-                                ccbt[i] = 0x20;
+                                byteData[i] = 0x20;
                             }
-                            else if (0x10 == ccbt[i])
+                            else if (0x10 == byteData[i])
                             {
-                                ccbt[i] = 0x0A;
+                                byteData[i] = 0x0A;
                             }
                         }
-                        // ccbt.Length - 8 equals dataLen, so the 8 spare bytes are left out of the
+                        // byteData.Length - 8 equals dataLen, so the 8 spare bytes are left out of the
                         // Base64.
-                        norvobex_sign = Convert.ToBase64String(ccbt, 0, ccbt.Length - 8);
-                        retArr[0] = code;
-                        retArr[1] = norvobex_sign;
+                        natureData = Convert.ToBase64String(byteData, 0, byteData.Length - 8);
+                        retArr[0] = signData;
+                        retArr[1] = natureData;
                     }
                 }
             }
@@ -197,24 +197,24 @@ namespace ValviRa.Windows.COM.GDCA
                     ret = MyRegGdcaCertificates.GdcaGetCode(ORGE, data, ref dataLen, signature, ref signatureLen);
                     if (0 == ret)
                     {
-                        byte[] ccbt = new byte[(int)(dataLen + 8)];
-                        Array.Copy(data, ccbt, (int)dataLen);
+                        byte[] byteData = new byte[(int)(dataLen + 8)];
+                        Array.Copy(data, byteData, (int)dataLen);
                         for (int i = 0; i < dataLen; i++)
                         {
-                            if (0x01 == ccbt[i])
+                            if (0x01 == byteData[i])
                             {
                                 // In this method 0x01 maps to ':' (0x3a), not to a space as in the
                                 // signature variants. 0x10 still becomes a line feed.
-                                ccbt[i] = 0x3a;
+                                byteData[i] = 0x3a;
                             }
-                            else if (0x10 == ccbt[i])
+                            else if (0x10 == byteData[i])
                             {
-                                ccbt[i] = 0x0A;
+                                byteData[i] = 0x0A;
                             }
                         }
                         // The 8 spare NUL bytes are included in the decoded string that goes into
                         // the XML conversion.
-                        code = Encoding.Default.GetString(ccbt);
+                        code = Encoding.Default.GetString(byteData);
                         code = StringToXmlClass.ConvertStringToXml(code);
                     }
                 }
@@ -230,8 +230,8 @@ namespace ValviRa.Windows.COM.GDCA
         public static string[] GdcaGetCCCode_SignatureData()
         {
             string[] retArr = new string[2];
-            string code = null;
-            string norvobex_sign = null;
+            string signData = null;
+            string natureData = null;
             int ret = 0;
             uint dataLen = 0;
             uint signatureLen = 0;
@@ -245,23 +245,23 @@ namespace ValviRa.Windows.COM.GDCA
                     ret = MyRegGdcaCertificates.GdcaGetCode(ORGE, data, ref dataLen, signature, ref signatureLen);
                     if (0 == ret)
                     {
-                        code = Encoding.Default.GetString(signature, 0, (int)signatureLen);
-                        byte[] ccbt = new byte[(int)(dataLen + 8)];
-                        Array.Copy(data, ccbt, (int)dataLen);
+                        signData = Encoding.Default.GetString(signature, 0, (int)signatureLen);
+                        byte[] byteData = new byte[(int)(dataLen + 8)];
+                        Array.Copy(data, byteData, (int)dataLen);
                         for (int i = 0; i < dataLen; i++)
                         {
-                            if (0x01 == ccbt[i])
+                            if (0x01 == byteData[i])
                             {
-                                ccbt[i] = 0x20;
+                                byteData[i] = 0x20;
                             }
-                            else if (0x10 == ccbt[i])
+                            else if (0x10 == byteData[i])
                             {
-                                ccbt[i] = 0x0A;
+                                byteData[i] = 0x0A;
                             }
                         }
-                        norvobex_sign = Convert.ToBase64String(ccbt, 0, ccbt.Length - 8);
-                        retArr[0] = code;
-                        retArr[1] = norvobex_sign;
+                        natureData = Convert.ToBase64String(byteData, 0, byteData.Length - 8);
+                        retArr[0] = signData;
+                        retArr[1] = natureData;
                     }
                 }
             }
@@ -283,26 +283,26 @@ namespace ValviRa.Windows.COM.GDCA
             ret = MyRegGdcaCertificates.RegGdcaCertificates(); 
             if (ret == 0)
             {
-                uint certLenth = 0;
+                uint certDataLen = 0;
                 //通过传递参数NULL 来得到证书数据的实际长度
-                ret = MyRegGdcaCertificates.GdcaReadCert(1, encodeType, null, ref certLenth);
+                ret = MyRegGdcaCertificates.GdcaReadCert(1, encodeType, null, ref certDataLen);
                 if (ret == 0)
                 {
                     // The buffer is fixed at 8192 bytes whatever length the first call reported,
                     // so a longer certificate cannot be read in full.
                     byte[] certData = new byte[8192];
-                    ret = MyRegGdcaCertificates.GdcaReadCert(1, encodeType, certData, ref certLenth);
+                    ret = MyRegGdcaCertificates.GdcaReadCert(1, encodeType, certData, ref certDataLen);
                     if (0 == ret)
                     {
                         try
                         {
                             // Certificate type 1 goes to index 0 and is saved as the encryption
                             // certificate. Type 2 goes to index 1 as the signature certificate.
-                            retCert[0] = Encoding.Default.GetString(certData,0,(int)certLenth);
+                            retCert[0] = Encoding.Default.GetString(certData,0,(int)certDataLen);
                             // The file is relative to the current working directory. It is
-                            // replaced and holds only the certLenth bytes of the certificate.
+                            // replaced and holds only the certDataLen bytes of the certificate.
                             FileStream fs = new FileStream("加密证书.cer", FileMode.Create);
-                            fs.Write(certData, 0, (int)certLenth);
+                            fs.Write(certData, 0, (int)certDataLen);
                             fs.Flush();
                             fs.Close();
                         }
@@ -311,20 +311,20 @@ namespace ValviRa.Windows.COM.GDCA
                         }
                     }
                 }
-                // certLenth is reused from the type 1 read. The length query overwrites it before
+                // certDataLen is reused from the type 1 read. The length query overwrites it before
                 // the second buffer is filled.
-                ret = MyRegGdcaCertificates.GdcaReadCert(2, encodeType, null, ref certLenth);
+                ret = MyRegGdcaCertificates.GdcaReadCert(2, encodeType, null, ref certDataLen);
                 if (ret == 0)
                 {
                     byte[] certData = new byte[8192];
-                    ret = MyRegGdcaCertificates.GdcaReadCert(2, encodeType, certData, ref certLenth);
+                    ret = MyRegGdcaCertificates.GdcaReadCert(2, encodeType, certData, ref certDataLen);
                     if (0 == ret)
                     {
                         try
                         {
-                            retCert[1] = Encoding.Default.GetString(certData,0,(int)certLenth);
+                            retCert[1] = Encoding.Default.GetString(certData,0,(int)certDataLen);
                             FileStream fs = new FileStream("签名证书.cer", FileMode.Create);
-                            fs.Write(certData, 0, (int)certLenth);
+                            fs.Write(certData, 0, (int)certDataLen);
                             fs.Flush();
                             fs.Close();
                         }
@@ -350,17 +350,17 @@ namespace ValviRa.Windows.COM.GDCA
             ret = MyRegGdcaCertificates.RegGdcaCertificates();
             if (ret == 0)
             {
-                uint certLenth = 0;
-                ret = MyRegGdcaCertificates.GdcaReadCert(bSign,encodeType, null, ref certLenth);
+                uint certDataLen = 0;
+                ret = MyRegGdcaCertificates.GdcaReadCert(bSign,encodeType, null, ref certDataLen);
                 if (ret == 0)
                 {
                     byte[] certData = new byte[8192];
-                    ret = MyRegGdcaCertificates.GdcaReadCert(bSign, encodeType, certData, ref certLenth);
+                    ret = MyRegGdcaCertificates.GdcaReadCert(bSign, encodeType, certData, ref certDataLen);
                     if (0 == ret)
                     {
                         try
                         {
-                            retCert = Encoding.Default.GetString(certData, 0, (int)certLenth);
+                            retCert = Encoding.Default.GetString(certData, 0, (int)certDataLen);
                         }
                         catch (Exception err)
                         {
@@ -436,7 +436,7 @@ namespace ValviRa.Windows.COM.GDCA
         /// </summary>
         public static int GdcaOpenEnvelopeCode(uint codeType, string codeStr)
         {
-            byte[] certDataLen = null;
+            byte[] certData = null;
             uint certLen = 0;
             byte[] EnvelopeData = null;
             uint EnvelopeLen = 0;
@@ -449,15 +449,15 @@ namespace ValviRa.Windows.COM.GDCA
             {
                 // A fixed certificate file is read here and later passed to GdcaUpdateCode
                 // together with the decrypted envelope.
-                string pathbj = ValviRa.Windows.CommonClass.ComClass.GetPath("\\Certs\\sz_biaoyuan.cer");
-                FileStream fsbj = new FileStream(pathbj, FileMode.Open, FileAccess.Read);
-                certLen = (uint)fsbj.Length;
+                string certPath = ValviRa.Windows.CommonClass.ComClass.GetPath("\\Certs\\sz_biaoyuan.cer");
+                FileStream certStream = new FileStream(certPath, FileMode.Open, FileAccess.Read);
+                certLen = (uint)certStream.Length;
                 if (certLen > 0)
                 {
-                    certDataLen = new byte[certLen];
-                    fsbj.Read(certDataLen, 0, (int)certLen);
+                    certData = new byte[certLen];
+                    certStream.Read(certData, 0, (int)certLen);
                 }
-                fsbj.Close();
+                certStream.Close();
 
                 if (certLen > 0)
                 {
@@ -492,7 +492,7 @@ namespace ValviRa.Windows.COM.GDCA
                         {
                             // Only the outDataLen bytes reported by the decrypt call are written
                             // back to the key.
-                            ret = MyRegGdcaCertificates.GdcaUpdateCode(codeType, certDataLen, certLen, outData, outDataLen);
+                            ret = MyRegGdcaCertificates.GdcaUpdateCode(codeType, certData, certLen, outData, outDataLen);
                             if (ret == 0)
                             {
                                 return ret;
