@@ -32,16 +32,13 @@ namespace NORVOBEXCom.GDCA
         //注册证书，在调用其他接口前确保已经调用此接口
         public int RegGdca()
         {
-            int bRet = MyRegGdcaCertificates.RegGdcaCertificates();
-            return bRet;
+            return MyRegGdcaCertificates.RegGdcaCertificates();
         }
 
         //注销证书，在调用其他接口前确保已经调用此接口
         public int UnRegGdca()
         {
-            int bRet = 0;
-            bRet = MyRegGdcaCertificates.UnRegGdcaCertificates();
-            return bRet;
+            return MyRegGdcaCertificates.UnRegGdcaCertificates();
 
         }
 
@@ -50,12 +47,10 @@ namespace NORVOBEXCom.GDCA
         {
             // The PINs are encoded with the system ANSI code page and their lengths passed in
             // bytes. The native return code is returned and the retry count is dropped.
-            int bRet = 0;
             uint retrynum = 0;
             byte[] oldPin = System.Text.Encoding.Default.GetBytes(strOldPin);
             byte[] newPin = System.Text.Encoding.Default.GetBytes(strNewPin);
-            bRet = MyRegGdcaCertificates.GdcaChangePIN(2, oldPin, (uint)oldPin.Length, newPin, (uint)newPin.Length, ref retrynum);
-            return bRet;
+            return MyRegGdcaCertificates.GdcaChangePIN(2, oldPin, (uint)oldPin.Length, newPin, (uint)newPin.Length, ref retrynum);
 
 
         }
@@ -425,15 +420,10 @@ namespace NORVOBEXCom.GDCA
             }
             X509Certificate2 Cert1 = new X509Certificate2(Cert);
             //颁发者
-            string szIssuer = Cert1.Issuer;
-            CertInfor[0] = szIssuer;
-            string szName = Cert1.Subject;
-            CertInfor[1] = szName;
-            string bDate, aDate;
-            bDate = Cert1.NotBefore.Date.ToLongDateString();
-            CertInfor[2] = bDate;
-            aDate = Cert1.NotAfter.Date.ToLongDateString();
-            CertInfor[3] = aDate;
+            CertInfor[0] = Cert1.Issuer;
+            CertInfor[1] = Cert1.Subject;
+            CertInfor[2] = Cert1.NotBefore.Date.ToLongDateString();
+            CertInfor[3] = Cert1.NotAfter.Date.ToLongDateString();
             CertInfor[4] = certType;
             return CertInfor;
         
@@ -481,9 +471,8 @@ namespace NORVOBEXCom.GDCA
 
             try
             {
-                byte[] byteArr = Encoding.Default.GetBytes(codeStr);
-                EnvelopeData = byteArr;
-                EnvelopeDataLen = (uint)byteArr.Length;
+                EnvelopeData = Encoding.Default.GetBytes(codeStr);
+                EnvelopeDataLen = (uint)EnvelopeData.Length;
 
                 if (EnvelopeDataLen > 0)
                 {
