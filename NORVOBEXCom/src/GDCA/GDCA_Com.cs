@@ -15,10 +15,10 @@ namespace NORVOBEXCom.GDCA
         {
             // A failed call passes back its return code; otherwise the status filled by the DLL
             // is returned.
-            int bRet = 0;
+            int ret = 0;
             int status = 0;
-            bRet = MyRegGdcaCertificates.GdcaLoginStatus(2, ref status);
-            return bRet == 0 ? status : bRet;
+            ret = MyRegGdcaCertificates.GdcaLoginStatus(2, ref status);
+            return ret == 0 ? status : ret;
         }
 
         //检查是否需要PIN码0=> 插入USBKEY,且需要输入PIN码;1=> 未插入USBKEY;2=> 插入USBKEY,但不需要输入PIN码
@@ -47,10 +47,10 @@ namespace NORVOBEXCom.GDCA
         {
             // The PINs are encoded with the system ANSI code page and their lengths passed in
             // bytes. The native return code is returned and the retry count is dropped.
-            uint retrynum = 0;
+            uint retryNum = 0;
             byte[] oldPin = System.Text.Encoding.Default.GetBytes(strOldPin);
             byte[] newPin = System.Text.Encoding.Default.GetBytes(strNewPin);
-            return MyRegGdcaCertificates.GdcaChangePIN(2, oldPin, (uint)oldPin.Length, newPin, (uint)newPin.Length, ref retrynum);
+            return MyRegGdcaCertificates.GdcaChangePIN(2, oldPin, (uint)oldPin.Length, newPin, (uint)newPin.Length, ref retryNum);
 
 
         }
@@ -59,17 +59,17 @@ namespace NORVOBEXCom.GDCA
         {
             // The count is read by logging in with the old PIN, so the PIN is never changed; a
             // wrong PIN uses up a retry as any login does.
-            uint retrynum = 0;
+            uint retryNum = 0;
             byte[] oldPin = System.Text.Encoding.Default.GetBytes(strOldPin);
-            MyRegGdcaCertificates.GdcaLogin(2, oldPin, (uint)oldPin.Length, ref retrynum);
-            return retrynum;
+            MyRegGdcaCertificates.GdcaLogin(2, oldPin, (uint)oldPin.Length, ref retryNum);
+            return retryNum;
         }
 
         //获取营业执照号
         public string GdcaGetBLCode()
         {
             string yyzzStr = null;
-            int retX = 0;
+            int ret = 0;
             uint DataLen = 0;
             uint SignLen = 0;
             try
@@ -77,20 +77,20 @@ namespace NORVOBEXCom.GDCA
                 // This uses a two-call pattern: a first call with null buffers obtains DataLen and
                 // SignLen, and a second call fills the buffers. Any failure or exception leaves
                 // the result null.
-                retX = MyRegGdcaCertificates.GdcaGetCode(2, null, ref DataLen, null, ref SignLen);
-                if (retX == 0)
+                ret = MyRegGdcaCertificates.GdcaGetCode(2, null, ref DataLen, null, ref SignLen);
+                if (ret == 0)
                 {
                     // Each buffer gets 8 spare bytes beyond the reported length.
                     byte[] Data = new byte[DataLen + 8];
                     byte[] Signature = new byte[SignLen + 8];
 
-                    retX = MyRegGdcaCertificates.GdcaGetCode(2,
+                    ret = MyRegGdcaCertificates.GdcaGetCode(2,
                         Data,
                         ref DataLen,
                         Signature,
                         ref SignLen);
 
-                    if (retX == 0)
+                    if (ret == 0)
                     {
                         // Only the DataLen bytes returned are decoded; NULs inside them become
                         // spaces.
@@ -114,29 +114,29 @@ namespace NORVOBEXCom.GDCA
         public string[] GdcaGetBLCode_SignatureData() 
         {
             // Element 0 is the signature bytes decoded as text and element 1 is the Base64 of the
-            // data. The local names are the other way round.
+            // data.
             string[] str = new string[2];
-            string Data = null;
-            string Signature = null;
-            int retX = 0;
+            string signData = null;
+            string natureData = null;
+            int ret = 0;
             uint DataLen = 0;
             uint SignLen = 0;
             try
             {
-                retX = MyRegGdcaCertificates.GdcaGetCode(2, null, ref DataLen, null, ref SignLen);
+                ret = MyRegGdcaCertificates.GdcaGetCode(2, null, ref DataLen, null, ref SignLen);
 
-                if (retX == 0)
+                if (ret == 0)
                 {
                     byte[] pData = new byte[DataLen + 8];
                     byte[] pSignature = new byte[SignLen + 8];
-                    retX = MyRegGdcaCertificates.GdcaGetCode(2,
+                    ret = MyRegGdcaCertificates.GdcaGetCode(2,
                     pData,
                     ref DataLen,
                     pSignature,
                     ref SignLen);
-                    if (retX == 0)
+                    if (ret == 0)
                     {
-                        Data = System.Text.Encoding.Default.GetString(pSignature, 0, (int)SignLen);
+                        signData = System.Text.Encoding.Default.GetString(pSignature, 0, (int)SignLen);
                         byte[] byteData = new byte[DataLen + 8];
                         Array.Copy(pData, byteData, DataLen);
                         for (int i = 0; i < DataLen; i++)
@@ -155,9 +155,9 @@ namespace NORVOBEXCom.GDCA
                         }
                         // Only the DataLen copied bytes are encoded. For DataLen 20 the array is
                         // 28 bytes and 28 - 8 = 20 bytes go into the Base64.
-                        Signature = Convert.ToBase64String(byteData, 0, byteData.Length - 8);
-                        str[0] = Data;
-                        str[1] = Signature;
+                        natureData = Convert.ToBase64String(byteData, 0, byteData.Length - 8);
+                        str[0] = signData;
+                        str[1] = natureData;
                     }
                 }
             }
@@ -174,26 +174,26 @@ namespace NORVOBEXCom.GDCA
         public string GdcaGetCCCode() 
         {
             string dmzStr = null;
-            int retX = 0;
+            int ret = 0;
             uint DataLen = 0;
             uint SignLen = 0;
             try
             {
                 // This follows the same two-call pattern as GdcaGetBLCode, with 1 where that uses
                 // 2.
-                retX = MyRegGdcaCertificates.GdcaGetCode(1, null, ref DataLen, null, ref SignLen);
-                if (retX == 0)
+                ret = MyRegGdcaCertificates.GdcaGetCode(1, null, ref DataLen, null, ref SignLen);
+                if (ret == 0)
                 {
                     byte[] Data = new byte[DataLen + 8];
                     byte[] Signature = new byte[SignLen + 8];
 
-                    retX = MyRegGdcaCertificates.GdcaGetCode(1,
+                    ret = MyRegGdcaCertificates.GdcaGetCode(1,
                         Data,
                         ref DataLen,
                         Signature,
                         ref SignLen);
 
-                    if (retX == 0)
+                    if (ret == 0)
                     {
                         byte[] byteData = new byte[DataLen + 8];
                         Array.Copy(Data, byteData, DataLen);
@@ -231,29 +231,29 @@ namespace NORVOBEXCom.GDCA
         public string[] GdcaGetCCCode_SignatureData()
         {
             string[] str = new string[2];
-            string Data = null;
-            string Signature = null;
-            int retX = 0;
+            string signData = null;
+            string natureData = null;
+            int ret = 0;
             uint DataLen = 0;
             uint SignLen = 0;
             try
             {
-                retX = MyRegGdcaCertificates.GdcaGetCode(1, null, ref DataLen, null, ref SignLen);
+                ret = MyRegGdcaCertificates.GdcaGetCode(1, null, ref DataLen, null, ref SignLen);
 
-                if (retX == 0)
+                if (ret == 0)
                 {
                     byte[] pData = new byte[DataLen + 8];
                     byte[] pSignature = new byte[SignLen + 8];
-                    retX = MyRegGdcaCertificates.GdcaGetCode(1,
+                    ret = MyRegGdcaCertificates.GdcaGetCode(1,
                     pData,
                     ref DataLen,
                     pSignature,
                     ref SignLen);
-                    if (retX == 0)
+                    if (ret == 0)
                     {
                         // This is the same layout as GdcaGetBLCode_SignatureData: the signature as
                         // text in element 0 and the Base64 data in element 1.
-                        Data = System.Text.Encoding.Default.GetString(pSignature, 0, (int)SignLen);
+                        signData = System.Text.Encoding.Default.GetString(pSignature, 0, (int)SignLen);
                         byte[] byteData = new byte[DataLen + 8];
                         Array.Copy(pData, byteData, DataLen);
                         for (int i = 0; i < DataLen; i++)
@@ -268,10 +268,10 @@ namespace NORVOBEXCom.GDCA
                                 byteData[i] = 10;
                             }
                         }
-                        Signature = Convert.ToBase64String(byteData, 0, byteData.Length - 8);
+                        natureData = Convert.ToBase64String(byteData, 0, byteData.Length - 8);
                         
-                        str[0] = Data;
-                        str[1] = Signature;
+                        str[0] = signData;
+                        str[1] = natureData;
                     }
                 }
             }
@@ -294,33 +294,33 @@ namespace NORVOBEXCom.GDCA
             // certificate is then read in two calls, a length query and then a fill into a fixed
             // 8192-byte buffer. Element 0 is the encryption certificate (1) and element 1 the
             // signing certificate (2). An element stays null if its read fails.
-            string[] EncCert = new string[2];
-            int retX = 0;
-            retX = MyRegGdcaCertificates.RegGdcaCertificates();
+            string[] retCert = new string[2];
+            int ret = 0;
+            ret = MyRegGdcaCertificates.RegGdcaCertificates();
            
-            if (retX == 0)
+            if (ret == 0)
             {
                 //读取加密证书
                 uint certDataLen = 0;
-                retX = MyRegGdcaCertificates.GdcaReadCert(1, encodeType, null, ref certDataLen);
+                ret = MyRegGdcaCertificates.GdcaReadCert(1, encodeType, null, ref certDataLen);
 
-                if (retX == 0)
+                if (ret == 0)
                 {
                     byte[] certData = new byte[8192];
 
-                    retX = MyRegGdcaCertificates.GdcaReadCert(1, encodeType, certData, ref certDataLen);
-                    if (retX == 0)
+                    ret = MyRegGdcaCertificates.GdcaReadCert(1, encodeType, certData, ref certDataLen);
+                    if (ret == 0)
                     {
                         try
                         {
-                            EncCert[0] = System.Text.ASCIIEncoding.Default.GetString(certData, 0, (int)certDataLen);
+                            retCert[0] = System.Text.ASCIIEncoding.Default.GetString(certData, 0, (int)certDataLen);
                             // The file goes to the current working directory, replaced and holding
                             // only the certificate's bytes. GetCertIntPtr and GetCertInfor read it
                             // back from there.
-                            FileStream aFileValve = new FileStream("加密证书.cer", FileMode.Create);
-                            aFileValve.Write(certData, 0, (int)certDataLen);
-                            aFileValve.Flush();
-                            aFileValve.Close();
+                            FileStream fs = new FileStream("加密证书.cer", FileMode.Create);
+                            fs.Write(certData, 0, (int)certDataLen);
+                            fs.Flush();
+                            fs.Close();
                         }
                         catch (Exception ex)
                         {
@@ -331,22 +331,22 @@ namespace NORVOBEXCom.GDCA
 
                 //读取签名证书
                
-                retX = MyRegGdcaCertificates.GdcaReadCert(2, encodeType, null, ref certDataLen);
+                ret = MyRegGdcaCertificates.GdcaReadCert(2, encodeType, null, ref certDataLen);
 
-                if (retX == 0)
+                if (ret == 0)
                 {
                     byte[] certData = new byte[8192];
 
-                    retX = MyRegGdcaCertificates.GdcaReadCert(2, encodeType, certData, ref certDataLen);
-                    if (retX == 0)
+                    ret = MyRegGdcaCertificates.GdcaReadCert(2, encodeType, certData, ref certDataLen);
+                    if (ret == 0)
                     {
                         try
                         {
-                            EncCert[1] = System.Text.ASCIIEncoding.Default.GetString(certData, 0, (int)certDataLen);
-                            FileStream aFileValve = new FileStream("签名证书.cer", FileMode.Create);
-                            aFileValve.Write(certData, 0, (int)certDataLen);
-                            aFileValve.Flush();
-                            aFileValve.Close();
+                            retCert[1] = System.Text.ASCIIEncoding.Default.GetString(certData, 0, (int)certDataLen);
+                            FileStream fs = new FileStream("签名证书.cer", FileMode.Create);
+                            fs.Write(certData, 0, (int)certDataLen);
+                            fs.Flush();
+                            fs.Close();
                         }
                         catch (Exception ex)
                         {
@@ -355,7 +355,7 @@ namespace NORVOBEXCom.GDCA
                     }
                 }
             }
-            return EncCert;
+            return retCert;
         }
 
         //获取证书单个
@@ -364,20 +364,20 @@ namespace NORVOBEXCom.GDCA
             // Reads one certificate, with bSign 1 or 2 as in GdcaReadSignCert. It registers the
             // certificates on every call and writes no file. The result is null on any failure.
             string Cert = null;
-            int retX = 0;
-            retX = MyRegGdcaCertificates.RegGdcaCertificates();
+            int ret = 0;
+            ret = MyRegGdcaCertificates.RegGdcaCertificates();
 
-            if (retX == 0)
+            if (ret == 0)
             {
                 uint certDataLen = 0;
-                retX = MyRegGdcaCertificates.GdcaReadCert(bSign, encodeType, null, ref certDataLen);
+                ret = MyRegGdcaCertificates.GdcaReadCert(bSign, encodeType, null, ref certDataLen);
 
-                if (retX == 0)
+                if (ret == 0)
                 {
                     byte[] certData = new byte[8192];
 
-                    retX = MyRegGdcaCertificates.GdcaReadCert(bSign, encodeType, certData, ref certDataLen);
-                    if (retX == 0)
+                    ret = MyRegGdcaCertificates.GdcaReadCert(bSign, encodeType, certData, ref certDataLen);
+                    if (ret == 0)
                     {
                         try
                         {
@@ -418,12 +418,12 @@ namespace NORVOBEXCom.GDCA
                 Cert = X509Certificate.CreateFromCertFile("签名证书.cer");
                 certType = "签名证书";
             }
-            X509Certificate2 Cert1 = new X509Certificate2(Cert);
+            X509Certificate2 x509Cert2 = new X509Certificate2(Cert);
             //颁发者
-            CertInfor[0] = Cert1.Issuer;
-            CertInfor[1] = Cert1.Subject;
-            CertInfor[2] = Cert1.NotBefore.Date.ToLongDateString();
-            CertInfor[3] = Cert1.NotAfter.Date.ToLongDateString();
+            CertInfor[0] = x509Cert2.Issuer;
+            CertInfor[1] = x509Cert2.Subject;
+            CertInfor[2] = x509Cert2.NotBefore.Date.ToLongDateString();
+            CertInfor[3] = x509Cert2.NotAfter.Date.ToLongDateString();
             CertInfor[4] = certType;
             return CertInfor;
         
@@ -459,11 +459,11 @@ namespace NORVOBEXCom.GDCA
         /// <returns></returns>
         public int GdcaOpenEnvelopeCode(   uint codeType, string codeStr)
         {
-            // retX starts at 1, so an empty codeStr returns 1 without any native call. Exceptions
-            // are swallowed and the last retX is returned.
-            int retX = 1;
-            byte[] Data = null;
-            uint DataLen = 0;
+            // ret starts at 1, so an empty codeStr returns 1 without any native call. Exceptions
+            // are swallowed and the last ret is returned.
+            int ret = 1;
+            byte[] certData = null;
+            uint certDataLen = 0;
             byte[] EnvelopeData = null;
             uint EnvelopeDataLen = 0;
             byte[] outData = null;
@@ -477,14 +477,14 @@ namespace NORVOBEXCom.GDCA
                 if (EnvelopeDataLen > 0)
                 {
                     // The update is given the certificate file Certs\sz_biaoyuan.cer with the data.
-                    Data = File.ReadAllBytes(ValviRa.Windows.CommonClass.ComClass.GetPath("\\Certs\\sz_biaoyuan.cer"));
-                    DataLen = (uint)Data.Length;
+                    certData = File.ReadAllBytes(ValviRa.Windows.CommonClass.ComClass.GetPath("\\Certs\\sz_biaoyuan.cer"));
+                    certDataLen = (uint)certData.Length;
                     // The output buffer is twice the envelope size, so a 100-byte envelope gets a
                     // 200-byte buffer; the open writes the decrypted length back into outDataLen.
                     outDataLen = EnvelopeDataLen * 2;
                     outData = new byte[outDataLen];
 
-                    retX = MyRegGdcaCertificates.GdcaOpenEnvelopeCode(
+                    ret = MyRegGdcaCertificates.GdcaOpenEnvelopeCode(
                         codeType,
                         EnvelopeData,
                         EnvelopeDataLen,
@@ -493,11 +493,11 @@ namespace NORVOBEXCom.GDCA
                         );
 
                     // The update runs only after the envelope opened successfully.
-                    if (retX == 0)
+                    if (ret == 0)
                     {
-                        retX =  MyRegGdcaCertificates.GdcaUpdateCode(  codeType,
-                            Data,
-                            DataLen,
+                        ret =  MyRegGdcaCertificates.GdcaUpdateCode(  codeType,
+                            certData,
+                            certDataLen,
                             outData,
                             outDataLen
                             );
@@ -509,7 +509,7 @@ namespace NORVOBEXCom.GDCA
             catch (Exception ex)
             {
             }
-            return retX;
+            return ret;
         }
     
     
