@@ -313,7 +313,7 @@ namespace NORVOBEXCom.GDCA
                     {
                         try
                         {
-                            retCert[0] = System.Text.ASCIIEncoding.Default.GetString(certData, 0, (int)certDataLen);
+                            retCert[0] = System.Text.Encoding.Default.GetString(certData, 0, (int)certDataLen);
                             // The file goes to the current working directory, replaced and holding
                             // only the certificate's bytes. GetCertIntPtr and GetCertInfor read it
                             // back from there.
@@ -342,7 +342,7 @@ namespace NORVOBEXCom.GDCA
                     {
                         try
                         {
-                            retCert[1] = System.Text.ASCIIEncoding.Default.GetString(certData, 0, (int)certDataLen);
+                            retCert[1] = System.Text.Encoding.Default.GetString(certData, 0, (int)certDataLen);
                             FileStream fs = new FileStream("签名证书.cer", FileMode.Create);
                             fs.Write(certData, 0, (int)certDataLen);
                             fs.Flush();
@@ -381,7 +381,7 @@ namespace NORVOBEXCom.GDCA
                     {
                         try
                         {
-                          Cert = System.Text.ASCIIEncoding.Default.GetString(certData, 0, (int)certDataLen);
+                          Cert = System.Text.Encoding.Default.GetString(certData, 0, (int)certDataLen);
                         }
                         catch (Exception ex)
                         {
