@@ -101,16 +101,14 @@ namespace ValviRa.Windows.COM
                         int reNETCA_002 = NETCA.GetNetcaCerts.checkNetCA();
                         if (reNETCA_002 == 0)
                         {
-                            // This variable holds the GDCA check result, despite its name.
-                            int reBJCA_002 = GDCA.GDCA_Com.GdcaCheck();
-                            if (reBJCA_002 == 0)
+                            int reGDCA_002 = GDCA.GDCA_Com.GdcaCheck();
+                            if (reGDCA_002 == 0)
                             {
                                 int reSZ_002 = SZCA.SZCA_Com.CheckSZCA();
                                 if (reSZ_002 == 0)
                                 {
-                                    // This variable holds the BJCA check result, despite its name.
-                                    int reGDCA_002 = BJCA.BJCA_COM.CheckBJCA();
-                                    if (reGDCA_002 <= 0)
+                                    int reBJCA_002 = BJCA.BJCA_COM.CheckBJCA();
+                                    if (reBJCA_002 <= 0)
                                     {
                                         result = "";
                                     }
@@ -326,16 +324,14 @@ namespace ValviRa.Windows.COM
                         int reNETCA_002 = NETCA.GetNetcaCerts.checkNetCAWithDeviceSet(out outDeviceSet);
                         if (reNETCA_002 == 0)
                         {
-                            // This variable holds the GDCA check result, despite its name.
-                            int reBJCA_002 = GDCA.GDCA_Com.GdcaCheck();
-                            if (reBJCA_002 == 0)
+                            int reGDCA_002 = GDCA.GDCA_Com.GdcaCheck();
+                            if (reGDCA_002 == 0)
                             {
                                 int reSZ_002 = SZCA.SZCA_Com.CheckSZCA();
                                 if (reSZ_002 == 0)
                                 {
-                                    // This variable holds the BJCA check result, despite its name.
-                                    int reGDCA_002 = BJCA.BJCA_COM.CheckBJCA();
-                                    if (reGDCA_002 <= 0)
+                                    int reBJCA_002 = BJCA.BJCA_COM.CheckBJCA();
+                                    if (reBJCA_002 <= 0)
                                     {
                                         result = "";
                                     }
