@@ -55,8 +55,7 @@ namespace ValviRa.Windows.COM.BJCA
             {
                 // Argument 1 selects the encryption certificate here, and 2 selects the signature
                 // certificate in GetUserCerts.
-                string encUserCert = BJCA_Instance.SZODC_ReadUserCert(1);
-                return encUserCert;
+                return BJCA_Instance.SZODC_ReadUserCert(1);
             }
             catch (Exception)
             {
@@ -114,8 +113,7 @@ namespace ValviRa.Windows.COM.BJCA
         {
             try
             {
-                bool bRet = BJCA_Instance.SZODC_ViewCertDetails(certPath);
-                return bRet;
+                return BJCA_Instance.SZODC_ViewCertDetails(certPath);
             }
             catch (Exception)
             {
@@ -129,8 +127,7 @@ namespace ValviRa.Windows.COM.BJCA
         {
             try
             {
-                bool bRet = BJCA_Instance.SZODC_ExportCertToFile(type, certPath);
-                return bRet;
+                return BJCA_Instance.SZODC_ExportCertToFile(type, certPath);
             }
             catch (Exception)
             {
@@ -168,8 +165,7 @@ namespace ValviRa.Windows.COM.BJCA
         {
             try
             {
-                string ccSignInfo = BJCA_Instance.SZODC_ReadExtSignInfo(2);
-                return ccSignInfo;
+                return BJCA_Instance.SZODC_ReadExtSignInfo(2);
             }
             catch (Exception)
             {
@@ -185,8 +181,7 @@ namespace ValviRa.Windows.COM.BJCA
             {
                 // Writes to slot 2, the same slot GetCCCode reads, and returns false on any COM
                 // exception.
-                bool wRet = BJCA_Instance.SZODC_WriteExtInfo(2, ccode);
-                return wRet;
+                return BJCA_Instance.SZODC_WriteExtInfo(2, ccode);
             }
             catch (Exception)
             {
@@ -200,8 +195,7 @@ namespace ValviRa.Windows.COM.BJCA
         {
             try
             {
-                string bl = BJCA_Instance.SZODC_ReadExtInfo(1);
-                return bl;
+                return BJCA_Instance.SZODC_ReadExtInfo(1);
             }
             catch (Exception)
             {
@@ -215,8 +209,7 @@ namespace ValviRa.Windows.COM.BJCA
         {
             try
             {
-                string blSignInfo = BJCA_Instance.SZODC_ReadExtSignInfo(1);
-                return blSignInfo;
+                return BJCA_Instance.SZODC_ReadExtSignInfo(1);
             }
             catch (Exception)
             {
@@ -231,8 +224,7 @@ namespace ValviRa.Windows.COM.BJCA
             try
             {
                 // Writes slot 1, which GetBLCode and GetBLCodeSignatureInfo read back.
-                bool wRet = BJCA_Instance.SZODC_WriteExtInfo(1, blInfo);
-                return wRet;
+                return BJCA_Instance.SZODC_WriteExtInfo(1, blInfo);
             }
             catch (Exception)
             {
@@ -246,8 +238,7 @@ namespace ValviRa.Windows.COM.BJCA
         {
             try
             {
-                bool wRet = BJCA_Instance.SZODC_ChangeUserPIN(OldPIN, newPIN);
-                return wRet;
+                return BJCA_Instance.SZODC_ChangeUserPIN(OldPIN, newPIN);
             }
             catch (Exception)
             {
@@ -258,8 +249,7 @@ namespace ValviRa.Windows.COM.BJCA
         {
             try
             {
-                bool bRet = BJCA_Instance.SZODC_UpdateCert();
-                return bRet;
+                return BJCA_Instance.SZODC_UpdateCert();
             }
             catch (Exception)
             {
@@ -273,8 +263,7 @@ namespace ValviRa.Windows.COM.BJCA
         {
             try
             {
-                bool bRet = BJCA_Instance.SZODC_CheckUserPIN(pin);
-                return bRet;
+                return BJCA_Instance.SZODC_CheckUserPIN(pin);
             }
             catch (Exception)
             {
@@ -288,8 +277,7 @@ namespace ValviRa.Windows.COM.BJCA
         {
             try
             {
-                int bRet = BJCA_Instance.SZODC_GetLastErrCode();
-                return bRet;
+                return BJCA_Instance.SZODC_GetLastErrCode();
             }
             catch (Exception)
             {
@@ -305,8 +293,7 @@ namespace ValviRa.Windows.COM.BJCA
             {
                 // The result is the empty string on any exception, so an empty plaintext cannot be
                 // told apart from failure.
-                string bRet = BJCA_Instance.SZODC_EnvelopDecrypt(EnvelopData);
-                return bRet;
+                return BJCA_Instance.SZODC_EnvelopDecrypt(EnvelopData);
             }
             catch (Exception)
             {
@@ -320,8 +307,7 @@ namespace ValviRa.Windows.COM.BJCA
         {
             try
             {
-                string bRet = BJCA_Instance.SZODC_EnvelopEncrypt(encCert,EnvelopData);
-                return bRet;
+                return BJCA_Instance.SZODC_EnvelopEncrypt(encCert,EnvelopData);
             }
             catch (Exception)
             {
