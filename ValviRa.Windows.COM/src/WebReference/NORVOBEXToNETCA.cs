@@ -6,7 +6,7 @@ using System.Security.Principal;
 using ValviRa.Windows.COM.NETCA.RegCACerts;
 namespace ValviRa.Windows.COM.WebReference
 {
-    #region
+    #region 异步调用完成委托
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30319.33440")]
     public delegate void GetNORVOBEXInfoCompletedEventHandler(object sender, GetNORVOBEXInfoCompletedEventArgs e);
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30319.33440")]
