@@ -162,8 +162,8 @@ namespace ValviRa.Windows.COM.GDCA
                                 byteData[i] = 0x0A;
                             }
                         }
-                        // byteData.Length - 8 equals dataLen, so the 8 spare bytes are left out of the
-                        // Base64.
+                        // byteData.Length - 8 equals dataLen, so the 8 spare bytes are left out of
+                        // the Base64.
                         natureData = Convert.ToBase64String(byteData, 0, byteData.Length - 8);
                         retArr[0] = signData;
                         retArr[1] = natureData;
