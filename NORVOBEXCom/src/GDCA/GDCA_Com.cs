@@ -115,7 +115,7 @@ namespace NORVOBEXCom.GDCA
         {
             // Element 0 is the signature bytes decoded as text and element 1 is the Base64 of the
             // data.
-            string[] str = new string[2];
+            string[] retArr = new string[2];
             string signData = null;
             string natureData = null;
             int ret = 0;
@@ -156,18 +156,18 @@ namespace NORVOBEXCom.GDCA
                         // Only the DataLen copied bytes are encoded. For DataLen 20 the array is
                         // 28 bytes and 28 - 8 = 20 bytes go into the Base64.
                         natureData = Convert.ToBase64String(byteData, 0, byteData.Length - 8);
-                        str[0] = signData;
-                        str[1] = natureData;
+                        retArr[0] = signData;
+                        retArr[1] = natureData;
                     }
                 }
             }
             catch (Exception ex) 
             {
                 // On an exception the whole result is null, not an array of two nulls.
-                str = null;
+                retArr = null;
             
             }
-            return str;
+            return retArr;
         }
 
         //获取代码证号
@@ -230,7 +230,7 @@ namespace NORVOBEXCom.GDCA
         //获取代码证印章签名true和原文值
         public string[] GdcaGetCCCode_SignatureData()
         {
-            string[] str = new string[2];
+            string[] retArr = new string[2];
             string signData = null;
             string natureData = null;
             int ret = 0;
@@ -270,17 +270,17 @@ namespace NORVOBEXCom.GDCA
                         }
                         natureData = Convert.ToBase64String(byteData, 0, byteData.Length - 8);
                         
-                        str[0] = signData;
-                        str[1] = natureData;
+                        retArr[0] = signData;
+                        retArr[1] = natureData;
                     }
                 }
             }
             catch (Exception ex)
             {
-                str = null;
+                retArr = null;
 
             }
-            return str;
+            return retArr;
         }
 
         /// <summary>
