@@ -37,23 +37,23 @@ namespace BusinessLicense
             else
             {
                 int count = args.Length;
-                string Data = null;
+                string record = null;
                 // The command line splits the record on whitespace, so the pieces are rejoined
                 // with single spaces. Each piece gets a trailing space: args "A@B" and "C" become
                 // "A@B C ".
                 for (int i = 0; i < count; i++)
                 {
-                    Data += args[i] + " ";
+                    record += args[i] + " ";
                 }
 
-                string[] info = Data.Split('@');
-                int info_count = info.Length;
+                string[] recordParts = record.Split('@');
+                int partCount = recordParts.Length;
                 // Only input with exactly one '@' is used. Otherwise entRegNo and msg stay null
                 // and the default layout opens.
-                if (info_count == 2)
+                if (partCount == 2)
                 {
-                    entRegNo = info[0];
-                    byte[] bytes = Convert.FromBase64String(info[1]);
+                    entRegNo = recordParts[0];
+                    byte[] bytes = Convert.FromBase64String(recordParts[1]);
                     // Encoding.Default is the machine's ANSI code page, so the decoded bytes must
                     // have been written in that code page.
                     msg = System.Text.Encoding.Default.GetString(bytes);
@@ -63,11 +63,11 @@ namespace BusinessLicense
                 {
                     if (entRegNo.Trim().Length == 18)
                     {
-                        string tempStr = entRegNo.Trim().Substring(0, 8);
+                        string regNoPrefix = entRegNo.Trim().Substring(0, 8);
                         // Only 18-character numbers with one of these two eight-character prefixes
                         // get the rectangle layout. The same prefixes decide USCI in
                         // GetVertLicenseXML.
-                        if (tempStr == "91440300" || tempStr == "92440300")
+                        if (regNoPrefix == "91440300" || regNoPrefix == "92440300")
                         {
                             Application.Run(new RectangleLicense(msg));
                         }
