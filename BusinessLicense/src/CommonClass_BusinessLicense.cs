@@ -41,8 +41,7 @@ namespace BusinessLicense
         {
 
 
-            Image image=ValviRa.Windows.COM.ImageCopy_COM.LicCopyToBitmap(pic, licdata, AuthYear, AuthMonth, AuthDay);
-            return image;
+            return ValviRa.Windows.COM.ImageCopy_COM.LicCopyToBitmap(pic, licdata, AuthYear, AuthMonth, AuthDay);
         }
 
         /// <summary>
@@ -57,8 +56,7 @@ namespace BusinessLicense
         public static Image TransferComToVertImage(Image pic, ValviRa.Windows.DataClass.DataAttributeClass.licenseData licdata, string AuthYear, string AuthMonth, string AuthDay,Image QRCodeImage)
         {
 
-            Image image = ValviRa.Windows.COM.ImageCopy_COM.VerticalLicCopyToBitmap(pic, licdata, AuthYear, AuthMonth, AuthDay, QRCodeImage);
-            return image;
+            return ValviRa.Windows.COM.ImageCopy_COM.VerticalLicCopyToBitmap(pic, licdata, AuthYear, AuthMonth, AuthDay, QRCodeImage);
         }
 
         /// <summary>
@@ -67,24 +65,23 @@ namespace BusinessLicense
         public static void InitShowTitle(ValviRa.Windows.DataClass.DataAttributeClass.licenseData licdata, Image image)
         {
             //成立日期
-            string a = licdata.EstDate;
-            string[] tmp1 = a.Split('-');
-            string EstDate_year = tmp1[0] + "年" + tmp1[1] + "月" + tmp1[2] + "日";
+            string[] estDateParts = licdata.EstDate.Split('-');
+            string estDateText = estDateParts[0] + "年" + estDateParts[1] + "月" + estDateParts[2] + "日";
             string EntTypeCode = licdata.EntTypeCode; //企业类型
-            bool tag = true; //用以区分是否为新版营业执照
+            bool isNewStyle = true; //用以区分是否为新版营业执照
 
             try
             {
-                DateTime dt1 = DateTime.Parse(licdata.AuthDate);
-                DateTime dt2 = new DateTime(2017, 10, 16);
+                DateTime authDate = DateTime.Parse(licdata.AuthDate);
+                DateTime newStyleDate = new DateTime(2017, 10, 16);
 
-                if (dt1.CompareTo(dt2) < 0) //发证日期早于2017年10月16号
+                if (authDate.CompareTo(newStyleDate) < 0) //发证日期早于2017年10月16号
                 {
-                    tag = false;
+                    isNewStyle = false;
                 }
                 else //发证日期晚于2017年10月16号
                 {
-                    tag = true;
+                    isNewStyle = true;
                 }
             }
             catch (Exception)
@@ -114,7 +111,7 @@ namespace BusinessLicense
                     graphics.DrawString(licdata.EntName.Substring(21, licdata.EntName.Trim().Length-21), new Font("宋体", 11), new SolidBrush(Color.Black), new PointF(251, 368));
 
 
-                    if (tag==true)
+                    if (isNewStyle==true)
                     {
                         
                         graphics.DrawString("类", new Font("", 13), new SolidBrush(Color.Black), new PointF(120, 402));
@@ -225,7 +222,7 @@ namespace BusinessLicense
                         graphics.DrawString("日", new Font("", 13), new SolidBrush(Color.Black), new PointF(192, 527));
                         graphics.DrawString("期", new Font("", 13), new SolidBrush(Color.Black), new PointF(228, 527));
 
-                        graphics.DrawString(EstDate_year, new Font("宋体", 11), new SolidBrush(Color.Black), new PointF(251, 528));
+                        graphics.DrawString(estDateText, new Font("宋体", 11), new SolidBrush(Color.Black), new PointF(251, 528));
                     }
                     else
                     {
@@ -311,7 +308,7 @@ namespace BusinessLicense
                         graphics.DrawString("日", new Font("", 13), new SolidBrush(Color.Black), new PointF(192, 507));
                         graphics.DrawString("期", new Font("", 13), new SolidBrush(Color.Black), new PointF(228, 507));
 
-                        graphics.DrawString(EstDate_year, new Font("宋体", 11), new SolidBrush(Color.Black), new PointF(251, 508));
+                        graphics.DrawString(estDateText, new Font("宋体", 11), new SolidBrush(Color.Black), new PointF(251, 508));
                     }
 
 
@@ -321,7 +318,7 @@ namespace BusinessLicense
                     graphics.DrawString(licdata.EntName, new Font("宋体", 11), new SolidBrush(Color.Black), new PointF(251, 348));
                     
 
-                    if (tag == true)
+                    if (isNewStyle == true)
                     {
                         graphics.DrawString("类", new Font("", 13), new SolidBrush(Color.Black), new PointF(120, 382));
                         graphics.DrawString("型", new Font("", 13), new SolidBrush(Color.Black), new PointF(228, 382));
@@ -432,7 +429,7 @@ namespace BusinessLicense
                         graphics.DrawString("日", new Font("", 13), new SolidBrush(Color.Black), new PointF(192, 507));
                         graphics.DrawString("期", new Font("", 13), new SolidBrush(Color.Black), new PointF(228, 507));
 
-                        graphics.DrawString(EstDate_year, new Font("宋体", 11), new SolidBrush(Color.Black), new PointF(251, 508));
+                        graphics.DrawString(estDateText, new Font("宋体", 11), new SolidBrush(Color.Black), new PointF(251, 508));
                     }
                     else
                     {
@@ -518,7 +515,7 @@ namespace BusinessLicense
                         graphics.DrawString("日", new Font("", 13), new SolidBrush(Color.Black), new PointF(192, 487));
                         graphics.DrawString("期", new Font("", 13), new SolidBrush(Color.Black), new PointF(228, 487));
 
-                        graphics.DrawString(EstDate_year, new Font("宋体", 11), new SolidBrush(Color.Black), new PointF(251, 488));
+                        graphics.DrawString(estDateText, new Font("宋体", 11), new SolidBrush(Color.Black), new PointF(251, 488));
                     }
                 }
 
