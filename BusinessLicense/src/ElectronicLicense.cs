@@ -88,28 +88,14 @@ namespace BusinessLicense
         //初始化加载图片
         private void InitShowPic()
         {
-            System.IO.Stream myStream = asm.GetManifestResourceStream("BusinessLicense.img.display.fenzhijigou_show.jpg");
-            pictureBox1.BackgroundImage = System.Drawing.Bitmap.FromStream(myStream);
-            string iconPath = ValviRa.Windows.CommonClass.ComClass.GetPath("\\img\\市局徽标.ico");
-            Icon icon = new Icon(iconPath);
-            this.Icon = icon;   //给窗体加图标
+            pictureBox1.BackgroundImage = System.Drawing.Bitmap.FromStream(asm.GetManifestResourceStream("BusinessLicense.img.display.fenzhijigou_show.jpg"));
+            this.Icon = new Icon(ValviRa.Windows.CommonClass.ComClass.GetPath("\\img\\市局徽标.ico"));   //给窗体加图标
 
             #region 按钮的背景图片
-            string btnPrintPath = ValviRa.Windows.CommonClass.ComClass.GetPath("\\img\\btnImg\\print1.png");
-            System.Drawing.Image btnPrint = new System.Drawing.Bitmap(btnPrintPath);
-            this.btn_Print.BackgroundImage = btnPrint;
-
-            string btnExpPath = ValviRa.Windows.CommonClass.ComClass.GetPath("\\img\\btnImg\\daochu1.png");
-            System.Drawing.Image btnExp = new System.Drawing.Bitmap(btnExpPath);
-            this.btn_Export.BackgroundImage = btnExp;
-
-            string btnDetailsPath = ValviRa.Windows.CommonClass.ComClass.GetPath("\\img\\btnImg\\detail1.png");
-            System.Drawing.Image btnDetails = new System.Drawing.Bitmap(btnDetailsPath);
-            this.btn_DetailedInfor.BackgroundImage = btnDetails;
-
-            string btnClosedPath = ValviRa.Windows.CommonClass.ComClass.GetPath("\\img\\btnImg\\close1.png");
-            System.Drawing.Image btnClosed = new System.Drawing.Bitmap(btnClosedPath);
-            this.btn_Closed.BackgroundImage = btnClosed;
+            this.btn_Print.BackgroundImage = new System.Drawing.Bitmap(ValviRa.Windows.CommonClass.ComClass.GetPath("\\img\\btnImg\\print1.png"));
+            this.btn_Export.BackgroundImage = new System.Drawing.Bitmap(ValviRa.Windows.CommonClass.ComClass.GetPath("\\img\\btnImg\\daochu1.png"));
+            this.btn_DetailedInfor.BackgroundImage = new System.Drawing.Bitmap(ValviRa.Windows.CommonClass.ComClass.GetPath("\\img\\btnImg\\detail1.png"));
+            this.btn_Closed.BackgroundImage = new System.Drawing.Bitmap(ValviRa.Windows.CommonClass.ComClass.GetPath("\\img\\btnImg\\close1.png"));
             #endregion
         }
         #endregion
@@ -207,8 +193,7 @@ namespace BusinessLicense
         {
             try
             {
-                ReadXML apply = new ReadXML();
-                licdata = apply.GetLicenseXML(licInfo);
+                licdata = new ReadXML().GetLicenseXML(licInfo);
                 DateConvert dateconvert = new DateConvert();
 
                 this.EntRegNO_lable.Text = licdata.EntRegNO;
@@ -232,34 +217,31 @@ namespace BusinessLicense
                     int yearC = String.Compare(zzqfrqYear,"1900");
                     if(yearC > 0)
                     {
-                        string tempDate = dateconvert.Baodate2Chinese(licdata.ZZQFRQ);
-                        zzqfsj = tempDate;
+                        zzqfsj = dateconvert.Baodate2Chinese(licdata.ZZQFRQ);
                     }
                 }
                 #endregion
                 // Splits the date text, which must contain 年, 月 and 日. For "2015年03月08日", year is
-                // "2015", Month is "03" (from "03月08日" up to 月) and Day is "08". A missing 年 or 月
+                // "2015", month is "03" (from "03月08日" up to 月) and day is "08". A missing 年 or 月
                 // throws on the index, and the catch below hides all labels.
-                var tempDateFirst = zzqfsj.Split('年');
-                string year = tempDateFirst[0];
-                string Month = tempDateFirst[1].Substring(0, tempDateFirst[1].LastIndexOf("月"));
+                var splitAtYear = zzqfsj.Split('年');
+                string year = splitAtYear[0];
+                string month = splitAtYear[1].Substring(0, splitAtYear[1].LastIndexOf("月"));
 
-                string tempDateMonth = zzqfsj;
-                var tempDateTwo = tempDateMonth.Split('月');
+                var splitAtMonth = zzqfsj.Split('月');
 
-                var tempDateDay = tempDateTwo[1].Split('日');
-                string Day = tempDateDay[0];
+                var splitAtDay = splitAtMonth[1].Split('日');
+                string day = splitAtDay[0];
 
                 this.AuthYear_lable.Text = year;
-                this.AuthMonth_lable.Text = Month;
-                this.AuthDay_lable.Text = Day;
+                this.AuthMonth_lable.Text = month;
+                this.AuthDay_lable.Text = day;
 
                 string licPicpath = null;
-                string tempType = licdata.EntTypeCode;
                 // Picks the on-screen template and moves only the labels whose place differs on
                 // it. Points are pixels inside the 942x700 picture box, which sits at the form's
                 // origin. Labels not moved keep their designer positions.
-                switch (tempType)
+                switch (licdata.EntTypeCode)
                 {
                     case "有限责任公司":
                     case "非公司企业法人":
@@ -306,8 +288,7 @@ namespace BusinessLicense
                         break;
                 }
 
-                System.IO.Stream myStream = asm.GetManifestResourceStream(licPicpath);
-                this.pictureBox1.BackgroundImage = System.Drawing.Bitmap.FromStream(myStream);
+                this.pictureBox1.BackgroundImage = System.Drawing.Bitmap.FromStream(asm.GetManifestResourceStream(licPicpath));
             }
             catch (Exception ex)
             {
@@ -422,8 +403,6 @@ namespace BusinessLicense
         /// </summary>
         private System.Drawing.Image ShowCopy(string EntTypeCode)
         {
-            System.Drawing.Image img = null;
-
             string path = null;
             if (EntTypeCode == "有限责任公司" || EntTypeCode == "非公司企业法人" || EntTypeCode == "外商投资企业")
             {
@@ -446,9 +425,7 @@ namespace BusinessLicense
                 path = "BusinessLicense.img.licCopyImg.fenzhijigou.jpg";
             }
 
-            System.IO.Stream myStream = asm.GetManifestResourceStream(path);
-            img = System.Drawing.Image.FromStream(myStream);
-            return img;
+            return System.Drawing.Image.FromStream(asm.GetManifestResourceStream(path));
         }
         #endregion
 
