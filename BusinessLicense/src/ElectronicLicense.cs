@@ -107,9 +107,9 @@ namespace BusinessLicense
             {
                 // An unrecognised or empty vendor type falls through to the last else and shows an
                 // empty template.
-                string getNORVOBEXType = ValviRa.Windows.COM.getCertTypeClass.getNORVOBEXTypeFun(NORVOBEXType_Ini);
+                string caType = ValviRa.Windows.COM.getCertTypeClass.getNORVOBEXTypeFun(NORVOBEXType_Ini);
 
-                if (getNORVOBEXType == "NETCA")
+                if (caType == "NETCA")
                 {
                     string licInfo = ValviRa.Windows.COM.NETCA.GetNetcaCerts.getBusinessLic("");
                     // Only this vendor's reader also reports "-1" for no licence. The others
@@ -125,7 +125,7 @@ namespace BusinessLicense
                         Show(licInfo);
                     }
                 }
-                else if (getNORVOBEXType == "GDCA")
+                else if (caType == "GDCA")
                 {
                     string licInfo = ValviRa.Windows.COM.GDCA.GDCA_Com.GdcaGetBLCode();
                     if (licInfo == null || licInfo == "")
@@ -138,7 +138,7 @@ namespace BusinessLicense
                         Show(licInfo);
                     }
                 }
-                else if (getNORVOBEXType == "SZCA")
+                else if (caType == "SZCA")
                 {
                     string licInfo = ValviRa.Windows.COM.SZCA.SZCA_Com.GetBLCode();
                     if (licInfo == null || licInfo == "")
@@ -151,7 +151,7 @@ namespace BusinessLicense
                         Show(licInfo);
                     }
                 }
-                else if (getNORVOBEXType == "BJCA")
+                else if (caType == "BJCA")
                 {
                     string licInfo = ValviRa.Windows.COM.BJCA.BJCA_COM.GetBLCode();
                     if (licInfo == null || licInfo == "")
