@@ -441,21 +441,21 @@ namespace BusinessLicense
             //设置文件类型
             saveFileDialog1.FilterIndex = 0;
 
-            System.Drawing.Image ma = this.ShowCopy(licdata.EntTypeCode);
+            System.Drawing.Image img = this.ShowCopy(licdata.EntTypeCode);
             // The suggested file name is the entity name plus a fixed suffix.
             saveFileDialog1.FileName = licdata.EntName + "_营业执照";
             // The composed image is disposed when the save finishes or is cancelled.
-            using (Image img1 = CommonClass_BusinessLicense.TransferComToImage(ma, licdata, this.AuthYear_lable.Text.Trim(), AuthMonth_lable.Text.Trim(), AuthDay_lable.Text.Trim()))
+            using (Image imgCopy = CommonClass_BusinessLicense.TransferComToImage(img, licdata, this.AuthYear_lable.Text.Trim(), AuthMonth_lable.Text.Trim(), AuthDay_lable.Text.Trim()))
             {
-                if (img1 == null)
+                if (imgCopy == null)
                 {
                     MessageBox.Show("没有预览图片！", "提示：", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
-                if (saveFileDialog1.ShowDialog() == DialogResult.OK && img1 != null)
+                if (saveFileDialog1.ShowDialog() == DialogResult.OK && imgCopy != null)
                 {
                     ImageFormat[] formats = { ImageFormat.Jpeg, ImageFormat.Bmp, ImageFormat.Gif, ImageFormat.Png, ImageFormat.Wmf };
-                    img1.Save(saveFileDialog1.FileName, formats[Math.Max(saveFileDialog1.FilterIndex, 1) - 1]);//按所选的图片类型保存
+                    imgCopy.Save(saveFileDialog1.FileName, formats[Math.Max(saveFileDialog1.FilterIndex, 1) - 1]);//按所选的图片类型保存
                 }
             }
         }
@@ -512,7 +512,7 @@ namespace BusinessLicense
         {
             if (formMove)
             {
-                Point mousePos = Control.MousePosition; ;
+                Point mousePos = Control.MousePosition;
                 mousePos.Offset(formPoint.X, formPoint.Y);
                 Location = mousePos;
             }

@@ -199,12 +199,12 @@ namespace BusinessLicense
             saveFileDialog1.Filter = "Jpg 图片|*.jpg|Bmp 图片|*.bmp|Gif 图片|*.gif|Png 图片|*.png|Wmf  图片|*.wmf";
             saveFileDialog1.FilterIndex = 0;
             saveFileDialog1.FileName = licdata.EntName + "_营业执照";
-            using (Image img1 = CreateCopy())
+            using (Image imgCopy = CreateCopy())
             {
                 if (saveFileDialog1.ShowDialog() == DialogResult.OK)
                 {
                     ImageFormat[] formats = { ImageFormat.Jpeg, ImageFormat.Bmp, ImageFormat.Gif, ImageFormat.Png, ImageFormat.Wmf };
-                    img1.Save(saveFileDialog1.FileName, formats[Math.Max(saveFileDialog1.FilterIndex, 1) - 1]);//按所选的图片类型保存
+                    imgCopy.Save(saveFileDialog1.FileName, formats[Math.Max(saveFileDialog1.FilterIndex, 1) - 1]);//按所选的图片类型保存
                 }
             }
         }
