@@ -20,8 +20,7 @@ namespace DigitalCertificate
             // A null or empty pid_val selects the top-level rows whose parent column is null; any
             // other value is quoted into the filter, so a value containing a single quote breaks
             // the filter syntax.
-            string rowFilter = string.IsNullOrEmpty(pid_val) ? pid + " is null" : string.Format(pid + "='{0}'", pid_val);
-            dv.RowFilter = rowFilter;
+            dv.RowFilter = string.IsNullOrEmpty(pid_val) ? pid + " is null" : string.Format(pid + "='{0}'", pid_val);
             foreach (System.Data.DataRowView drv in dv)
             {
                 tvNode = new TreeNode();
@@ -105,10 +104,8 @@ namespace DigitalCertificate
                 // NodeContent keeps the stripped Base64 text, not the original armoured string.
                 certdata.NodeContent = certcha;
                 byte[] binaryCert = Convert.FromBase64String(certcha);
-                System.Security.Cryptography.X509Certificates.X509Certificate Certs = new System.Security.Cryptography.X509Certificates.X509Certificate(binaryCert);
-                System.Security.Cryptography.X509Certificates.X509Certificate2 Certs2 = new System.Security.Cryptography.X509Certificates.X509Certificate2(Certs);
-                string subjectArray = Certs2.Subject;
-                string[] cvArray = subjectArray.Split(',');
+                System.Security.Cryptography.X509Certificates.X509Certificate2 Certs2 = new System.Security.Cryptography.X509Certificates.X509Certificate2(new System.Security.Cryptography.X509Certificates.X509Certificate(binaryCert));
+                string[] cvArray = Certs2.Subject.Split(',');
                 foreach (string item in cvArray)
                 {
                     // Prefix tests on each comma-separated RDN are loose: "S" also matches "SN="
@@ -254,10 +251,8 @@ namespace DigitalCertificate
                 certdata.NodeContent = certcha;
                 // 按 Base64 解码成证书的 DER 字节
                 byte[] binaryCert = Convert.FromBase64String(certcha);
-                System.Security.Cryptography.X509Certificates.X509Certificate Certs = new System.Security.Cryptography.X509Certificates.X509Certificate(binaryCert);
-                System.Security.Cryptography.X509Certificates.X509Certificate2 Certs2 = new System.Security.Cryptography.X509Certificates.X509Certificate2(Certs);
-                string subjectArray = Certs2.Subject;
-                string[] cvArray = subjectArray.Split(',');
+                System.Security.Cryptography.X509Certificates.X509Certificate2 Certs2 = new System.Security.Cryptography.X509Certificates.X509Certificate2(new System.Security.Cryptography.X509Certificates.X509Certificate(binaryCert));
+                string[] cvArray = Certs2.Subject.Split(',');
                 foreach (string item in cvArray)
                 {
                     if (item.Trim().StartsWith("L"))

@@ -77,8 +77,7 @@ namespace DigitalCertificate
                 default:
                     return;
             }
-            DataTable tbl = CommonClass_DigitalCertificate.setTable(certdatalist);
-            CommonClass_DigitalCertificate.Bind_Tv(tbl, treeView_Cert.Nodes, null, "id", "parent_id", "text");
+            CommonClass_DigitalCertificate.Bind_Tv(CommonClass_DigitalCertificate.setTable(certdatalist), treeView_Cert.Nodes, null, "id", "parent_id", "text");
             treeView_Cert.ExpandAll();
         }
         #endregion
