@@ -44,9 +44,9 @@ namespace DigitalCertificate
             tbl.Columns.Add(new DataColumn("parent_id", typeof(Guid)));//父节点Id
             tbl.Columns.Add(new DataColumn("text", typeof(string)));//产品名称
             DataRow dr = tbl.NewRow();
-            // The root's Guid is kept in f so every certificate row below can reference it as its
-            // parent.
-            object f = dr[0] = Guid.NewGuid();
+            // The root's Guid is kept in rootId so every certificate row below can reference it as
+            // its parent.
+            object rootId = dr[0] = Guid.NewGuid();
             dr[1] = DBNull.Value;
             dr[2] = "数字证书";
             tbl.Rows.Add(dr);
@@ -54,7 +54,7 @@ namespace DigitalCertificate
             {
                 dr = tbl.NewRow();
                 dr[0] = Guid.NewGuid();
-                dr[1] = f;
+                dr[1] = rootId;
                 // ChildNode is the "type-name" caption filled in by the getCertDetailInfo methods;
                 // a null caption gives an empty node text.
                 dr[2] = certdatalist[i].ChildNode;
@@ -84,29 +84,29 @@ namespace DigitalCertificate
         {
             try
             {
-                string blsx = null;
+                string certType = null;
                 DataAttributeClass.certificateData certdata = new DataAttributeClass.certificateData();
-                string certcha = certStr;
-                bool isEn = ValviRa.Windows.CommonClass.JudgeEncryptCert.JudgeCert.isEncryptCert(certcha);
-                if (isEn)
+                string certText = certStr;
+                bool isEncrypt = ValviRa.Windows.CommonClass.JudgeEncryptCert.JudgeCert.isEncryptCert(certText);
+                if (isEncrypt)
                 {
-                    blsx = "加密证书";
+                    certType = "加密证书";
                 }
                 else
                 {
-                    blsx = "签名证书";
+                    certType = "签名证书";
                 }
                 // The PEM armour and CRLF breaks must be stripped before Base64 decoding, which
                 // rejects the dash characters; a lone "\n" is left in place.
-                certcha = certcha.Replace("-----END CERTIFICATE-----", "");
-                certcha = certcha.Replace("-----BEGIN CERTIFICATE-----", "");
-                certcha = certcha.Replace("\r\n", "");
+                certText = certText.Replace("-----END CERTIFICATE-----", "");
+                certText = certText.Replace("-----BEGIN CERTIFICATE-----", "");
+                certText = certText.Replace("\r\n", "");
                 // NodeContent keeps the stripped Base64 text, not the original armoured string.
-                certdata.NodeContent = certcha;
-                byte[] binaryCert = Convert.FromBase64String(certcha);
-                System.Security.Cryptography.X509Certificates.X509Certificate2 Certs2 = new System.Security.Cryptography.X509Certificates.X509Certificate2(new System.Security.Cryptography.X509Certificates.X509Certificate(binaryCert));
-                string[] cvArray = Certs2.Subject.Split(',');
-                foreach (string item in cvArray)
+                certdata.NodeContent = certText;
+                byte[] binaryCert = Convert.FromBase64String(certText);
+                System.Security.Cryptography.X509Certificates.X509Certificate2 cert = new System.Security.Cryptography.X509Certificates.X509Certificate2(new System.Security.Cryptography.X509Certificates.X509Certificate(binaryCert));
+                string[] subjectParts = cert.Subject.Split(',');
+                foreach (string item in subjectParts)
                 {
                     // Prefix tests on each comma-separated RDN are loose: "S" also matches "SN="
                     // or "SERIALNUMBER=", "O" also matches "OU=", and a later match overwrites an
@@ -119,7 +119,7 @@ namespace DigitalCertificate
                     {
                         // Example: subject "CN=Zhang San, O=Acme" on an encryption certificate
                         // gives ChildNode "加密证书-Zhang San".
-                        certdata.ChildNode = blsx + "-" + item.Trim().Substring(item.Trim().IndexOf("=") + 1);
+                        certdata.ChildNode = certType + "-" + item.Trim().Substring(item.Trim().IndexOf("=") + 1);
                     }
                     if (item.Trim().StartsWith("S"))
                     {
@@ -139,15 +139,15 @@ namespace DigitalCertificate
                 // null, giving "签名证书-" or "加密证书-".
                 if (certdata.ChildNode == null)
                 {
-                    certdata.ChildNode = blsx + "-" + certdata.Enterprise;
+                    certdata.ChildNode = certType + "-" + certdata.Enterprise;
                 }
-                string issuer = Certs2.Issuer;
+                string issuer = cert.Issuer;
                 //证书详细属性
-                certdata.ZSLX = blsx;//证书类型
+                certdata.ZSLX = certType;//证书类型
                 // Only the dates are kept, formatted with the current culture's long date pattern.
-                certdata.YXQ = Certs2.NotBefore.Date.ToLongDateString() + " 到 " + Certs2.NotAfter.Date.ToLongDateString();//有效期
-                string[] iseArray = issuer.Split(',');
-                foreach (string item in iseArray)
+                certdata.YXQ = cert.NotBefore.Date.ToLongDateString() + " 到 " + cert.NotAfter.Date.ToLongDateString();//有效期
+                string[] issuerParts = issuer.Split(',');
+                foreach (string item in issuerParts)
                 {
                     if (item.Trim().StartsWith("CN"))
                     {
@@ -173,18 +173,18 @@ namespace DigitalCertificate
                 DataAttributeClass.certificateData certdata = new DataAttributeClass.certificateData();
                 // The subject string is taken from the SZCA component for the given bSign and
                 // parsed with the same loose prefix rules as the X.509 subject.
-                string certid = ValviRa.Windows.COM.SZCA.SZCA_Com.GetCerts(bSign);
-                string blsx = null;
+                string subject = ValviRa.Windows.COM.SZCA.SZCA_Com.GetCerts(bSign);
+                string certType = null;
                 if (bSign == 1)
                 {
-                    blsx = "签名证书";
+                    certType = "签名证书";
                 }
                 else
                 {
-                    blsx = "加密证书";
+                    certType = "加密证书";
                 }
-                string[] cvArray = certid.Split(',');
-                foreach (string item in cvArray)
+                string[] subjectParts = subject.Split(',');
+                foreach (string item in subjectParts)
                 {
                     if (item.Trim().StartsWith("L"))
                     {
@@ -192,7 +192,7 @@ namespace DigitalCertificate
                     }
                     if (item.Trim().StartsWith("CN"))
                     {
-                        certdata.ChildNode= blsx + "-" + item.Trim().Substring(item.Trim().IndexOf("=") + 1);
+                        certdata.ChildNode= certType + "-" + item.Trim().Substring(item.Trim().IndexOf("=") + 1);
                     }
                     if (item.Trim().StartsWith("S"))
                     {
@@ -208,7 +208,7 @@ namespace DigitalCertificate
                     }
                 }
                 string certIssuer = ValviRa.Windows.COM.SZCA.SZCA_Com.GetCertIssuer(bSign);
-                certdata.ZSLX = blsx;//证书类型
+                certdata.ZSLX = certType;//证书类型
                 certdata.YXQ = ValviRa.Windows.COM.SZCA.SZCA_Com.GetCertStartDate(bSign) + " 到 " + ValviRa.Windows.COM.SZCA.SZCA_Com.GetCertEndDate(bSign);
                 // Here the issuer text is stored whole rather than reduced to its CN.
                 certdata.BFZ = certIssuer;
@@ -229,31 +229,31 @@ namespace DigitalCertificate
         {
             try
             {
-                string blsx = null;
+                string certType = null;
                 DataAttributeClass.certificateData certdata = new DataAttributeClass.certificateData();
-                string certcha = certStr;
-                bool isEn = ValviRa.Windows.CommonClass.JudgeEncryptCert.JudgeCert.isEncryptCert(certcha);
-                if (isEn)
+                string certText = certStr;
+                bool isEncrypt = ValviRa.Windows.CommonClass.JudgeEncryptCert.JudgeCert.isEncryptCert(certText);
+                if (isEncrypt)
                 {
-                    blsx = "加密证书";
+                    certType = "加密证书";
                 }
                 else
                 {
-                    blsx = "签名证书";
+                    certType = "签名证书";
                 }
                 // Lone "\r" and "\n" are both removed first, so the CRLF pair needs no separate
                 // step.
-                certcha = certcha.Replace("\r", "");
-                certcha = certcha.Replace("\n", "");
-                certcha = certcha.Replace("-----END CERTIFICATE-----", "");
-                certcha = certcha.Replace("-----BEGIN CERTIFICATE-----", "");
-                certcha = certcha.Replace("/r/n", "");
-                certdata.NodeContent = certcha;
+                certText = certText.Replace("\r", "");
+                certText = certText.Replace("\n", "");
+                certText = certText.Replace("-----END CERTIFICATE-----", "");
+                certText = certText.Replace("-----BEGIN CERTIFICATE-----", "");
+                certText = certText.Replace("/r/n", "");
+                certdata.NodeContent = certText;
                 // 按 Base64 解码成证书的 DER 字节
-                byte[] binaryCert = Convert.FromBase64String(certcha);
-                System.Security.Cryptography.X509Certificates.X509Certificate2 Certs2 = new System.Security.Cryptography.X509Certificates.X509Certificate2(new System.Security.Cryptography.X509Certificates.X509Certificate(binaryCert));
-                string[] cvArray = Certs2.Subject.Split(',');
-                foreach (string item in cvArray)
+                byte[] binaryCert = Convert.FromBase64String(certText);
+                System.Security.Cryptography.X509Certificates.X509Certificate2 cert = new System.Security.Cryptography.X509Certificates.X509Certificate2(new System.Security.Cryptography.X509Certificates.X509Certificate(binaryCert));
+                string[] subjectParts = cert.Subject.Split(',');
+                foreach (string item in subjectParts)
                 {
                     if (item.Trim().StartsWith("L"))
                     {
@@ -261,7 +261,7 @@ namespace DigitalCertificate
                     }
                     if (item.Trim().StartsWith("CN"))
                     {
-                        certdata.ChildNode = blsx + "-" + item.Trim().Substring(item.Trim().IndexOf("=") + 1);
+                        certdata.ChildNode = certType + "-" + item.Trim().Substring(item.Trim().IndexOf("=") + 1);
                     }
                     if (item.Trim().StartsWith("S"))
                     {
@@ -276,12 +276,12 @@ namespace DigitalCertificate
                         certdata.Country = item.Trim().Substring(item.Trim().IndexOf("=") + 1);
                     }
                 }
-                string issuer = Certs2.Issuer;
+                string issuer = cert.Issuer;
                 //证书详细属性
-                certdata.ZSLX = blsx;//证书类型
-                certdata.YXQ = Certs2.NotBefore.Date.ToLongDateString() + " 到 " + Certs2.NotAfter.Date.ToLongDateString();//有效期
-                string[] iseArray = issuer.Split(',');
-                foreach (string item in iseArray)
+                certdata.ZSLX = certType;//证书类型
+                certdata.YXQ = cert.NotBefore.Date.ToLongDateString() + " 到 " + cert.NotAfter.Date.ToLongDateString();//有效期
+                string[] issuerParts = issuer.Split(',');
+                foreach (string item in issuerParts)
                 {
                     if (item.Trim().StartsWith("CN"))
                     {
