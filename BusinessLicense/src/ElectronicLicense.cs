@@ -214,8 +214,7 @@ namespace BusinessLicense
                     string zzqfrqYear =licdata.ZZQFRQ.Substring(0,4);
                     // This compares strings, not numbers. For four-digit years it matches numeric
                     // order, so "2016" passes and "1900" itself does not.
-                    int yearC = String.Compare(zzqfrqYear,"1900");
-                    if(yearC > 0)
+                    if(String.Compare(zzqfrqYear,"1900") > 0)
                     {
                         zzqfsj = dateconvert.Baodate2Chinese(licdata.ZZQFRQ);
                     }
