@@ -42,7 +42,7 @@ namespace DigitalCertificate
             DataTable tbl = new DataTable();
             tbl.Columns.Add(new DataColumn("id", typeof(Guid)));//节点Id
             tbl.Columns.Add(new DataColumn("parent_id", typeof(Guid)));//父节点Id
-            tbl.Columns.Add(new DataColumn("text", typeof(string)));//产品名称
+            tbl.Columns.Add(new DataColumn("text", typeof(string)));//节点文字
             DataRow dr = tbl.NewRow();
             // The root's Guid is kept in rootId so every certificate row below can reference it as
             // its parent.
