@@ -678,12 +678,12 @@ namespace ValviRa.Windows.COM
             int lineLength = 15;//每行15个字符
             if (length > lineLength)
             {
-                int times = length / lineLength;//15个一段
-                for (int i = 0; i < times; i++)
+                int nameLines = length / lineLength;//15个一段
+                for (int i = 0; i < nameLines; i++)
                 {
                     g.DrawString(codeCopyData.JGMC.Substring(lineLength * i, lineLength), new Font("宋体", 14), new SolidBrush(Color.Black), new PointF(140, 245 + 20 * i));
                 }
-                g.DrawString(codeCopyData.JGMC.Substring(lineLength * times, length - lineLength * times), new Font("宋体", 14), new SolidBrush(Color.Black), new PointF(140, 245 + 20 * times));
+                g.DrawString(codeCopyData.JGMC.Substring(lineLength * nameLines, length - lineLength * nameLines), new Font("宋体", 14), new SolidBrush(Color.Black), new PointF(140, 245 + 20 * nameLines));
             }
             else
                 g.DrawString(codeCopyData.JGMC, new Font("宋体", 14), new SolidBrush(Color.Black), new PointF(140, 245));
@@ -705,22 +705,22 @@ namespace ValviRa.Windows.COM
             
             length = jglxfddbr.Length;
             lineLength = 15;//每行15个字符
-            int times2 = length / lineLength;//15个一段
-            for (int i = 0; i < times2; i++)
+            int typeLines = length / lineLength;//15个一段
+            for (int i = 0; i < typeLines; i++)
             {
                 g.DrawString(jglxfddbr.Substring(lineLength * i, lineLength), new Font("宋体", 14), new SolidBrush(Color.Black), new PointF(140, 315 + 20 * i));
             }
-            g.DrawString(jglxfddbr.Substring(lineLength * times2, length - lineLength * times2), new Font("宋体", 14), new SolidBrush(Color.Black), new PointF(140, 315 + 20 * times2));
+            g.DrawString(jglxfddbr.Substring(lineLength * typeLines, length - lineLength * typeLines), new Font("宋体", 14), new SolidBrush(Color.Black), new PointF(140, 315 + 20 * typeLines));
 
             //L3-57
             length = codeCopyData.JGDZ.Length;
             lineLength = 19;//每行19个字符
-            int times3 = length / lineLength;//19个一段
-            for (int i = 0; i < times3; i++)
+            int addrLines = length / lineLength;//19个一段
+            for (int i = 0; i < addrLines; i++)
             {
                 g.DrawString(codeCopyData.JGDZ.Substring(lineLength * i, lineLength), new Font("宋体", 12), new SolidBrush(Color.Black), new PointF(140, 360 + 20 * i));
             }
-            g.DrawString(codeCopyData.JGDZ.Substring(lineLength * times3, length - lineLength * times3), new Font("宋体", 12), new SolidBrush(Color.Black), new PointF(140, 360 + 20 * times3));
+            g.DrawString(codeCopyData.JGDZ.Substring(lineLength * addrLines, length - lineLength * addrLines), new Font("宋体", 12), new SolidBrush(Color.Black), new PointF(140, 360 + 20 * addrLines));
 
             //L5
             string bzrq = codeCopyData.BZRQ;

@@ -176,23 +176,23 @@ namespace NORVOBEXCom.ImageCopy
             }
 
             //机构名称转换显示
-            int flag = codeCopyData.JGMC.Length;
+            int nameLength = codeCopyData.JGMC.Length;
             //一行最大数
-            int k = 15;
+            int nameLineLength = 15;
             // Names over 15 characters wrap at 15 per line, 20 px apart from y 245. A 32-character
             // name gives rows at 245 and 265 and a 2-character row at 285. A length of exactly 30
             // leaves an empty string drawn at 285.
-            if (flag > k)
+            if (nameLength > nameLineLength)
             {
-                int m = flag / k;
-                for (int i = 0; i < m; i++)
+                int nameLines = nameLength / nameLineLength;
+                for (int i = 0; i < nameLines; i++)
                 {
-                    g.DrawString(codeCopyData.JGMC.Substring(k * i, k), new Font("宋体", 14), new SolidBrush(Color.Black),
+                    g.DrawString(codeCopyData.JGMC.Substring(nameLineLength * i, nameLineLength), new Font("宋体", 14), new SolidBrush(Color.Black),
                           140, 245 + (20 * i));
 
                 }
-                g.DrawString(codeCopyData.JGMC.Substring(k * m, flag - k * m), new Font("宋体", 14), new SolidBrush(Color.Black),
-                         140, 245 + (20 * m));
+                g.DrawString(codeCopyData.JGMC.Substring(nameLineLength * nameLines, nameLength - nameLineLength * nameLines), new Font("宋体", 14), new SolidBrush(Color.Black),
+                         140, 245 + (20 * nameLines));
             }
             else
             {
@@ -217,38 +217,38 @@ namespace NORVOBEXCom.ImageCopy
                 JGLX_FDDBR = JGLX + "（负责人：" + codeCopyData.FDDBR + "）";
             }
 
-            int flag1 = JGLX_FDDBR.Length;
+            int typeLength = JGLX_FDDBR.Length;
             //一行最大数
-            int j = 15;
+            int typeLineLength = 15;
             // This uses the same 15-per-line wrap as the name, starting at y 315. The remainder
             // line is drawn even when it is empty.
-            int n1 = flag1 / j;
-            for (int i = 0; i < n1; i++)
+            int typeLines = typeLength / typeLineLength;
+            for (int i = 0; i < typeLines; i++)
             {
-                g.DrawString(JGLX_FDDBR.Substring(j * i, j), new Font("宋体", 14), new SolidBrush(Color.Black),
+                g.DrawString(JGLX_FDDBR.Substring(typeLineLength * i, typeLineLength), new Font("宋体", 14), new SolidBrush(Color.Black),
                         140, 315 + (20 * i));
             }
-            g.DrawString(JGLX_FDDBR.Substring(j * n1, flag1 - j * n1), new Font("宋体", 14), new SolidBrush(Color.Black),
-                         140, 315 + (20 * n1));
+            g.DrawString(JGLX_FDDBR.Substring(typeLineLength * typeLines, typeLength - typeLineLength * typeLines), new Font("宋体", 14), new SolidBrush(Color.Black),
+                         140, 315 + (20 * typeLines));
 
            
             
 
 
             //机构地址显示
-            int flag2 = codeCopyData.JGDZ.Length;
+            int addrLength = codeCopyData.JGDZ.Length;
             //一行最大数
-            int l = 19;
+            int addrLineLength = 19;
             // The address wraps at 19 characters per line in a smaller font, 20 px apart from y
             // 360.
-            int n2 = flag2 / l;
-            for (int i = 0; i < n2; i++)
+            int addrLines = addrLength / addrLineLength;
+            for (int i = 0; i < addrLines; i++)
             {
-                g.DrawString(codeCopyData.JGDZ.Substring(l * i, l), new Font("宋体", 12), new SolidBrush(Color.Black),
+                g.DrawString(codeCopyData.JGDZ.Substring(addrLineLength * i, addrLineLength), new Font("宋体", 12), new SolidBrush(Color.Black),
                         140, 360 + (20 * i));
             }
-            g.DrawString(codeCopyData.JGDZ.Substring(l * n2, flag2 - l * n2), new Font("宋体", 12), new SolidBrush(Color.Black),
-                         140, 360 + (20 * n2));
+            g.DrawString(codeCopyData.JGDZ.Substring(addrLineLength * addrLines, addrLength - addrLineLength * addrLines), new Font("宋体", 12), new SolidBrush(Color.Black),
+                         140, 360 + (20 * addrLines));
 
             //时间显示
             //起始日期和终止日期转换
