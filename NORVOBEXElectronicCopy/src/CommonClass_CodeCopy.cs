@@ -137,116 +137,116 @@ namespace NORVOBEXElectronicCopy
         {
             // Codes match case-sensitively, and unknown codes, including null, come back
             // unchanged.
-            string jglx_str = null;
+            string jglxshow = null;
             if (jglx == "1")
             {
-                jglx_str = "企业法人";
+                jglxshow = "企业法人";
             }
             else if (jglx == "2")
             {
-                jglx_str = "企业非法人";
+                jglxshow = "企业非法人";
             }
             else if (jglx == "3")
             {
-                jglx_str = "事业单位";
+                jglxshow = "事业单位";
             }
             else if (jglx == "4")
             {
                 // Code 4 maps to an empty name, and GetShow_JGLXDM has no name that maps back to
                 // 4.
-                jglx_str = "";
+                jglxshow = "";
             }
             else if (jglx == "5")
             {
-                jglx_str = "社团法人";
+                jglxshow = "社团法人";
             }
             else if (jglx == "6")
             {
-                jglx_str = "社团非法人";
+                jglxshow = "社团非法人";
             }
             else if (jglx == "7")
             {
-                jglx_str = "机关法人";
+                jglxshow = "机关法人";
             }
             else if (jglx == "8")
             {
-                jglx_str = "机关非法人";
+                jglxshow = "机关非法人";
             }
             else if (jglx == "A")
             {
-                jglx_str = "民办非企业";
+                jglxshow = "民办非企业";
             }
             else if (jglx == "B")
             {
-                jglx_str = "个体工商户";
+                jglxshow = "个体工商户";
             }
             else if (jglx == "C")
             {
-                jglx_str = "公会法人";
+                jglxshow = "公会法人";
             }
             else if (jglx == "9")
             {
-                jglx_str = "其它机构";
+                jglxshow = "其它机构";
             }
             else
             {
-                jglx_str = jglx;
+                jglxshow = jglx;
             }
-            return jglx_str;
+            return jglxshow;
         }
         public static string GetShow_JGLXDM(string jglxdm)
         {
-            string sJGLX = null;
+            string jglxdmshow = null;
             if (jglxdm == "企业法人")
             {
-                sJGLX = "1";
+                jglxdmshow = "1";
             }
             else if (jglxdm == "企业非法人")
             {
-                sJGLX = "2";
+                jglxdmshow = "2";
             }
             else if (jglxdm == "事业单位")
             {
-                sJGLX = "3";
+                jglxdmshow = "3";
             }
             else if (jglxdm == "社团法人")
             {
-                sJGLX = "5";
+                jglxdmshow = "5";
             }
             else if (jglxdm == "社团非法人")
             {
-                sJGLX = "6";
+                jglxdmshow = "6";
             }
             else if (jglxdm == "机关法人")
             {
-                sJGLX = "7";
+                jglxdmshow = "7";
             }
             else if (jglxdm == "机关非法人")
             {
-                sJGLX = "8";
+                jglxdmshow = "8";
             }
             else if (jglxdm == "民办非企业")
             {
-                sJGLX = "A";
+                jglxdmshow = "A";
             }
             else if (jglxdm == "个体工商户")
             {
-                sJGLX = "B";
+                jglxdmshow = "B";
             }
             else if (jglxdm == "公会法人")
             {
-                sJGLX = "C";
+                jglxdmshow = "C";
             }
             else if (jglxdm == "其它机构")
             {
-                sJGLX = "9";
+                jglxdmshow = "9";
             }
             else
             {
                 // Unknown names, including codes already converted, pass through unchanged.
-                sJGLX = jglxdm;
+                jglxdmshow = jglxdm;
             }
-            return sJGLX;
+            return jglxdmshow;
         }
         #endregion
 

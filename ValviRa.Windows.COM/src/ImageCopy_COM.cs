@@ -690,17 +690,17 @@ namespace ValviRa.Windows.COM
 
             //L1-39
             
-            string jglx = GetShow_JGLX(codeCopyData.JGLX.Trim());
-            string fddbrshow = GetShow_JGLXDM(codeCopyData.JGLXDM.Trim());
+            string jglxshow = GetShow_JGLX(codeCopyData.JGLX.Trim());
+            string jglxdmshow = GetShow_JGLXDM(codeCopyData.JGLXDM.Trim());
             
             string jglxfddbr = "";
-            if (fddbrshow == "1" || fddbrshow == "3" || fddbrshow == "5" || fddbrshow == "7" || fddbrshow == "A" || fddbrshow == "C")
+            if (jglxdmshow == "1" || jglxdmshow == "3" || jglxdmshow == "5" || jglxdmshow == "7" || jglxdmshow == "A" || jglxdmshow == "C")
             {
-                jglxfddbr = jglx + "（法定代表人：" + codeCopyData.FDDBR + "）";
+                jglxfddbr = jglxshow + "（法定代表人：" + codeCopyData.FDDBR + "）";
             }
             else
             {
-                jglxfddbr = jglx + "（负责人：" + codeCopyData.FDDBR + "）";
+                jglxfddbr = jglxshow + "（负责人：" + codeCopyData.FDDBR + "）";
             }
             
             length = jglxfddbr.Length;
@@ -818,61 +818,61 @@ namespace ValviRa.Windows.COM
         }
         private static string GetShow_JGLXDM(string jglxdm)
         {
-            string fddbrshow = null;
+            string jglxdmshow = null;
             if (jglxdm == "企业法人")
             {
-                fddbrshow = "1";
+                jglxdmshow = "1";
             }
             else if (jglxdm == "企业非法人")
             {
-                fddbrshow = "2";
+                jglxdmshow = "2";
 
             }
             else if (jglxdm == "事业单位")
             {
-                fddbrshow = "3";
+                jglxdmshow = "3";
 
             }
             else if (jglxdm == "社团法人")
             {
-                fddbrshow = "5";
+                jglxdmshow = "5";
 
             }
             else if (jglxdm == "社团非法人")
             {
-                fddbrshow = "6";
+                jglxdmshow = "6";
 
             }
             else if (jglxdm == "机关法人")
             {
-                fddbrshow = "7";
+                jglxdmshow = "7";
 
             }
             else if (jglxdm == "机关非法人")
             {
-                fddbrshow = "8";
+                jglxdmshow = "8";
             }
             else if (jglxdm == "民办非企业")
             {
-                fddbrshow = "A";
+                jglxdmshow = "A";
             }
             else if (jglxdm == "个体工商户")
             {
-                fddbrshow = "B";
+                jglxdmshow = "B";
             }
             else if (jglxdm == "公会法人")
             {
-                fddbrshow = "C";
+                jglxdmshow = "C";
             }
             else if (jglxdm == "其它机构")
             {
-                fddbrshow = "9";
+                jglxdmshow = "9";
             }
             else
             {
-                fddbrshow = jglxdm;
+                jglxdmshow = jglxdm;
             }
-            return fddbrshow;
+            return jglxdmshow;
         }
         private static int getNianJian(string BZRQ, string ZFRQ, string NJRQ, string NJQX)
         {

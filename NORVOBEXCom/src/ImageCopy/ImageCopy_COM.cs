@@ -201,23 +201,23 @@ namespace NORVOBEXCom.ImageCopy
             }
 
             //机构类型与法人名称显示   注意法人名称
-            string JGLX = GetShow_JGLX(codeCopyData.JGLX.Trim());
+            string jglxshow = GetShow_JGLX(codeCopyData.JGLX.Trim());
             // GetShow_JGLXDM turns the name back into a code and passes any other value through,
             // so a raw code in JGLXDM also reaches the check below.
-            string JGLXDM = GetShow_JGLXDM(codeCopyData.JGLXDM.Trim());
-            string JGLX_FDDBR = "";
+            string jglxdmshow = GetShow_JGLXDM(codeCopyData.JGLXDM.Trim());
+            string jglxfddbr = "";
             // Types 1, 3, 5, 7, A and C are labelled 法定代表人. Every other type, including unmatched
             // values, gets 负责人.
-            if (JGLXDM == "1" || JGLXDM == "3" || JGLXDM == "5" || JGLXDM == "7" ||JGLXDM=="A" ||JGLXDM=="C")
+            if (jglxdmshow == "1" || jglxdmshow == "3" || jglxdmshow == "5" || jglxdmshow == "7" ||jglxdmshow=="A" ||jglxdmshow=="C")
             {
-                JGLX_FDDBR = JGLX + "（法定代表人：" + codeCopyData.FDDBR + "）";
+                jglxfddbr = jglxshow + "（法定代表人：" + codeCopyData.FDDBR + "）";
             }
             else
             {
-                JGLX_FDDBR = JGLX + "（负责人：" + codeCopyData.FDDBR + "）";
+                jglxfddbr = jglxshow + "（负责人：" + codeCopyData.FDDBR + "）";
             }
 
-            int typeLength = JGLX_FDDBR.Length;
+            int typeLength = jglxfddbr.Length;
             //一行最大数
             int typeLineLength = 15;
             // This uses the same 15-per-line wrap as the name, starting at y 315. The remainder
@@ -225,10 +225,10 @@ namespace NORVOBEXCom.ImageCopy
             int typeLines = typeLength / typeLineLength;
             for (int i = 0; i < typeLines; i++)
             {
-                g.DrawString(JGLX_FDDBR.Substring(typeLineLength * i, typeLineLength), new Font("宋体", 14), new SolidBrush(Color.Black),
+                g.DrawString(jglxfddbr.Substring(typeLineLength * i, typeLineLength), new Font("宋体", 14), new SolidBrush(Color.Black),
                         140, 315 + (20 * i));
             }
-            g.DrawString(JGLX_FDDBR.Substring(typeLineLength * typeLines, typeLength - typeLineLength * typeLines), new Font("宋体", 14), new SolidBrush(Color.Black),
+            g.DrawString(jglxfddbr.Substring(typeLineLength * typeLines, typeLength - typeLineLength * typeLines), new Font("宋体", 14), new SolidBrush(Color.Black),
                          140, 315 + (20 * typeLines));
 
            
@@ -347,60 +347,60 @@ namespace NORVOBEXCom.ImageCopy
         {
             // Code 4 maps to an empty name, so only the bracketed person part shows. Unlisted
             // codes are returned unchanged.
-            string jgmc = null;
+            string jglxshow = null;
             if (jglx == "1")
             {
-                jgmc = "企业法人";
+                jglxshow = "企业法人";
             }
             else if (jglx == "2")
             {
-                jgmc = "企业非法人";
+                jglxshow = "企业非法人";
             }
             else if (jglx == "3")
             {
-                jgmc = "事业单位";
+                jglxshow = "事业单位";
             }
             else if (jglx == "4")
             {
-                jgmc = "";
+                jglxshow = "";
             }
             else if (jglx == "5")
             {
-                jgmc = "社团法人";
+                jglxshow = "社团法人";
             }
             else if (jglx == "6")
             {
-                jgmc = "社团非法人";
+                jglxshow = "社团非法人";
             }
             else if (jglx == "7")
             {
-                jgmc = "机关法人";
+                jglxshow = "机关法人";
             }
             else if (jglx == "8")
             {
-                jgmc = "机关非法人";
+                jglxshow = "机关非法人";
             }
             else if (jglx == "A")
             {
-                jgmc = "民办非企业";
+                jglxshow = "民办非企业";
             }
             else if (jglx == "B")
             {
-                jgmc = "个体工商户";
+                jglxshow = "个体工商户";
             }
             else if (jglx == "C")
             {
-                jgmc = "公会法人";
+                jglxshow = "公会法人";
             }
             else if (jglx == "9")
             {
-                jgmc = "其它机构";
+                jglxshow = "其它机构";
             }
             else
             {
-                jgmc = jglx;     
+                jglxshow = jglx;     
             }
-            return jgmc;
+            return jglxshow;
         }
 
         /// <summary>
@@ -410,56 +410,56 @@ namespace NORVOBEXCom.ImageCopy
         /// <returns></returns>
         private static string GetShow_JGLXDM(string  jglxdm)
         {
-            string  jglx = null;
+            string  jglxdmshow = null;
             if (jglxdm == "企业法人")
             {
-                jglx = "1";
+                jglxdmshow = "1";
             }
             else if (jglxdm == "企业非法人")
             {
-                jglx = "2";
+                jglxdmshow = "2";
             }
             else if (jglxdm == "事业单位")
             {
-                jglx = "3";
+                jglxdmshow = "3";
             }
             else if (jglxdm == "社团法人")
             {
-                jglx = "5";
+                jglxdmshow = "5";
             }
             else if (jglxdm == "社团非法人")
             {
-                jglx = "6";
+                jglxdmshow = "6";
             }
             else if (jglxdm == "机关法人")
             {
-                jglx = "7";
+                jglxdmshow = "7";
             }
             else if (jglxdm == "机关非法人")
             {
-                jglx = "8";
+                jglxdmshow = "8";
             }
             else if (jglxdm == "民办非企业")
             {
-                jglx = "A";
+                jglxdmshow = "A";
             }
             else if (jglxdm == "个体工商户")
             {
-                jglx = "B";
+                jglxdmshow = "B";
             }
             else if (jglxdm == "公会法人")
             {
-                jglx = "C";
+                jglxdmshow = "C";
             }
             else if(jglxdm=="其它机构")
             {
-                jglx="9";
+                jglxdmshow="9";
             }
             else
             {
-                jglx = jglxdm;  
+                jglxdmshow = jglxdm;  
             }
-            return jglx;
+            return jglxdmshow;
         }
         /// <param name="BZRQ">发证日期</param>
         /// <param name="ZFRQ">终止日期</param>
