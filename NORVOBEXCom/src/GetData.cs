@@ -184,34 +184,33 @@ namespace NORVOBEXCom
 
             Image codeimg39 = c39.GetCodeImage(codedata.JGDM , Code39.Code39Model.Code39Normal , true);
 
-            string dd = codedata.BZRQ;
             // BZRQ must start with a four-digit year followed by '-'. That year is the base for
             // the stamp years.
-            string[] date = dd.Split('-');
-            string date1 = date[0];
+            string[] bzrq = codedata.BZRQ.Split('-');
+            string bzrq_year = bzrq[0];
 
             // The count minus one selects how many stamps get a year: 1, 2 or 3 stamps. Example:
             // issue year 2010 with count 3 gives 2011, 2012 and 2013. Any other count leaves all
             // three years null.
-            int nianji_value = getNianJian(codedata.BZRQ, codedata.ZFRQ, codedata.NJRQ, codedata.NJQX);
+            int nianjianCount = getNianJian(codedata.BZRQ, codedata.ZFRQ, codedata.NJRQ, codedata.NJQX);
             string nianjian_year1 = null;
             string nianjian_year2 = null;
             string nianjian_year3 = null;
-            if (nianji_value - 1 == 0)
+            if (nianjianCount - 1 == 0)
             {
-                int nianjian1 = Convert.ToInt32(date1) + 1;
+                int nianjian1 = Convert.ToInt32(bzrq_year) + 1;
                 nianjian_year1 = nianjian1.ToString();
             }
-            else if (nianji_value - 1 == 1)
+            else if (nianjianCount - 1 == 1)
             {
-                int nianjian1 = Convert.ToInt32(date1) + 1;
+                int nianjian1 = Convert.ToInt32(bzrq_year) + 1;
                 nianjian_year1 = nianjian1.ToString();
                 int nianjian2 = nianjian1 +1;
                 nianjian_year2 = nianjian2.ToString();
             }
-            else if(nianji_value - 1 == 2)
+            else if(nianjianCount - 1 == 2)
             {
-                int nianjian1 = Convert.ToInt32(date1) + 1;
+                int nianjian1 = Convert.ToInt32(bzrq_year) + 1;
                 nianjian_year1 = nianjian1.ToString();
                 int nianjian2 = nianjian1 + 1;
                 nianjian_year2 = nianjian2.ToString();
@@ -237,57 +236,56 @@ namespace NORVOBEXCom
         {
             // Input needs at least three '-' separated parts, or indexing throws. Only the split
             // array is returned.
-            string[] arr = datetime.Split('-');
-            string year = arr[0];
-            string month = arr[1];
-            string day = arr[2];
-            return arr;
+            string[] datetimes = datetime.Split('-');
+            string year = datetimes[0];
+            string month = datetimes[1];
+            string day = datetimes[2];
+            return datetimes;
         }
         // 获取年检次数
         private static int getNianJian(string BZRQ,string ZFRQ,string NJRQ,string NJQX)
         {
-            string[] tmp_bzrq = SplitDateTime(BZRQ);
-            string bz_year = tmp_bzrq[0];
-            string bz_month = tmp_bzrq[1];
-            string[] tmp_njqx = SplitDateTime(NJQX);
-            string nj_year = tmp_njqx[0];
-            string nj_month = tmp_njqx[1];
-            string[] tmp_njrq = SplitDateTime(NJRQ);
-            string nj_date = tmp_njrq[0];         
+            string[] bzrq = SplitDateTime(BZRQ);
+            string bzrq_year = bzrq[0];
+            string bzrq_month = bzrq[1];
+            string[] njqx = SplitDateTime(NJQX);
+            string njqx_year = njqx[0];
+            string njqx_month = njqx[1];
+            string[] njrq = SplitDateTime(NJRQ);
+            string njrq_year = njrq[0];         
 
-            int nianji_value = 0;
+            int njYear = 0;
             // This is a plain string comparison, so the same date written with different zero
             // padding counts as different.
             if (!NJQX.Equals(ZFRQ))
             {
                 // The months compare as text, so they must be two-digit "12" and "01".
-                if (bz_month == "12" && nj_month == "01")
+                if (bzrq_month == "12" && njqx_month == "01")
                 {
                     // 证件列表中发证日期为12月 证照清除时间为01月  此时年检次数应该减2年
-                    nianji_value = Convert.ToInt32(nj_year) - 2; 
+                    njYear = Convert.ToInt32(njqx_year) - 2; 
                 }
                 else
                 {
                     // 证件列表中发证日期 与 证照清除日期跨年  此时年检次数应该减1年
-                    nianji_value = Convert.ToInt32(nj_year) - 1;
+                    njYear = Convert.ToInt32(njqx_year) - 1;
                 }
             }
             else
             {
                 // Example for equal NJQX and ZFRQ: NJQX 2014 and NJRQ 2012 give 2013 - 2010 = 3
                 // for a 2010 issue year.
-                if (Convert.ToInt32(nj_year) - Convert.ToInt32(nj_date) == 2)
+                if (Convert.ToInt32(njqx_year) - Convert.ToInt32(njrq_year) == 2)
                 {
                     // 年检日期中年和证照清除年的差值为2时，年检次数加1
-                    nianji_value = (Convert.ToInt32(nj_date) + 1);
+                    njYear = (Convert.ToInt32(njrq_year) + 1);
                 }
                 else
                 {
-                    nianji_value = Convert.ToInt32(nj_date);
+                    njYear = Convert.ToInt32(njrq_year);
                 }
             }            
-            int nianjian_value = nianji_value - Convert.ToInt32(bz_year);
-            return nianjian_value;
+            return njYear - Convert.ToInt32(bzrq_year);
         }
     }
     #endregion

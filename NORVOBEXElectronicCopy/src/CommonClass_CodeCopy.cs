@@ -25,11 +25,11 @@ namespace NORVOBEXElectronicCopy
         {
             // Dates must have at least three dash-separated parts or indexing throws. Months are
             // later compared as two-digit text, so "1" does not match "01".
-            string[] time = datetime.Split(new char[] { '-' });
-            string year = time[0];
-            string mouth = time[1];
-            string day = time[2];
-            return time;
+            string[] datetimes = datetime.Split(new char[] { '-' });
+            string year = datetimes[0];
+            string month = datetimes[1];
+            string day = datetimes[2];
+            return datetimes;
         }
         /// <summary>
         /// 获取年检年限
@@ -43,13 +43,13 @@ namespace NORVOBEXElectronicCopy
         {
             // Counts inspection years from the approval year to the last covered year. A null or
             // non-numeric date throws, and dates out of order give zero or a negative count.
-            int x;
+            int njYear;
             string[] bzrq = SplitDateTime(BZRQ);
             string bzrq_year = bzrq[0];
-            string bzrq_mouth = bzrq[1];
+            string bzrq_month = bzrq[1];
             string[] njqx = SplitDateTime(NJQX);
             string njqx_year = njqx[0];
-            string njqx_mouth = njqx[1];
+            string njqx_month = njqx[1];
             string[] njrq = SplitDateTime(NJRQ);
             string njrq_year = njrq[0];
 
@@ -57,33 +57,32 @@ namespace NORVOBEXElectronicCopy
             if (!NJQX.Equals(ZFRQ))
             {
                 // A December approval with a January deadline drops one more year. For example,
-                // BZRQ 2010-12-05 with NJQX 2015-01-31 gives x = 2013 and a result of 3.
-                if (bzrq_mouth=="12"&&njqx_mouth=="01")
+                // BZRQ 2010-12-05 with NJQX 2015-01-31 gives njYear = 2013 and a result of 3.
+                if (bzrq_month=="12"&&njqx_month=="01")
                 {
-                    x = Convert.ToInt32(njqx_year) - 2;
+                    njYear = Convert.ToInt32(njqx_year) - 2;
                 }
                 else
                 {
                     // Otherwise the last counted year is the one before the deadline. For example,
                     // BZRQ 2010-06-01 with NJQX 2015-06-30 gives 2014 - 2010 = 4.
-                    x = Convert.ToInt32(njqx_year) - 1;
+                    njYear = Convert.ToInt32(njqx_year) - 1;
                 }
             }
             else
             {
                 // When the deadline is two years after the inspection year, the year between them
-                // also counts. For example, NJRQ in 2013 and NJQX in 2015 give x = 2014.
+                // also counts. For example, NJRQ in 2013 and NJQX in 2015 give njYear = 2014.
                 if (Convert.ToInt32(njqx_year) - Convert.ToInt32(njrq_year) == 2)
                 {
-                    x = Convert.ToInt32(njrq_year) + 1;
+                    njYear = Convert.ToInt32(njrq_year) + 1;
                 }
                 else
                 {
-                    x = Convert.ToInt32(njrq_year);
+                    njYear = Convert.ToInt32(njrq_year);
                 }
             }
-            int U_NJHZ = x - Convert.ToInt32(bzrq_year);
-            return U_NJHZ;
+            return njYear - Convert.ToInt32(bzrq_year);
         }
         #endregion
 

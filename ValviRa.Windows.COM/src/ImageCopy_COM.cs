@@ -877,54 +877,52 @@ namespace ValviRa.Windows.COM
         private static int getNianJian(string BZRQ, string ZFRQ, string NJRQ, string NJQX)
         {
             string[] bzrq = SplitDateTime(BZRQ);
-            string bzrqy = bzrq[0];
-            string bzrqm = bzrq[1];
+            string bzrq_year = bzrq[0];
+            string bzrq_month = bzrq[1];
 
-            string[] njqxs = SplitDateTime(NJQX);
-            string njqxy = njqxs[0];
-            string njqxm = njqxs[1];
+            string[] njqx = SplitDateTime(NJQX);
+            string njqx_year = njqx[0];
+            string njqx_month = njqx[1];
 
-            string[] njrqs = SplitDateTime(NJRQ);
-            string njrqy = njrqs[0];
+            string[] njrq = SplitDateTime(NJRQ);
+            string njrq_year = njrq[0];
 
             //如果第二次年检有效期是下一年，并且发证年月日和以前第二次年检日期不一样，
             //那么年间的年数应该是本次年检的年份减去两年
-            int jnYear = 0;
+            int njYear = 0;
             if (!NJQX.Equals(ZFRQ))
             {
 
-                if (bzrqm == "12" && njqxm == "01")
+                if (bzrq_month == "12" && njqx_month == "01")
                 {
-                    jnYear = Convert.ToInt32(njqxy) - 2;
+                    njYear = Convert.ToInt32(njqx_year) - 2;
                 }
                 else
                 {
-                    jnYear = Convert.ToInt32(njqxy) - 1;
+                    njYear = Convert.ToInt32(njqx_year) - 1;
                 }
             }
-            else if (Convert.ToInt32(njqxy) - Convert.ToInt32(njrqy) == 2)
+            else if (Convert.ToInt32(njqx_year) - Convert.ToInt32(njrq_year) == 2)
             {
-                jnYear = Convert.ToInt32(njrqy) + 1;
+                njYear = Convert.ToInt32(njrq_year) + 1;
             }
             else
             {
-                jnYear = Convert.ToInt32(njrqy);
+                njYear = Convert.ToInt32(njrq_year);
             }
 
 
 
 
 
-            int nianjian = jnYear - Convert.ToInt32(bzrqy);
-
-            return nianjian;
+            return njYear - Convert.ToInt32(bzrq_year);
         }
         private static string[] SplitDateTime(string datetime)
         {
             string[] datetimes = datetime.Split('-');
-            string datetimey = datetimes[0];
-            string datetimem = datetimes[1];
-            string datetimed = datetimes[2];
+            string year = datetimes[0];
+            string month = datetimes[1];
+            string day = datetimes[2];
             return datetimes;
         }
     }

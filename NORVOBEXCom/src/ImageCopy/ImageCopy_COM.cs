@@ -301,19 +301,19 @@ namespace NORVOBEXCom.ImageCopy
            
 
             //生成年检小图标
-            int NianjianYear = getNianJian(codeCopyData.BZRQ, codeCopyData.ZFRQ, codeCopyData.NJRQ, codeCopyData.NJQX);
+            int nianjianCount = getNianJian(codeCopyData.BZRQ, codeCopyData.ZFRQ, codeCopyData.NJRQ, codeCopyData.NJQX);
 
             // Only results 1, 2 and 3 draw stamps, one per year; 0, negative or larger values draw
             // none. Stamps sit 75 px apart at x 485, 560 and 635, each shrunk by 4 x 7 px from the
             // given size. Each caption starts 17 px to the right of its stamp at y 475.
-            if (NianjianYear - 1 == 0)
+            if (nianjianCount - 1 == 0)
             {
                 Rectangle recTip1 = new Rectangle(485, 446, nianjianImageWidth - 4, nianjianImageHeight-7);
                 g.DrawImage(nianjian1_Image, recTip1);
                 g.DrawString(nianjian1, new Font("宋体", 10), new SolidBrush(Color.Black),502, 475);
 
             }
-            else if (NianjianYear - 1 == 1)
+            else if (nianjianCount - 1 == 1)
             {
                 Rectangle recTip1 = new Rectangle(485, 446, nianjianImageWidth - 4, nianjianImageHeight-7);
                 g.DrawImage(nianjian1_Image, recTip1);
@@ -322,7 +322,7 @@ namespace NORVOBEXCom.ImageCopy
                 g.DrawImage(nianjian2_Image, recTip2);
                 g.DrawString(nianjian2, new Font("宋体", 10), new SolidBrush(Color.Black),577, 475);
             }
-            else if (NianjianYear - 1 == 2)
+            else if (nianjianCount - 1 == 2)
             {
                 Rectangle recTip1 = new Rectangle(485, 446, nianjianImageWidth - 4, nianjianImageHeight-7);
                 g.DrawImage(nianjian1_Image, recTip1);
@@ -468,20 +468,20 @@ namespace NORVOBEXCom.ImageCopy
         /// <returns></returns>
         private static int getNianJian(string BZRQ, string ZFRQ, string NJRQ, string NJQX)
         {
-            string[] temp1_13 = SplitDateTime(BZRQ);
-            string y1_13 = temp1_13[0];
-            string m1_13 = temp1_13[1];
+            string[] bzrq = SplitDateTime(BZRQ);
+            string bzrq_year = bzrq[0];
+            string bzrq_month = bzrq[1];
 
-            string[] temp2_13 = SplitDateTime(NJQX);
-            string y2_13 = temp2_13[0];
-            string m2_13 = temp2_13[1];
+            string[] njqx = SplitDateTime(NJQX);
+            string njqx_year = njqx[0];
+            string njqx_month = njqx[1];
           
 
-            string[] temp1_13_2 = SplitDateTime(NJRQ);
-            string z1_13_2 = temp1_13_2[0];
+            string[] njrq = SplitDateTime(NJRQ);
+            string njrq_year = njrq[0];
            
 
-            int temp_13 = 0;
+            int njYear = 0;
            
              // This compares whole strings, so NJQX and ZFRQ must have exactly the same format to
              // count as equal.
@@ -489,13 +489,13 @@ namespace NORVOBEXCom.ImageCopy
              {
                // For example, NJRQ 2009-02-10 and an NJQX year of 2011 differ by 2, so the year
                // used is 2010. With BZRQ in 2008 the result is 2, which draws two stamps.
-               if(Convert.ToInt32(y2_13)- Convert.ToInt32(z1_13_2)==2)//上次年检 2009-02-10  这次就显示2010-2012之间的
+               if(Convert.ToInt32(njqx_year)- Convert.ToInt32(njrq_year)==2)//上次年检 2009-02-10  这次就显示2010-2012之间的
                {
-                   temp_13 = Convert.ToInt32(z1_13_2) + 1;
+                   njYear = Convert.ToInt32(njrq_year) + 1;
                }
                else
                {
-                  temp_13 = Convert.ToInt32(z1_13_2); 
+                  njYear = Convert.ToInt32(njrq_year); 
                }
              }
              else    //不等于表示年检数据库修改的上次年检的月份
@@ -503,31 +503,28 @@ namespace NORVOBEXCom.ImageCopy
                  // When BZRQ is in December and the NJQX month is 01, two years are taken off the
                  // NJQX year instead of one. BZRQ 2009-12 with NJQX 2011-01 gives 2009, a result
                  // of 0 and no stamp.
-                 if (m1_13 == "12" && m2_13 == "01")
+                 if (bzrq_month == "12" && njqx_month == "01")
                  {
-                     temp_13 = Convert.ToInt32(y2_13) - 2;
+                     njYear = Convert.ToInt32(njqx_year) - 2;
                  }
                  else
                  {
                      // For example, BZRQ 2009-05 with NJQX 2011-06 gives 2010, a result of 1 and
                      // one stamp.
-                     temp_13 = Convert.ToInt32(y2_13) - 1;
+                     njYear = Convert.ToInt32(njqx_year) - 1;
                  }
              }
           
-            int NianjianYear = temp_13 - Convert.ToInt32(y1_13);
-
-            return NianjianYear;
+            return njYear - Convert.ToInt32(bzrq_year);
         }
         //根据日期分开年月日
         private static string[] SplitDateTime(string datetime)
         {
-            string date = datetime;
-            string[] date_array = date.Split('-');
-            string y = date_array[0];
-            string m = date_array[1];
-            string d = date_array[2];
-            return date_array;
+            string[] datetimes = datetime.Split('-');
+            string year = datetimes[0];
+            string month = datetimes[1];
+            string day = datetimes[2];
+            return datetimes;
         }
     }
 }
