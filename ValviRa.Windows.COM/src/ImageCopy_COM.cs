@@ -24,8 +24,8 @@ namespace ValviRa.Windows.COM
 
             //生成文字
             g.DrawString(licdata.EntRegNO, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(847,334));//注册号
-            DateConvert dateconver = new DateConvert();
-            string datestr = dateconver.Baodate2Chinese(licdata.EstDate);//成立日期
+            DateConvert dateConvert = new DateConvert();
+            string estdate = dateConvert.Baodate2Chinese(licdata.EstDate);//成立日期
           
             string type = licdata.EntTypeCode;
             if (type == "有限责任公司" || type == "非公司企业法人" || type == "外商投资企业")
@@ -43,7 +43,7 @@ namespace ValviRa.Windows.COM
                     g.DrawString(licdata.Addr, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 462));//住所
                 g.DrawString(licdata.LeRepName, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 503));//法人法人代表人姓名
 
-                g.DrawString(datestr, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 544));//成立日期
+                g.DrawString(estdate, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 544));//成立日期
             }
             else if (type == "有限责任分公司" || type == "营业企业" || type == "个人独资企业分支机构"
                 || type == "合伙企业分支机构" || type == "外商投资企业分支机构" || type == "外商投资合伙企业分支机构")
@@ -60,7 +60,7 @@ namespace ValviRa.Windows.COM
                     g.DrawString(licdata.Addr, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 459));//住所
                 g.DrawString(licdata.LeRepName, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 501));//法人法人代表人姓名
 
-                g.DrawString(datestr, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 540));//成立日期
+                g.DrawString(estdate, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 540));//成立日期
             }
             else if (type == "个人独资企业" || type == "合伙企业" || type == "外商投资合伙企业" || type == "有限合伙" || type == "普通合伙")
             {
@@ -76,7 +76,7 @@ namespace ValviRa.Windows.COM
                     g.DrawString(licdata.Addr, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 458));//住所
                 g.DrawString(licdata.LeRepName, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 501));//法人法人代表人姓名
 
-                g.DrawString(datestr, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 540));//成立日期
+                g.DrawString(estdate, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 540));//成立日期
             }
             else if (type == "个体")
             {
@@ -91,7 +91,7 @@ namespace ValviRa.Windows.COM
                     g.DrawString(licdata.Addr, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 458));//住所
                 g.DrawString(licdata.LeRepName, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 504));//法人法人代表人姓名
 
-                g.DrawString(datestr, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 546));//成立日期
+                g.DrawString(estdate, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 546));//成立日期
             }
             else
             {
@@ -107,7 +107,7 @@ namespace ValviRa.Windows.COM
                     g.DrawString(licdata.Addr, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 458));//住所
                 g.DrawString(licdata.LeRepName, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 501));//法人法人代表人姓名
 
-                g.DrawString(datestr, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 540));//成立日期
+                g.DrawString(estdate, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(410, 540));//成立日期
             }
             g.DrawString("深圳市市场监督管理局", new Font("黑体", 21), new SolidBrush(Color.Black), new PointF(870, 645));
             g.DrawString(AuthYear, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(810, 735));//授权日期年份
@@ -148,12 +148,9 @@ namespace ValviRa.Windows.COM
 
             //生成文字
             
-            DateConvert dateconver = new DateConvert();
-            string datestr = licdata.EstDate;//成立日期
-
             //成立日期转换为----年---月---日的形式
-            string[] data = datestr.Split('-');
-            string datestr2 = data[0] + "年" + data[1] + "月" + data[2] + "日";
+            string[] estdates = licdata.EstDate.Split('-');
+            string estdate = estdates[0] + "年" + estdates[1] + "月" + estdates[2] + "日";
 
             string type = licdata.EntTypeCode;
             //2017年10月16日认为是是统计分类改革
@@ -317,7 +314,7 @@ namespace ValviRa.Windows.COM
                     g.DrawString("日", new Font("", 27), new SolidBrush(Color.Black), new PointF(1004, 2967));
                     g.DrawString("期", new Font("", 27), new SolidBrush(Color.Black), new PointF(1200, 2967));
 
-                    g.DrawString(datestr2, new Font("宋体", 20), new SolidBrush(Color.Black), new PointF(1350, 2993));//成立日期
+                    g.DrawString(estdate, new Font("宋体", 20), new SolidBrush(Color.Black), new PointF(1350, 2993));//成立日期
                 }
                 else//住所到一行
                 {
@@ -409,7 +406,7 @@ namespace ValviRa.Windows.COM
                     g.DrawString("日", new Font("", 27), new SolidBrush(Color.Black), new PointF(1004, 2867));
                     g.DrawString("期", new Font("", 27), new SolidBrush(Color.Black), new PointF(1200, 2867));
 
-                    g.DrawString(datestr2, new Font("宋体", 20), new SolidBrush(Color.Black), new PointF(1350, 2893));//成立日期
+                    g.DrawString(estdate, new Font("宋体", 20), new SolidBrush(Color.Black), new PointF(1350, 2893));//成立日期
                 }
             }
             else
@@ -441,18 +438,18 @@ namespace ValviRa.Windows.COM
                     //修改为两行文字
                     if (licdata.Addr.Trim().Length < 42)//不到两行
                     {
-                        RectangleF rectfg2 = new RectangleF(new PointF(1350, 2323), new SizeF(1700, 1000));
-                        g.DrawString(licdata.Addr, new Font("宋体", 20), new SolidBrush(Color.Black), rectfg2);
+                        RectangleF rectf = new RectangleF(new PointF(1350, 2323), new SizeF(1700, 1000));
+                        g.DrawString(licdata.Addr, new Font("宋体", 20), new SolidBrush(Color.Black), rectf);
                     }
                     else if (licdata.Addr.Length > 72)//超过3行
                     {
-                        RectangleF rectfg3 = new RectangleF(new PointF(1350, 2323), new SizeF(1600, 290));
-                        g.DrawString(licdata.Addr, new Font("宋体", 15), new SolidBrush(Color.Black), rectfg3);//住所
+                        RectangleF rectf = new RectangleF(new PointF(1350, 2323), new SizeF(1600, 290));
+                        g.DrawString(licdata.Addr, new Font("宋体", 15), new SolidBrush(Color.Black), rectf);//住所
                     }
                     else
                     {
-                        RectangleF rectfg = new RectangleF(new PointF(1350, 2323), new SizeF(1700, 1000));
-                        g.DrawString(licdata.Addr, new Font("宋体", 18), new SolidBrush(Color.Black), rectfg);
+                        RectangleF rectf = new RectangleF(new PointF(1350, 2323), new SizeF(1700, 1000));
+                        g.DrawString(licdata.Addr, new Font("宋体", 18), new SolidBrush(Color.Black), rectf);
                     }
                     //住所
                     //新
@@ -540,7 +537,7 @@ namespace ValviRa.Windows.COM
                     g.DrawString("日", new Font("", 27), new SolidBrush(Color.Black), new PointF(1004, 2870));
                     g.DrawString("期", new Font("", 27), new SolidBrush(Color.Black), new PointF(1200, 2870));
 
-                    g.DrawString(datestr2, new Font("宋体", 20), new SolidBrush(Color.Black), new PointF(1350, 2890));//成立日期
+                    g.DrawString(estdate, new Font("宋体", 20), new SolidBrush(Color.Black), new PointF(1350, 2890));//成立日期
                 }
                 else//住所到一行
                 {
@@ -632,7 +629,7 @@ namespace ValviRa.Windows.COM
                     g.DrawString("日", new Font("", 27), new SolidBrush(Color.Black), new PointF(1004, 2770));
                     g.DrawString("期", new Font("", 27), new SolidBrush(Color.Black), new PointF(1200, 2770));
 
-                    g.DrawString(datestr2, new Font("宋体", 20), new SolidBrush(Color.Black), new PointF(1350, 2790));//成立日期
+                    g.DrawString(estdate, new Font("宋体", 20), new SolidBrush(Color.Black), new PointF(1350, 2790));//成立日期
                 }
             }
             //发证日期
@@ -657,19 +654,19 @@ namespace ValviRa.Windows.COM
         /// <summary>
         /// 大图小照片打印代码证复印，代码证证从外面传进来
         /// </summary>
-        public static Image CodeCopyToBitmap(Image pic, NORVOBEXCopyData codeCopyData, Image _CodeImage)
+        public static Image CodeCopyToBitmap(Image pic, NORVOBEXCopyData codeCopyData, Image codeImage)
         {
             Image picture = pic;                                        //为图片创建一个Graphics对象    
             Graphics g = Graphics.FromImage(picture);
 
 
-            string JGDM = codeCopyData.JGDM;//代码
-            JGDM = JGDM.Substring(0, 8) + "-" + JGDM.Substring(8, 1);
+            string jgdm = codeCopyData.JGDM;//代码
+            jgdm = jgdm.Substring(0, 8) + "-" + jgdm.Substring(8, 1);
 
             //1-9
-            for (int i = 0; i < JGDM.Length; i++)
+            for (int i = 0; i < jgdm.Length; i++)
             {
-                g.DrawString(JGDM[i].ToString(), new Font("OCR-B-10 BT", 16, FontStyle.Bold), new SolidBrush(Color.Black), new PointF(135 + 20 * i, 155));
+                g.DrawString(jgdm[i].ToString(), new Font("OCR-B-10 BT", 16, FontStyle.Bold), new SolidBrush(Color.Black), new PointF(135 + 20 * i, 155));
             }
 
             //17-33
@@ -723,21 +720,19 @@ namespace ValviRa.Windows.COM
             g.DrawString(codeCopyData.JGDZ.Substring(lineLength * addrLines, length - lineLength * addrLines), new Font("宋体", 12), new SolidBrush(Color.Black), new PointF(140, 360 + 20 * addrLines));
 
             //L5
-            string bzrq = codeCopyData.BZRQ;
-            string[] bzrqs = bzrq.Split('-');
-            string bzrq1 = bzrqs[0];
-            string bzrq2 = bzrqs[1];
-            string bzrq3 = bzrqs[2];
-            string bzrqresult = "自" + bzrq1 + "年" + bzrq2 + "月" + bzrq3 + "日";
+            string[] bzrqs = codeCopyData.BZRQ.Split('-');
+            string bzrq_year = bzrqs[0];
+            string bzrq_month = bzrqs[1];
+            string bzrq_day = bzrqs[2];
+            string bzrqresult = "自" + bzrq_year + "年" + bzrq_month + "月" + bzrq_day + "日";
 
 
             //L6
-            string zfrq = codeCopyData.ZFRQ;
-            string[] zfrqs = zfrq.Split('-');
-            string zfrq1 = zfrqs[0];
-            string zfrq2 = zfrqs[1];
-            string zfrq3 = zfrqs[2];
-            string zfrqresult = "至" + zfrq1 + "年" + zfrq2 + "月" + zfrq3 + "日";
+            string[] zfrqs = codeCopyData.ZFRQ.Split('-');
+            string zfrq_year = zfrqs[0];
+            string zfrq_month = zfrqs[1];
+            string zfrq_day = zfrqs[2];
+            string zfrqresult = "至" + zfrq_year + "年" + zfrq_month + "月" + zfrq_day + "日";
 
 
             //L7
@@ -751,8 +746,8 @@ namespace ValviRa.Windows.COM
 
             //L10
             g.DrawString(codeCopyData.ZSLSH, new Font("宋体", 14), new SolidBrush(Color.Black), new PointF(140, 520));
-            Rectangle rect = new Rectangle(135, 175, _CodeImage.Width, _CodeImage.Height);
-            g.DrawImage(_CodeImage, rect);
+            Rectangle rect = new Rectangle(135, 175, codeImage.Width, codeImage.Height);
+            g.DrawImage(codeImage, rect);
             g.Dispose();
 
             return picture;

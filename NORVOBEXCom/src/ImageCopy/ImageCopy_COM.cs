@@ -15,9 +15,9 @@ namespace NORVOBEXCom.ImageCopy
         /// <param name="licdata">执照数据</param>
         public static Image LicCopyToBitmap(Image myImage, licenseData licdata, string AuthYear, string AuthMonth, string AuthDay)
         {
-            // _Image is the same object as myImage, so the text is drawn onto the caller's image
+            // picture is the same object as myImage, so the text is drawn onto the caller's image
             // and that same image is returned.
-            Image _Image = myImage;
+            Image picture = myImage;
             Graphics g = Graphics.FromImage(myImage);
 
             //编号
@@ -145,21 +145,21 @@ namespace NORVOBEXCom.ImageCopy
                 g.DrawString(AuthDay, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(981, 735));
             }
             g.Dispose();
-            return _Image;
+            return picture;
         }
         /// <summary>
         /// 制作组织机构代码证图片
         /// </summary>
         /// <param name="myImage">打印背景图</param>
-        /// <param name="_CodeImage">二维码图片</param>
+        /// <param name="codeImage">二维码图片</param>
         /// <param name="codeCopyData">组织机构代码数据</param>
-        public static Image CodeCopyToBitmap(Image myImage, NORVOBEXCopyData codeCopyData, Image _CodeImage, 
+        public static Image CodeCopyToBitmap(Image myImage, NORVOBEXCopyData codeCopyData, Image codeImage, 
             string tip1, string tip2, string tip3, Image nianjian1_Image,Image nianjian2_Image,Image nianjian3_Image,
             int nianjianImageWidth, int nianjianImageHeight, string nianjian1,string nianjian2, string nianjian3) 
         {
-            // _Image is the same object as myImage, so everything is drawn onto the caller's image
+            // picture is the same object as myImage, so everything is drawn onto the caller's image
             // and that same image is returned.
-            Image _Image = myImage;
+            Image picture = myImage;
             Graphics g = Graphics.FromImage(myImage);
             //组织机构代码显示格式变换
             string jgdm = codeCopyData.JGDM;
@@ -252,26 +252,24 @@ namespace NORVOBEXCom.ImageCopy
 
             //时间显示
             //起始日期和终止日期转换
-            string BZRQ = codeCopyData.BZRQ;
             // Dates must be "y-m-d" with at least three parts. The parts are copied as given, so
             // "2010-02-10" prints as "自2010年02月10日" with its zero kept.
-            string[] BZRQ_temp = BZRQ.Split('-');
-            string BZRQ_y = BZRQ_temp[0];
-            string BZRQ_m = BZRQ_temp[1];
-            string BZRQ_d = BZRQ_temp[2];
-            string BZRQ_ChinaDate = "自" + BZRQ_y + "年" + BZRQ_m + "月" + BZRQ_d + "日";
+            string[] bzrqs = codeCopyData.BZRQ.Split('-');
+            string bzrq_year = bzrqs[0];
+            string bzrq_month = bzrqs[1];
+            string bzrq_day = bzrqs[2];
+            string bzrqresult = "自" + bzrq_year + "年" + bzrq_month + "月" + bzrq_day + "日";
 
-            string ZFRQ = codeCopyData.ZFRQ;
-            string[] ZFRQ_temp = ZFRQ.Split('-');
-            string ZFRQ_y = ZFRQ_temp[0];
-            string ZFRQ_m = ZFRQ_temp[1];
-            // ZFRQ_m is reused below as the annual-inspection month.
-            string ZFRQ_d = ZFRQ_temp[2];
-            string ZFRQ_ChinaDate = "至" + ZFRQ_y + "年" + ZFRQ_m + "月" + ZFRQ_d + "日";
+            string[] zfrqs = codeCopyData.ZFRQ.Split('-');
+            string zfrq_year = zfrqs[0];
+            string zfrq_month = zfrqs[1];
+            // zfrq_month is reused below as the annual-inspection month.
+            string zfrq_day = zfrqs[2];
+            string zfrqresult = "至" + zfrq_year + "年" + zfrq_month + "月" + zfrq_day + "日";
 
-            g.DrawString(BZRQ_ChinaDate, new Font("宋体", 14), new SolidBrush(Color.Black),
+            g.DrawString(bzrqresult, new Font("宋体", 14), new SolidBrush(Color.Black),
                          140, 430);
-            g.DrawString(ZFRQ_ChinaDate, new Font("宋体", 14), new SolidBrush(Color.Black),
+            g.DrawString(zfrqresult, new Font("宋体", 14), new SolidBrush(Color.Black),
                         140, 450);
             //颁发单位显示
             g.DrawString(codeCopyData.BFDWMC, new Font("宋体", 14), new SolidBrush(Color.Black),
@@ -280,7 +278,7 @@ namespace NORVOBEXCom.ImageCopy
             g.DrawString(codeCopyData.ZSLSH, new Font("宋体", 14), new SolidBrush(Color.Black),
                        140, 520);
             //年检月份显示
-            g.DrawString(ZFRQ_m + "月", new Font("宋体", 14), new SolidBrush(Color.Black),
+            g.DrawString(zfrq_month + "月", new Font("宋体", 14), new SolidBrush(Color.Black),
                         560, 370);
             //小标题2
             g.DrawString(tip1, new Font("宋体", 14), new SolidBrush(Color.Black),
@@ -292,10 +290,10 @@ namespace NORVOBEXCom.ImageCopy
             g.DrawString(tip3, new Font("宋体", 14), new SolidBrush(Color.Black),
                        470, 390);
             //制作二维码(只有组织机构代码有二维码)
-            Rectangle rec = new Rectangle(135, 175, _CodeImage.Width, _CodeImage.Height);
+            Rectangle rect = new Rectangle(135, 175, codeImage.Width, codeImage.Height);
             // The code image is drawn at its own pixel size at (135,175), just under the code
             // characters at y 155.
-            g.DrawImage(_CodeImage, rec);
+            g.DrawImage(codeImage, rect);
 
 
            
@@ -336,7 +334,7 @@ namespace NORVOBEXCom.ImageCopy
             }
             g.Dispose();
 
-            return _Image;
+            return picture;
         }
         /// <summary>
         ///转换机构类型
