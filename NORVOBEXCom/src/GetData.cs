@@ -143,24 +143,22 @@ namespace NORVOBEXCom
                 lic_image = _fenzhijigouImage;
             }
 
-            DateConvert datecover = new DateConvert();
-            string DateString = datecover.Baodate2Chinese(licdata.AuthDate);
+            DateConvert dateConvert = new DateConvert();
+            string authDate = dateConvert.Baodate2Chinese(licdata.AuthDate);
 
             // Example: AuthDate "2012-10-05" converts to "二〇一二年十月五日". Splitting on 年 gives year
             // "二〇一二", and the text before the last 月 gives month "十".
-            string[] date = DateString.Split('年');         
+            string[] yearSplit = authDate.Split('年');         
 
-            string licYear = date[0];
-            string licMonth = date[1].Substring(0, date[1].LastIndexOf("月"));
+            string licYear = yearSplit[0];
+            string licMonth = yearSplit[1].Substring(0, yearSplit[1].LastIndexOf("月"));
 
             // The day is the text between 月 and 日: "五日" gives "五".
-            string[] date1 = DateString.Split('月');
-            string LicDate2 = date1[1];
-            string[] date2 = LicDate2.Split('日');
-            string licDay = date2[0];
+            string[] monthSplit = authDate.Split('月');
+            string[] daySplit = monthSplit[1].Split('日');
+            string licDay = daySplit[0];
            
-            Image licCopy = ImageCopy_COM.LicCopyToBitmap((Image)lic_image.Clone(), licdata, licYear, licMonth, licDay);
-            return licCopy;
+            return ImageCopy_COM.LicCopyToBitmap((Image)lic_image.Clone(), licdata, licYear, licMonth, licDay);
         }
 
         /// <summary>
