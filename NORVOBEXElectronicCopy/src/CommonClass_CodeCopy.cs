@@ -95,16 +95,16 @@ namespace NORVOBEXElectronicCopy
                 //机构索引
                 string jgsy = jgdm;
                 //条码显示
-                Code39 Barcode_image = new Code39();
-                Barcode_image.Height = 35;
-                Barcode_image.Magnify = 1;
-                Barcode_image.ViewFont = new Font("Arial", 12);
-                Image jgsy_barcode = Barcode_image.GetCodeImage(jgsy, Code39.Code39Model.Code39, true);
+                Code39 c39 = new Code39();
+                c39.Height = 35;
+                c39.Magnify = 1;
+                c39.ViewFont = new Font("Arial", 12);
+                Image codeimg39 = c39.GetCodeImage(jgsy, Code39.Code39Model.Code39, true);
                 MemoryStream ms = new MemoryStream();
-                jgsy_barcode.Save(ms, ImageFormat.Jpeg);
+                codeimg39.Save(ms, ImageFormat.Jpeg);
 
                 // The picture box holds this image, so it must not be disposed here.
-                barcode_picBox.BackgroundImage = jgsy_barcode;
+                barcode_picBox.BackgroundImage = codeimg39;
             }
             catch (Exception exp)
             {
