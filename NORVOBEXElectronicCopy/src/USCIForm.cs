@@ -222,10 +222,10 @@ namespace NORVOBEXElectronicCopy
 
         private void printDocument1_PrintPage(object sender, PrintPageEventArgs e)
         {
-            using (Bitmap d = controlsToBitmap(panel1.Width, panel1.Height))
+            using (Bitmap bitmap = controlsToBitmap(panel1.Width, panel1.Height))
             {
                 //打印時，使用計算的圖像注入到打印Graphics方法“
-                e.Graphics.DrawImage(d, 10, 10, d.Width, d.Height);
+                e.Graphics.DrawImage(bitmap, 10, 10, bitmap.Width, bitmap.Height);
             }
         }
 
