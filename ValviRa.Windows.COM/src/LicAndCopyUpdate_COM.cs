@@ -48,7 +48,7 @@ namespace ValviRa.Windows.COM
                     bool isEncryptCert = JudgeCert.isEncryptCert(certs[i]);
                     if (isEncryptCert)
                     {
-                        EncryptCert = certs[i] as string;
+                        EncryptCert = certs[i];
                     }
                     else
                     {
@@ -88,7 +88,7 @@ namespace ValviRa.Windows.COM
         {
             // Only the certificate at index 0 is checked. If it is not an encryption certificate,
             // an empty string is sent.
-            string encryptCert = SZCA_Com.GetCertData(0);
+            string encryptCert = SZCA_Com.GetCertData(SZCA_Com.CertType.EncryptCert);
             bool isEncryptCert = JudgeCert.isEncryptCert(encryptCert);
             string SZCert = "";
             if (isEncryptCert)
@@ -144,7 +144,7 @@ namespace ValviRa.Windows.COM
                     bool isEncryptCert = JudgeCert.isEncryptCert(certs[i].Trim());
                     if (isEncryptCert)
                     {
-                        EncryptCert = certs[i] as string;
+                        EncryptCert = certs[i];
                         EncryptCert = EncryptCert.Replace("\r", "");
                         EncryptCert = EncryptCert.Replace("\n", "");
                         EncryptCert = EncryptCert.Replace("-----BEGIN CERTIFICATE-----", "");
