@@ -163,48 +163,48 @@ namespace ValviRa.Windows.COM
             string EncryptCert = GetCert_GDCA();
             // Element 0 is the signature and element 1 the plain data, so the array must hold at
             // least two items.
-            string[] _bindData = GDCA_Com.GdcaGetBLCode_SignatureData();
-            string SignData = _bindData[0].TrimEnd('\0');
-            string NatureData = _bindData[1];
+            string[] codeData = GDCA_Com.GdcaGetBLCode_SignatureData();
+            string SignData = codeData[0].TrimEnd('\0');
+            string NatureData = codeData[1];
             return LicCodeUpdate("GDCA", "Lic", EncryptCert, SignData, NatureData);
         }
         public static string GetCopyUpdate_GDCA()
         {
             string EncryptCert = GetCert_GDCA();
-            string[] _bindData = GDCA_Com.GdcaGetCCCode_SignatureData();
-            string SignData = _bindData[0].TrimEnd('\0');
-            string NatureData = _bindData[1];
+            string[] codeData = GDCA_Com.GdcaGetCCCode_SignatureData();
+            string SignData = codeData[0].TrimEnd('\0');
+            string NatureData = codeData[1];
             return LicCodeUpdate("GDCA", "Code", EncryptCert, SignData, NatureData);
         }
         public static int SetLic_GDCA(string SignEnvelop_Lic, bool isNeedPassWord)
         {
 
             // The envelope is also kept in a file under EnvelopeData, which each call replaces.
-            string file_bl_code = ComClass.GetPath(@"\EnvelopeData\营业执照数字信封.dat");
-            using (FileStream fs = new FileStream(file_bl_code, FileMode.Create, FileAccess.Write))
+            string filePath = ComClass.GetPath(@"\EnvelopeData\营业执照数字信封.dat");
+            using (FileStream fs = new FileStream(filePath, FileMode.Create, FileAccess.Write))
             {
-                StreamWriter bl_writer = new StreamWriter(fs);
+                StreamWriter sw = new StreamWriter(fs);
                 fs.SetLength(0);
-                bl_writer.Write(SignEnvelop_Lic);
+                sw.Write(SignEnvelop_Lic);
 
-                bl_writer.Close();
+                sw.Close();
             }
             // This stays -1 when the dialog is cancelled, and then nothing is written to the key.
             // When no PIN is needed, the envelope is opened on the key as it is logged in.
             int iret = -1;
             if (isNeedPassWord)
             {
-                GDCA.VerifyPin _verifyPin = new GDCA.VerifyPin();
-                if (DialogResult.OK == _verifyPin.ShowDialog())
+                GDCA.VerifyPin verifyPin = new GDCA.VerifyPin();
+                if (DialogResult.OK == verifyPin.ShowDialog())
                 {
-                    password = _verifyPin.passwordString;
-                    // The first argument here is 2, while SetCopy_GDCA passes 1.
-                    iret = GDCA_Com.GdcaOpenEnvelopeCode(2, SignEnvelop_Lic);
+                    password = verifyPin.passwordString;
+                    // The code type here is CERT, while SetCopy_GDCA passes ORGE.
+                    iret = GDCA_Com.GdcaOpenEnvelopeCode(GDCA_Com.CERT, SignEnvelop_Lic);
                 }
             }
             else
             {
-                iret = GDCA_Com.GdcaOpenEnvelopeCode(2, SignEnvelop_Lic);
+                iret = GDCA_Com.GdcaOpenEnvelopeCode(GDCA_Com.CERT, SignEnvelop_Lic);
             }
 
             return iret;
@@ -212,28 +212,28 @@ namespace ValviRa.Windows.COM
         public static int SetCopy_GDCA(string SignEnvelop_Copy, bool isNeedPassWord)
         {
 
-            string file_bl_code = ComClass.GetPath(@"\EnvelopeData\机构代码证数字信封.dat");
-            using (FileStream fs = new FileStream(file_bl_code, FileMode.Create, FileAccess.Write))
+            string filePath = ComClass.GetPath(@"\EnvelopeData\机构代码证数字信封.dat");
+            using (FileStream fs = new FileStream(filePath, FileMode.Create, FileAccess.Write))
             {
-                StreamWriter bl_writer = new StreamWriter(fs);
+                StreamWriter sw = new StreamWriter(fs);
                 fs.SetLength(0);
-                bl_writer.Write(SignEnvelop_Copy);
+                sw.Write(SignEnvelop_Copy);
 
-                bl_writer.Close();
+                sw.Close();
             }
-            int iret = 0;
+            int loginResult = 0;
 
-            uint userIndex = 0;
+            uint retryCount = 0;
             // Without a PIN cached by SetLic_GDCA, the PIN dialog is shown when a PIN is needed; a
             // cancelled dialog writes nothing.
             if (password == null && isNeedPassWord)
             {
-                GDCA.VerifyPin _verifyPin = new GDCA.VerifyPin();
-                if (DialogResult.OK != _verifyPin.ShowDialog())
+                GDCA.VerifyPin verifyPin = new GDCA.VerifyPin();
+                if (DialogResult.OK != verifyPin.ShowDialog())
                 {
                     return -1;
                 }
-                password = _verifyPin.passwordString;
+                password = verifyPin.passwordString;
             }
             // The key is logged in with the PIN when there is one; with no PIN needed, the key is
             // used as it is logged in. Encoding.Default means non-ASCII PINs depend on the system
@@ -241,16 +241,16 @@ namespace ValviRa.Windows.COM
             if (password != null)
             {
                 byte[] pwd = System.Text.Encoding.Default.GetBytes(password);
-                iret = COM.GDCA.MyRegGdcaCertificates.GdcaLogin(2, pwd, (uint)pwd.Length, ref userIndex);
+                loginResult = COM.GDCA.MyRegGdcaCertificates.GdcaLogin(GDCA_Com.CERT, pwd, (uint)pwd.Length, ref retryCount);
             }
-            int _iret = -1;
+            int iret = -1;
             // The envelope is opened only when the login, if made, returned 0. Any other result
             // returns -1.
-            if (iret == 0)
+            if (loginResult == 0)
             {
-                _iret = GDCA_Com.GdcaOpenEnvelopeCode(1, SignEnvelop_Copy);
+                iret = GDCA_Com.GdcaOpenEnvelopeCode(GDCA_Com.ORGE, SignEnvelop_Copy);
             }
-            return _iret;
+            return iret;
         }
 
         /// <summary>
