@@ -268,7 +268,7 @@ namespace ValviRa.Windows.COM
             // null as a failed service call.
             try
             {
-                string updateResultLNM = "";
+                string result = "";
                 WebReference.UserInfo user = new WebReference.UserInfo();
                 user.UserName = ConfigurationManager.AppSettings[UserNameKey];
                 user.Password = ConfigurationManager.AppSettings[PasswordKey];
@@ -282,13 +282,13 @@ namespace ValviRa.Windows.COM
                 // and returns an empty string.
                 if (LicOrCode == "Lic")
                 {
-                    updateResultLNM = norvobexService.UpdateGSXX(user, dataCert);
+                    result = norvobexService.UpdateGSXX(user, dataCert);
                 }
                 else if (LicOrCode == "Code")
                 {
-                    updateResultLNM = norvobexService.UpdateJGDM(user, dataCert);
+                    result = norvobexService.UpdateJGDM(user, dataCert);
                 }
-                return updateResultLNM;
+                return result;
             }
             catch (Exception ex)
             {
@@ -306,7 +306,7 @@ namespace ValviRa.Windows.COM
         /// <param name="SignData"></param>
         /// <param name="NatureData"></param>
         /// <returns></returns>
-        private static string LicUpdate(string odctype, string certbody, string SignData_Lic_NETCA, string NatureData_Lic_NETCA)
+        private static string LicUpdate(string odctype, string certbody, string SignData, string NatureData)
         {
             // This builds the same request as the Lic branch of LicCodeUpdate but has no catch, so
             // service exceptions reach the caller.
@@ -317,10 +317,9 @@ namespace ValviRa.Windows.COM
 
             WebReference.DataCert dataCert = new WebReference.DataCert();
             dataCert.EncrytCert = certbody;
-            dataCert.SignData = SignData_Lic_NETCA;
-            dataCert.NatureData = NatureData_Lic_NETCA;
-            string updateResultLNM = norvobexService.UpdateGSXX(user, dataCert);
-            return updateResultLNM;
+            dataCert.SignData = SignData;
+            dataCert.NatureData = NatureData;
+            return norvobexService.UpdateGSXX(user, dataCert);
         }
 
         /// <summary>
@@ -328,10 +327,10 @@ namespace ValviRa.Windows.COM
         /// </summary>
         /// <param name="odctype"></param>
         /// <param name="certbody"></param>
-        /// <param name="SignData_Code_NETCA"></param>
-        /// <param name="NatureData_Code_NETCA"></param>
+        /// <param name="SignData"></param>
+        /// <param name="NatureData"></param>
         /// <returns></returns>
-        private static string CopyUpdate(string odctype, string certbody, string SignData_Code_NETCA, string NatureData_Code_NETCA)
+        private static string CopyUpdate(string odctype, string certbody, string SignData, string NatureData)
         {
             // This builds the same request as the Code branch of LicCodeUpdate but has no catch,
             // so service exceptions reach the caller.
@@ -342,10 +341,9 @@ namespace ValviRa.Windows.COM
 
             WebReference.DataCert dataCert = new WebReference.DataCert();
             dataCert.EncrytCert = certbody;
-            dataCert.SignData = SignData_Code_NETCA;
-            dataCert.NatureData = NatureData_Code_NETCA;
-            string updateResultCode = norvobexService.UpdateJGDM(user, dataCert);
-            return updateResultCode;
+            dataCert.SignData = SignData;
+            dataCert.NatureData = NatureData;
+            return norvobexService.UpdateJGDM(user, dataCert);
         }
     }
 }
