@@ -62,15 +62,13 @@ namespace ValviRa.Windows.COM
                         NETCA_Com.RegNetcaCerts();
                         break;
                     case "GDCA":
-                        int intGdcaRet = GDCA_Com.RegGdca();
-                        result = intGdcaRet;
+                        result = GDCA_Com.RegGdca();
                         break;
                     case "SZCA":
                         // -5 is overwritten on the next line once AddCertToIEStore returns. If
                         // that call throws, the exception propagates, so -5 is never returned.
                         result = -5;
-                        int iSZCAResult=SZCA_Com.AddCertToIEStore();
-                        result = iSZCAResult;
+                        result = SZCA_Com.AddCertToIEStore();
                         break;
                     default:
                         break;
