@@ -117,7 +117,7 @@ namespace ValviRa.Windows.COM
         /// Extracts the USCI from BusinessLicence XML. Returns null if parsing fails or nothing is
         /// found, and also returns whatever was set before an exception.
         /// </summary>
-        private static string Show(string licInfo)
+        private static string GetUSCI(string licInfo)
         {
             string USCI = null;
             string USCIcode = null;
