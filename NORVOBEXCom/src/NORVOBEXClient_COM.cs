@@ -34,8 +34,8 @@ namespace NORVOBEXCom
             string type = null;
             try
             {
-                int netCARest = ValviRa.Windows.COM.NETCA.GetNetcaCerts.checkNetCA();
-                if (netCARest == 0)
+                int netcaStatus = ValviRa.Windows.COM.NETCA.GetNetcaCerts.checkNetCA();
+                if (netcaStatus == 0)
                 {
                     int gdcaStatus = 0;
                     // This is the same status value that gdca_Com.GdcaCheck returns.
@@ -74,7 +74,7 @@ namespace NORVOBEXCom
         /// </summary>
         public int AddCertToIEStore()
         {
-            int rest = -1;
+            int result = -1;
             try
             {
                 string type = GetNORVOBEXType();
@@ -85,18 +85,18 @@ namespace NORVOBEXCom
                 }
                 if (type == "NETCA")
                 {
-                    // The result of this call is not inspected, so rest becomes 0 whenever it
+                    // The result of this call is not inspected, so result becomes 0 whenever it
                     // returns.
                     netca_Com.RegNetcaCerts();
-                    rest = 0;
+                    result = 0;
                 }
                 else if (type == "GDCA")
                 {
-                    rest = gdca_Com.RegGdca();
+                    result = gdca_Com.RegGdca();
                 }
                 else if (type == "SZCA")
                 {
-                    rest = szca_Com.AddCertToIEStore();
+                    result = szca_Com.AddCertToIEStore();
                 }
                 else
                 {
@@ -112,7 +112,7 @@ namespace NORVOBEXCom
                 // A bare throw rethrows with the original stack trace.
                 throw;
             }
-            return rest;
+            return result;
         }
 
         /// <summary>
@@ -121,7 +121,7 @@ namespace NORVOBEXCom
         /// </summary>
         public int RemoveCertFromIEStore()
         {
-            int rest = -1;
+            int result = -1;
             try
             {
                 string type = GetNORVOBEXType();
@@ -133,15 +133,15 @@ namespace NORVOBEXCom
                 if (type == "NETCA")
                 {
                     netca_Com.UnRegNetcaCerts();
-                    rest = 0;
+                    result = 0;
                 }
                 else if (type == "GDCA")
                 {
-                    rest = gdca_Com.UnRegGdca();
+                    result = gdca_Com.UnRegGdca();
                 }
                 else if (type == "SZCA")
                 {
-                    rest = szca_Com.RemoveCertFromIEStore();
+                    result = szca_Com.RemoveCertFromIEStore();
                 }
                 else
                 {
@@ -154,7 +154,7 @@ namespace NORVOBEXCom
             {
                 throw;
             }
-            return rest;
+            return result;
         }
 
         /// <summary>
@@ -163,75 +163,75 @@ namespace NORVOBEXCom
         /// </summary>
         public int checkCA()
         {
-            int rest = 0;
+            int result = 0;
             string type = GetNORVOBEXType();
             if (type == null)
             {
                 System.Windows.Forms.MessageBox.Show("请检查是否插入组织机构数字证书！");
-                return rest;
+                return result;
             }
             if (type == "NETCA")
             {
-                rest = netca_Com.checkNetCA();
+                result = netca_Com.checkNetCA();
             }
             else if (type == "GDCA")
             {
-                rest = gdca_Com.GdcaCheck();
+                result = gdca_Com.GdcaCheck();
             }
             else if (type == "SZCA")
             {
-                rest = szca_Com.CheckSZCA();
+                result = szca_Com.CheckSZCA();
             }
             else
             {
                 System.Windows.Forms.MessageBox.Show("请检查是否插入组织机构数字证书！");
                 return 0;
             }
-            return rest;
+            return result;
         }
 
         //获取执照号
         public string GetBLCode()
         {
-            string str = null;
+            string blCode = null;
             string type = GetNORVOBEXType();
             if (type == null)
             {
                 System.Windows.Forms.MessageBox.Show("请检查是否插入组织机构数字证书！");
-                return str;
+                return blCode;
             }
             if (type == "NETCA")
             {
-                str = netca_Com.getBusinessLic();
+                blCode = netca_Com.getBusinessLic();
             }
             else if (type == "GDCA")
             {
                 // NULs in the GDCA licence string are turned into spaces, so trailing ones are
                 // trimmed here.
-                str = gdca_Com.GdcaGetBLCode();
-                if (str != null)
+                blCode = gdca_Com.GdcaGetBLCode();
+                if (blCode != null)
                 {
-                    str = str.TrimEnd(new char[] { ' ' });
+                    blCode = blCode.TrimEnd(new char[] { ' ' });
                 }
             }
             else if (type == "SZCA")
             {
-                str = szca_Com.GetBLCode();
+                blCode = szca_Com.GetBLCode();
             }
             else
             {
                 System.Windows.Forms.MessageBox.Show("请检查是否插入组织机构数字证书！");
-                return str;
+                return blCode;
             }
             // An empty string or "-1" counts as no licence. The value is still returned after the
             // message.
-            if (str == null || str == "" || str == "-1")
+            if (blCode == null || blCode == "" || blCode == "-1")
             {
                 System.Windows.Forms.MessageBox.Show("无营业执照信息！");
-                return str;
+                return blCode;
             }
 
-            return str;
+            return blCode;
         }
 
         //个人印章签名值,非电子营业执照的组织机构数字证书返回空
@@ -251,15 +251,15 @@ namespace NORVOBEXCom
             else if (type == "GDCA")
             {
                 // Element 0 of the GDCA pair holds the signature text.
-                string[] str = gdca_Com.GdcaGetBLCode_SignatureData();
-                SignatureData = str[0];
+                string[] gdcaData = gdca_Com.GdcaGetBLCode_SignatureData();
+                SignatureData = gdcaData[0];
             }
             else if (type == "SZCA")
             {
-                string str = szca_Com.GetBLCode();
+                string blCode = szca_Com.GetBLCode();
                 // For SZCA, the licence number run through EnvelopEncrypt is what gets returned as
                 // the signature value.
-                SignatureData = szca_Com.EnvelopEncrypt(str);
+                SignatureData = szca_Com.EnvelopEncrypt(blCode);
             }
             else
             {
@@ -272,76 +272,76 @@ namespace NORVOBEXCom
         public string GetBLCode_NatureData()
         {
             string type = GetNORVOBEXType();
-            string NatrurlData = null;
+            string NatureData = null;
             if (type == null)
             {
                 System.Windows.Forms.MessageBox.Show("请检查是否插入组织机构数字证书！");
-                return NatrurlData;
+                return NatureData;
             }
             if (type == "NETCA")
             {
                 // NETCA provides no plain-text value here, so the result is always null.
-                NatrurlData = null;
+                NatureData = null;
             }
             else if (type == "GDCA")
             {
                 // Element 1 of the GDCA pair is the Base64 of the licence data bytes.
-                string[] str = gdca_Com.GdcaGetBLCode_SignatureData();
-                string NatrurlData1 = str[1];
-                if (NatrurlData1 != null)
+                string[] gdcaData = gdca_Com.GdcaGetBLCode_SignatureData();
+                string rawNatureData = gdcaData[1];
+                if (rawNatureData != null)
                 {
-                    NatrurlData = NatrurlData1.TrimEnd(new char[] { '\0' });
+                    NatureData = rawNatureData.TrimEnd(new char[] { '\0' });
                 }
             }
             else if (type == "SZCA")
             {
-                string str = szca_Com.GetBLCode();
-                NatrurlData = szca_Com.Base64Encode(str);
+                string blCode = szca_Com.GetBLCode();
+                NatureData = szca_Com.Base64Encode(blCode);
             }
             else
             {
                 System.Windows.Forms.MessageBox.Show("请检查是否插入组织机构数字证书！");
-                return NatrurlData;
+                return NatureData;
             }
-            return NatrurlData;
+            return NatureData;
         }
 
         //获取代码号
         public string GetCCCode()
         {
             string type = GetNORVOBEXType();
-            string str = null;
+            string ccCode = null;
             if (type == null)
             {
                 System.Windows.Forms.MessageBox.Show("请检查是否插入组织机构数字证书！");
-                return str;
+                return ccCode;
             }
             if (type == "NETCA")
             {
-                str = netca_Com.getCodeCard();
+                ccCode = netca_Com.getCodeCard();
             }
             else if (type == "GDCA")
             {
-                str = gdca_Com.GdcaGetCCCode();
+                ccCode = gdca_Com.GdcaGetCCCode();
             }
             else if (type == "SZCA")
             {
-                str = szca_Com.GetCCCode();
+                ccCode = szca_Com.GetCCCode();
             }
             else
             {
                 System.Windows.Forms.MessageBox.Show("请检查是否插入组织机构数字证书！");
-                return str;
+                return ccCode;
             }
             // Unlike GetBLCode, "-1" is not treated as empty here.
-            if (str == null || str == "" )
+            if (ccCode == null || ccCode == "" )
             {
                 System.Windows.Forms.MessageBox.Show("无代码证信息！");
-                return str;
+                return ccCode;
             }
 
 
-            return str;
+            return ccCode;
         }
 
         //个人印章签名值,非电子营业执照的组织机构数字证书返回空,字段字符间的分隔符为":" 
@@ -357,26 +357,25 @@ namespace NORVOBEXCom
             if (type == "NETCA")
             {
                 // Trailing NUL characters from the native buffer are stripped.
-                string str = netca_Com.getCodeCardSignData();
-                if (str != null)
+                string rawSignatureData = netca_Com.getCodeCardSignData();
+                if (rawSignatureData != null)
                 {
-                    SignatureData = str.TrimEnd(new char[] { '\0' });
+                    SignatureData = rawSignatureData.TrimEnd(new char[] { '\0' });
                 }
             }
             else if (type == "GDCA")
             {
-                string[] str = gdca_Com.GdcaGetCCCode_SignatureData();
-                string SignatureData1 = str[0];
-                if (SignatureData1 != null)
+                string[] gdcaData = gdca_Com.GdcaGetCCCode_SignatureData();
+                string rawSignatureData = gdcaData[0];
+                if (rawSignatureData != null)
                 {
-                    SignatureData = SignatureData1.TrimEnd(new char[] { '\0' });
+                    SignatureData = rawSignatureData.TrimEnd(new char[] { '\0' });
                 }
             }
             else if (type == "SZCA")
             {
-                string str1 = szca_Com.GetCCCode();
-                string str2 = szca_Com.EnvelopEncrypt(str1);
-                SignatureData = str2;
+                string ccCode = szca_Com.GetCCCode();
+                SignatureData = szca_Com.EnvelopEncrypt(ccCode);
             }
             else
             {
@@ -390,34 +389,32 @@ namespace NORVOBEXCom
         public string GetCCCode_NatureData()
         {
             string type = GetNORVOBEXType();
-            string NatrurlData = null;
+            string NatureData = null;
             if (type == null)
             {
                 System.Windows.Forms.MessageBox.Show("请检查是否插入组织机构数字证书！");
-                return NatrurlData;
+                return NatureData;
             }
             if (type == "NETCA")
             {
-                NatrurlData = null;
+                NatureData = null;
             }
             else if (type == "GDCA")
             {
-                string[] str = gdca_Com.GdcaGetCCCode_SignatureData();
-                string NatrurlData1 = str[1];
-                NatrurlData = NatrurlData1;
+                string[] gdcaData = gdca_Com.GdcaGetCCCode_SignatureData();
+                NatureData = gdcaData[1];
             }
             else if (type == "SZCA")
             {
-                string str = szca_Com.GetCCCode();
-                string NatrurlData1 = szca_Com.Base64Encode(str);
-                NatrurlData = NatrurlData1;
+                string ccCode = szca_Com.GetCCCode();
+                NatureData = szca_Com.Base64Encode(ccCode);
             }
             else
             {
                 System.Windows.Forms.MessageBox.Show("请检查是否插入组织机构数字证书！");
-                return NatrurlData;
+                return NatureData;
             }
-            return NatrurlData;
+            return NatureData;
         }
 
         //返回加密证书，签名证书等
@@ -499,8 +496,8 @@ namespace NORVOBEXCom
             }
             if (type == "SZCA")
             {
-                int rest = szca_Com.ViewCertDetails(0);
-                    if (rest != 0)
+                int result = szca_Com.ViewCertDetails(0);
+                    if (result != 0)
                     {
                         System.Windows.Forms.MessageBox.Show("加密证书显示错误！");
                         return; 
@@ -548,8 +545,8 @@ namespace NORVOBEXCom
             }
             if (type == "SZCA")
             {
-                int rest = szca_Com.ViewCertDetails(1);
-                if (rest != 0)
+                int result = szca_Com.ViewCertDetails(1);
+                if (result != 0)
                 {
                     System.Windows.Forms.MessageBox.Show("签名证书显示错误！");
                     return;
@@ -573,8 +570,8 @@ namespace NORVOBEXCom
                 return;
             }
             // The form is shown modelessly, so this returns before the PIN is changed.
-            ChangePinCode ChangePinCode = new ChangePinCode(type);
-            ChangePinCode.Show();
+            ChangePinCode changePinCode = new ChangePinCode(type);
+            changePinCode.Show();
         }
 
         //获取营业执照影像
@@ -582,8 +579,7 @@ namespace NORVOBEXCom
         {
             string type = GetNORVOBEXType();
             // There is no check for a missing key here. A null type is passed on to GetData as is.
-            Image LicImageCopy = GetData.getImageCopy_Lic(type);
-            return LicImageCopy;
+            return GetData.getImageCopy_Lic(type);
         }
         //获取营业执照影像的字节流
         public string getLicByteCopy() 
@@ -627,11 +623,10 @@ namespace NORVOBEXCom
                 }
                 // MemoryStream.Read copies the whole buffer in one call because the stream is in
                 // memory.
-                byte[] arr = new byte[ms.Length];
+                byte[] bytes = new byte[ms.Length];
                 ms.Seek(0, System.IO.SeekOrigin.Begin);
-                ms.Read(arr, 0, (int)arr.Length);
-                string strBaes64 = Convert.ToBase64String(arr);
-                return strBaes64;
+                ms.Read(bytes, 0, bytes.Length);
+                return Convert.ToBase64String(bytes);
             }
         }
         
@@ -639,8 +634,7 @@ namespace NORVOBEXCom
         public Image getCodeImageCopy()
         {
             string type = GetNORVOBEXType();
-            Image CodeImageCopy = GetData.getImageCopy_Code(type);
-            return CodeImageCopy;
+            return GetData.getImageCopy_Code(type);
         }
 
         //获取代码证影像字节流
@@ -677,11 +671,10 @@ namespace NORVOBEXCom
                 {
                     code.Save(ms, System.Drawing.Imaging.ImageFormat.Icon);
                 }
-                byte[] arr = new byte[ms.Length];
+                byte[] bytes = new byte[ms.Length];
                 ms.Seek(0, System.IO.SeekOrigin.Begin);
-                ms.Read(arr, 0, (int)arr.Length);
-                string strBaes64 = Convert.ToBase64String(arr);
-                return strBaes64;
+                ms.Read(bytes, 0, bytes.Length);
+                return Convert.ToBase64String(bytes);
             }
         }
     }
