@@ -25,11 +25,11 @@ namespace NORVOBEXElectronicCopy
         {
             // Dates must have at least three dash-separated parts or indexing throws. Months are
             // later compared as two-digit text, so "1" does not match "01".
-            string[] time = datetime.Split(new char[] { '-' });
-            string year = time[0];
-            string mouth = time[1];
-            string day = time[2];
-            return time;
+            string[] datetimes = datetime.Split(new char[] { '-' });
+            string year = datetimes[0];
+            string month = datetimes[1];
+            string day = datetimes[2];
+            return datetimes;
         }
         /// <summary>
         /// 获取年检年限
@@ -43,13 +43,13 @@ namespace NORVOBEXElectronicCopy
         {
             // Counts inspection years from the approval year to the last covered year. A null or
             // non-numeric date throws, and dates out of order give zero or a negative count.
-            int x;
+            int njYear;
             string[] bzrq = SplitDateTime(BZRQ);
             string bzrq_year = bzrq[0];
-            string bzrq_mouth = bzrq[1];
+            string bzrq_month = bzrq[1];
             string[] njqx = SplitDateTime(NJQX);
             string njqx_year = njqx[0];
-            string njqx_mouth = njqx[1];
+            string njqx_month = njqx[1];
             string[] njrq = SplitDateTime(NJRQ);
             string njrq_year = njrq[0];
 
@@ -57,33 +57,32 @@ namespace NORVOBEXElectronicCopy
             if (!NJQX.Equals(ZFRQ))
             {
                 // A December approval with a January deadline drops one more year. For example,
-                // BZRQ 2010-12-05 with NJQX 2015-01-31 gives x = 2013 and a result of 3.
-                if (bzrq_mouth=="12"&&njqx_mouth=="01")
+                // BZRQ 2010-12-05 with NJQX 2015-01-31 gives njYear = 2013 and a result of 3.
+                if (bzrq_month=="12"&&njqx_month=="01")
                 {
-                    x = Convert.ToInt32(njqx_year) - 2;
+                    njYear = Convert.ToInt32(njqx_year) - 2;
                 }
                 else
                 {
                     // Otherwise the last counted year is the one before the deadline. For example,
                     // BZRQ 2010-06-01 with NJQX 2015-06-30 gives 2014 - 2010 = 4.
-                    x = Convert.ToInt32(njqx_year) - 1;
+                    njYear = Convert.ToInt32(njqx_year) - 1;
                 }
             }
             else
             {
                 // When the deadline is two years after the inspection year, the year between them
-                // also counts. For example, NJRQ in 2013 and NJQX in 2015 give x = 2014.
+                // also counts. For example, NJRQ in 2013 and NJQX in 2015 give njYear = 2014.
                 if (Convert.ToInt32(njqx_year) - Convert.ToInt32(njrq_year) == 2)
                 {
-                    x = Convert.ToInt32(njrq_year) + 1;
+                    njYear = Convert.ToInt32(njrq_year) + 1;
                 }
                 else
                 {
-                    x = Convert.ToInt32(njrq_year);
+                    njYear = Convert.ToInt32(njrq_year);
                 }
             }
-            int U_NJHZ = x - Convert.ToInt32(bzrq_year);
-            return U_NJHZ;
+            return njYear - Convert.ToInt32(bzrq_year);
         }
         #endregion
 
@@ -96,16 +95,16 @@ namespace NORVOBEXElectronicCopy
                 //机构索引
                 string jgsy = jgdm;
                 //条码显示
-                Code39 Barcode_image = new Code39();
-                Barcode_image.Height = 35;
-                Barcode_image.Magnify = 1;
-                Barcode_image.ViewFont = new Font("Arial", 12);
-                Image jgsy_barcode = Barcode_image.GetCodeImage(jgsy, Code39.Code39Model.Code39, true);
+                Code39 c39 = new Code39();
+                c39.Height = 35;
+                c39.Magnify = 1;
+                c39.ViewFont = new Font("Arial", 12);
+                Image codeimg39 = c39.GetCodeImage(jgsy, Code39.Code39Model.Code39, true);
                 MemoryStream ms = new MemoryStream();
-                jgsy_barcode.Save(ms, ImageFormat.Jpeg);
+                codeimg39.Save(ms, ImageFormat.Jpeg);
 
                 // The picture box holds this image, so it must not be disposed here.
-                barcode_picBox.BackgroundImage = jgsy_barcode;
+                barcode_picBox.BackgroundImage = codeimg39;
             }
             catch (Exception exp)
             {
@@ -137,116 +136,116 @@ namespace NORVOBEXElectronicCopy
         {
             // Codes match case-sensitively, and unknown codes, including null, come back
             // unchanged.
-            string jglx_str = null;
+            string jglxshow = null;
             if (jglx == "1")
             {
-                jglx_str = "企业法人";
+                jglxshow = "企业法人";
             }
             else if (jglx == "2")
             {
-                jglx_str = "企业非法人";
+                jglxshow = "企业非法人";
             }
             else if (jglx == "3")
             {
-                jglx_str = "事业单位";
+                jglxshow = "事业单位";
             }
             else if (jglx == "4")
             {
                 // Code 4 maps to an empty name, and GetShow_JGLXDM has no name that maps back to
                 // 4.
-                jglx_str = "";
+                jglxshow = "";
             }
             else if (jglx == "5")
             {
-                jglx_str = "社团法人";
+                jglxshow = "社团法人";
             }
             else if (jglx == "6")
             {
-                jglx_str = "社团非法人";
+                jglxshow = "社团非法人";
             }
             else if (jglx == "7")
             {
-                jglx_str = "机关法人";
+                jglxshow = "机关法人";
             }
             else if (jglx == "8")
             {
-                jglx_str = "机关非法人";
+                jglxshow = "机关非法人";
             }
             else if (jglx == "A")
             {
-                jglx_str = "民办非企业";
+                jglxshow = "民办非企业";
             }
             else if (jglx == "B")
             {
-                jglx_str = "个体工商户";
+                jglxshow = "个体工商户";
             }
             else if (jglx == "C")
             {
-                jglx_str = "公会法人";
+                jglxshow = "公会法人";
             }
             else if (jglx == "9")
             {
-                jglx_str = "其它机构";
+                jglxshow = "其它机构";
             }
             else
             {
-                jglx_str = jglx;
+                jglxshow = jglx;
             }
-            return jglx_str;
+            return jglxshow;
         }
         public static string GetShow_JGLXDM(string jglxdm)
         {
-            string sJGLX = null;
+            string jglxdmshow = null;
             if (jglxdm == "企业法人")
             {
-                sJGLX = "1";
+                jglxdmshow = "1";
             }
             else if (jglxdm == "企业非法人")
             {
-                sJGLX = "2";
+                jglxdmshow = "2";
             }
             else if (jglxdm == "事业单位")
             {
-                sJGLX = "3";
+                jglxdmshow = "3";
             }
             else if (jglxdm == "社团法人")
             {
-                sJGLX = "5";
+                jglxdmshow = "5";
             }
             else if (jglxdm == "社团非法人")
             {
-                sJGLX = "6";
+                jglxdmshow = "6";
             }
             else if (jglxdm == "机关法人")
             {
-                sJGLX = "7";
+                jglxdmshow = "7";
             }
             else if (jglxdm == "机关非法人")
             {
-                sJGLX = "8";
+                jglxdmshow = "8";
             }
             else if (jglxdm == "民办非企业")
             {
-                sJGLX = "A";
+                jglxdmshow = "A";
             }
             else if (jglxdm == "个体工商户")
             {
-                sJGLX = "B";
+                jglxdmshow = "B";
             }
             else if (jglxdm == "公会法人")
             {
-                sJGLX = "C";
+                jglxdmshow = "C";
             }
             else if (jglxdm == "其它机构")
             {
-                sJGLX = "9";
+                jglxdmshow = "9";
             }
             else
             {
                 // Unknown names, including codes already converted, pass through unchanged.
-                sJGLX = jglxdm;
+                jglxdmshow = jglxdm;
             }
-            return sJGLX;
+            return jglxdmshow;
         }
         #endregion
 

@@ -48,7 +48,7 @@ namespace ValviRa.Windows.COM
                     bool isEncryptCert = JudgeCert.isEncryptCert(certs[i]);
                     if (isEncryptCert)
                     {
-                        EncryptCert = certs[i] as string;
+                        EncryptCert = certs[i];
                     }
                     else
                     {
@@ -88,7 +88,7 @@ namespace ValviRa.Windows.COM
         {
             // Only the certificate at index 0 is checked. If it is not an encryption certificate,
             // an empty string is sent.
-            string encryptCert = SZCA_Com.GetCertData(0);
+            string encryptCert = SZCA_Com.GetCertData(SZCA_Com.CertType.EncryptCert);
             bool isEncryptCert = JudgeCert.isEncryptCert(encryptCert);
             string SZCert = "";
             if (isEncryptCert)
@@ -144,7 +144,7 @@ namespace ValviRa.Windows.COM
                     bool isEncryptCert = JudgeCert.isEncryptCert(certs[i].Trim());
                     if (isEncryptCert)
                     {
-                        EncryptCert = certs[i] as string;
+                        EncryptCert = certs[i];
                         EncryptCert = EncryptCert.Replace("\r", "");
                         EncryptCert = EncryptCert.Replace("\n", "");
                         EncryptCert = EncryptCert.Replace("-----BEGIN CERTIFICATE-----", "");
@@ -163,48 +163,48 @@ namespace ValviRa.Windows.COM
             string EncryptCert = GetCert_GDCA();
             // Element 0 is the signature and element 1 the plain data, so the array must hold at
             // least two items.
-            string[] _bindData = GDCA_Com.GdcaGetBLCode_SignatureData();
-            string SignData = _bindData[0].TrimEnd('\0');
-            string NatureData = _bindData[1];
+            string[] codeData = GDCA_Com.GdcaGetBLCode_SignatureData();
+            string SignData = codeData[0].TrimEnd('\0');
+            string NatureData = codeData[1];
             return LicCodeUpdate("GDCA", "Lic", EncryptCert, SignData, NatureData);
         }
         public static string GetCopyUpdate_GDCA()
         {
             string EncryptCert = GetCert_GDCA();
-            string[] _bindData = GDCA_Com.GdcaGetCCCode_SignatureData();
-            string SignData = _bindData[0].TrimEnd('\0');
-            string NatureData = _bindData[1];
+            string[] codeData = GDCA_Com.GdcaGetCCCode_SignatureData();
+            string SignData = codeData[0].TrimEnd('\0');
+            string NatureData = codeData[1];
             return LicCodeUpdate("GDCA", "Code", EncryptCert, SignData, NatureData);
         }
         public static int SetLic_GDCA(string SignEnvelop_Lic, bool isNeedPassWord)
         {
 
             // The envelope is also kept in a file under EnvelopeData, which each call replaces.
-            string file_bl_code = ComClass.GetPath(@"\EnvelopeData\营业执照数字信封.dat");
-            using (FileStream fs = new FileStream(file_bl_code, FileMode.Create, FileAccess.Write))
+            string filePath = ComClass.GetPath(@"\EnvelopeData\营业执照数字信封.dat");
+            using (FileStream fs = new FileStream(filePath, FileMode.Create, FileAccess.Write))
             {
-                StreamWriter bl_writer = new StreamWriter(fs);
+                StreamWriter sw = new StreamWriter(fs);
                 fs.SetLength(0);
-                bl_writer.Write(SignEnvelop_Lic);
+                sw.Write(SignEnvelop_Lic);
 
-                bl_writer.Close();
+                sw.Close();
             }
             // This stays -1 when the dialog is cancelled, and then nothing is written to the key.
             // When no PIN is needed, the envelope is opened on the key as it is logged in.
             int iret = -1;
             if (isNeedPassWord)
             {
-                GDCA.VerifyPin _verifyPin = new GDCA.VerifyPin();
-                if (DialogResult.OK == _verifyPin.ShowDialog())
+                GDCA.VerifyPin verifyPin = new GDCA.VerifyPin();
+                if (DialogResult.OK == verifyPin.ShowDialog())
                 {
-                    password = _verifyPin.passwordString;
-                    // The first argument here is 2, while SetCopy_GDCA passes 1.
-                    iret = GDCA_Com.GdcaOpenEnvelopeCode(2, SignEnvelop_Lic);
+                    password = verifyPin.passwordString;
+                    // The code type here is CERT, while SetCopy_GDCA passes ORGE.
+                    iret = GDCA_Com.GdcaOpenEnvelopeCode(GDCA_Com.CERT, SignEnvelop_Lic);
                 }
             }
             else
             {
-                iret = GDCA_Com.GdcaOpenEnvelopeCode(2, SignEnvelop_Lic);
+                iret = GDCA_Com.GdcaOpenEnvelopeCode(GDCA_Com.CERT, SignEnvelop_Lic);
             }
 
             return iret;
@@ -212,28 +212,28 @@ namespace ValviRa.Windows.COM
         public static int SetCopy_GDCA(string SignEnvelop_Copy, bool isNeedPassWord)
         {
 
-            string file_bl_code = ComClass.GetPath(@"\EnvelopeData\机构代码证数字信封.dat");
-            using (FileStream fs = new FileStream(file_bl_code, FileMode.Create, FileAccess.Write))
+            string filePath = ComClass.GetPath(@"\EnvelopeData\机构代码证数字信封.dat");
+            using (FileStream fs = new FileStream(filePath, FileMode.Create, FileAccess.Write))
             {
-                StreamWriter bl_writer = new StreamWriter(fs);
+                StreamWriter sw = new StreamWriter(fs);
                 fs.SetLength(0);
-                bl_writer.Write(SignEnvelop_Copy);
+                sw.Write(SignEnvelop_Copy);
 
-                bl_writer.Close();
+                sw.Close();
             }
-            int iret = 0;
+            int loginResult = 0;
 
-            uint userIndex = 0;
+            uint retryCount = 0;
             // Without a PIN cached by SetLic_GDCA, the PIN dialog is shown when a PIN is needed; a
             // cancelled dialog writes nothing.
             if (password == null && isNeedPassWord)
             {
-                GDCA.VerifyPin _verifyPin = new GDCA.VerifyPin();
-                if (DialogResult.OK != _verifyPin.ShowDialog())
+                GDCA.VerifyPin verifyPin = new GDCA.VerifyPin();
+                if (DialogResult.OK != verifyPin.ShowDialog())
                 {
                     return -1;
                 }
-                password = _verifyPin.passwordString;
+                password = verifyPin.passwordString;
             }
             // The key is logged in with the PIN when there is one; with no PIN needed, the key is
             // used as it is logged in. Encoding.Default means non-ASCII PINs depend on the system
@@ -241,16 +241,16 @@ namespace ValviRa.Windows.COM
             if (password != null)
             {
                 byte[] pwd = System.Text.Encoding.Default.GetBytes(password);
-                iret = COM.GDCA.MyRegGdcaCertificates.GdcaLogin(2, pwd, (uint)pwd.Length, ref userIndex);
+                loginResult = COM.GDCA.MyRegGdcaCertificates.GdcaLogin(GDCA_Com.CERT, pwd, (uint)pwd.Length, ref retryCount);
             }
-            int _iret = -1;
+            int iret = -1;
             // The envelope is opened only when the login, if made, returned 0. Any other result
             // returns -1.
-            if (iret == 0)
+            if (loginResult == 0)
             {
-                _iret = GDCA_Com.GdcaOpenEnvelopeCode(1, SignEnvelop_Copy);
+                iret = GDCA_Com.GdcaOpenEnvelopeCode(GDCA_Com.ORGE, SignEnvelop_Copy);
             }
-            return _iret;
+            return iret;
         }
 
         /// <summary>
@@ -268,7 +268,7 @@ namespace ValviRa.Windows.COM
             // null as a failed service call.
             try
             {
-                string updateResultLNM = "";
+                string result = "";
                 WebReference.UserInfo user = new WebReference.UserInfo();
                 user.UserName = ConfigurationManager.AppSettings[UserNameKey];
                 user.Password = ConfigurationManager.AppSettings[PasswordKey];
@@ -282,13 +282,13 @@ namespace ValviRa.Windows.COM
                 // and returns an empty string.
                 if (LicOrCode == "Lic")
                 {
-                    updateResultLNM = norvobexService.UpdateGSXX(user, dataCert);
+                    result = norvobexService.UpdateGSXX(user, dataCert);
                 }
                 else if (LicOrCode == "Code")
                 {
-                    updateResultLNM = norvobexService.UpdateJGDM(user, dataCert);
+                    result = norvobexService.UpdateJGDM(user, dataCert);
                 }
-                return updateResultLNM;
+                return result;
             }
             catch (Exception ex)
             {
@@ -306,7 +306,7 @@ namespace ValviRa.Windows.COM
         /// <param name="SignData"></param>
         /// <param name="NatureData"></param>
         /// <returns></returns>
-        private static string LicUpdate(string odctype, string certbody, string SignData_Lic_NETCA, string NatureData_Lic_NETCA)
+        private static string LicUpdate(string odctype, string certbody, string SignData, string NatureData)
         {
             // This builds the same request as the Lic branch of LicCodeUpdate but has no catch, so
             // service exceptions reach the caller.
@@ -317,10 +317,9 @@ namespace ValviRa.Windows.COM
 
             WebReference.DataCert dataCert = new WebReference.DataCert();
             dataCert.EncrytCert = certbody;
-            dataCert.SignData = SignData_Lic_NETCA;
-            dataCert.NatureData = NatureData_Lic_NETCA;
-            string updateResultLNM = norvobexService.UpdateGSXX(user, dataCert);
-            return updateResultLNM;
+            dataCert.SignData = SignData;
+            dataCert.NatureData = NatureData;
+            return norvobexService.UpdateGSXX(user, dataCert);
         }
 
         /// <summary>
@@ -328,10 +327,10 @@ namespace ValviRa.Windows.COM
         /// </summary>
         /// <param name="odctype"></param>
         /// <param name="certbody"></param>
-        /// <param name="SignData_Code_NETCA"></param>
-        /// <param name="NatureData_Code_NETCA"></param>
+        /// <param name="SignData"></param>
+        /// <param name="NatureData"></param>
         /// <returns></returns>
-        private static string CopyUpdate(string odctype, string certbody, string SignData_Code_NETCA, string NatureData_Code_NETCA)
+        private static string CopyUpdate(string odctype, string certbody, string SignData, string NatureData)
         {
             // This builds the same request as the Code branch of LicCodeUpdate but has no catch,
             // so service exceptions reach the caller.
@@ -342,10 +341,9 @@ namespace ValviRa.Windows.COM
 
             WebReference.DataCert dataCert = new WebReference.DataCert();
             dataCert.EncrytCert = certbody;
-            dataCert.SignData = SignData_Code_NETCA;
-            dataCert.NatureData = NatureData_Code_NETCA;
-            string updateResultCode = norvobexService.UpdateJGDM(user, dataCert);
-            return updateResultCode;
+            dataCert.SignData = SignData;
+            dataCert.NatureData = NatureData;
+            return norvobexService.UpdateJGDM(user, dataCert);
         }
     }
 }

@@ -15,9 +15,9 @@ namespace NORVOBEXCom.ImageCopy
         /// <param name="licdata">执照数据</param>
         public static Image LicCopyToBitmap(Image myImage, licenseData licdata, string AuthYear, string AuthMonth, string AuthDay)
         {
-            // _Image is the same object as myImage, so the text is drawn onto the caller's image
+            // picture is the same object as myImage, so the text is drawn onto the caller's image
             // and that same image is returned.
-            Image _Image = myImage;
+            Image picture = myImage;
             Graphics g = Graphics.FromImage(myImage);
 
             //编号
@@ -145,21 +145,21 @@ namespace NORVOBEXCom.ImageCopy
                 g.DrawString(AuthDay, new Font("黑体", 19), new SolidBrush(Color.Black), new PointF(981, 735));
             }
             g.Dispose();
-            return _Image;
+            return picture;
         }
         /// <summary>
         /// 制作组织机构代码证图片
         /// </summary>
         /// <param name="myImage">打印背景图</param>
-        /// <param name="_CodeImage">二维码图片</param>
+        /// <param name="codeImage">二维码图片</param>
         /// <param name="codeCopyData">组织机构代码数据</param>
-        public static Image CodeCopyToBitmap(Image myImage, NORVOBEXCopyData codeCopyData, Image _CodeImage, 
+        public static Image CodeCopyToBitmap(Image myImage, NORVOBEXCopyData codeCopyData, Image codeImage, 
             string tip1, string tip2, string tip3, Image nianjian1_Image,Image nianjian2_Image,Image nianjian3_Image,
             int nianjianImageWidth, int nianjianImageHeight, string nianjian1,string nianjian2, string nianjian3) 
         {
-            // _Image is the same object as myImage, so everything is drawn onto the caller's image
+            // picture is the same object as myImage, so everything is drawn onto the caller's image
             // and that same image is returned.
-            Image _Image = myImage;
+            Image picture = myImage;
             Graphics g = Graphics.FromImage(myImage);
             //组织机构代码显示格式变换
             string jgdm = codeCopyData.JGDM;
@@ -176,23 +176,23 @@ namespace NORVOBEXCom.ImageCopy
             }
 
             //机构名称转换显示
-            int flag = codeCopyData.JGMC.Length;
+            int nameLength = codeCopyData.JGMC.Length;
             //一行最大数
-            int k = 15;
+            int nameLineLength = 15;
             // Names over 15 characters wrap at 15 per line, 20 px apart from y 245. A 32-character
             // name gives rows at 245 and 265 and a 2-character row at 285. A length of exactly 30
             // leaves an empty string drawn at 285.
-            if (flag > k)
+            if (nameLength > nameLineLength)
             {
-                int m = flag / k;
-                for (int i = 0; i < m; i++)
+                int nameLines = nameLength / nameLineLength;
+                for (int i = 0; i < nameLines; i++)
                 {
-                    g.DrawString(codeCopyData.JGMC.Substring(k * i, k), new Font("宋体", 14), new SolidBrush(Color.Black),
+                    g.DrawString(codeCopyData.JGMC.Substring(nameLineLength * i, nameLineLength), new Font("宋体", 14), new SolidBrush(Color.Black),
                           140, 245 + (20 * i));
 
                 }
-                g.DrawString(codeCopyData.JGMC.Substring(k * m, flag - k * m), new Font("宋体", 14), new SolidBrush(Color.Black),
-                         140, 245 + (20 * m));
+                g.DrawString(codeCopyData.JGMC.Substring(nameLineLength * nameLines, nameLength - nameLineLength * nameLines), new Font("宋体", 14), new SolidBrush(Color.Black),
+                         140, 245 + (20 * nameLines));
             }
             else
             {
@@ -201,77 +201,75 @@ namespace NORVOBEXCom.ImageCopy
             }
 
             //机构类型与法人名称显示   注意法人名称
-            string JGLX = GetShow_JGLX(codeCopyData.JGLX.Trim());
+            string jglxshow = GetShow_JGLX(codeCopyData.JGLX.Trim());
             // GetShow_JGLXDM turns the name back into a code and passes any other value through,
             // so a raw code in JGLXDM also reaches the check below.
-            string JGLXDM = GetShow_JGLXDM(codeCopyData.JGLXDM.Trim());
-            string JGLX_FDDBR = "";
+            string jglxdmshow = GetShow_JGLXDM(codeCopyData.JGLXDM.Trim());
+            string jglxfddbr = "";
             // Types 1, 3, 5, 7, A and C are labelled 法定代表人. Every other type, including unmatched
             // values, gets 负责人.
-            if (JGLXDM == "1" || JGLXDM == "3" || JGLXDM == "5" || JGLXDM == "7" ||JGLXDM=="A" ||JGLXDM=="C")
+            if (jglxdmshow == "1" || jglxdmshow == "3" || jglxdmshow == "5" || jglxdmshow == "7" ||jglxdmshow=="A" ||jglxdmshow=="C")
             {
-                JGLX_FDDBR = JGLX + "（法定代表人：" + codeCopyData.FDDBR + "）";
+                jglxfddbr = jglxshow + "（法定代表人：" + codeCopyData.FDDBR + "）";
             }
             else
             {
-                JGLX_FDDBR = JGLX + "（负责人：" + codeCopyData.FDDBR + "）";
+                jglxfddbr = jglxshow + "（负责人：" + codeCopyData.FDDBR + "）";
             }
 
-            int flag1 = JGLX_FDDBR.Length;
+            int typeLength = jglxfddbr.Length;
             //一行最大数
-            int j = 15;
+            int typeLineLength = 15;
             // This uses the same 15-per-line wrap as the name, starting at y 315. The remainder
             // line is drawn even when it is empty.
-            int n1 = flag1 / j;
-            for (int i = 0; i < n1; i++)
+            int typeLines = typeLength / typeLineLength;
+            for (int i = 0; i < typeLines; i++)
             {
-                g.DrawString(JGLX_FDDBR.Substring(j * i, j), new Font("宋体", 14), new SolidBrush(Color.Black),
+                g.DrawString(jglxfddbr.Substring(typeLineLength * i, typeLineLength), new Font("宋体", 14), new SolidBrush(Color.Black),
                         140, 315 + (20 * i));
             }
-            g.DrawString(JGLX_FDDBR.Substring(j * n1, flag1 - j * n1), new Font("宋体", 14), new SolidBrush(Color.Black),
-                         140, 315 + (20 * n1));
+            g.DrawString(jglxfddbr.Substring(typeLineLength * typeLines, typeLength - typeLineLength * typeLines), new Font("宋体", 14), new SolidBrush(Color.Black),
+                         140, 315 + (20 * typeLines));
 
            
             
 
 
             //机构地址显示
-            int flag2 = codeCopyData.JGDZ.Length;
+            int addrLength = codeCopyData.JGDZ.Length;
             //一行最大数
-            int l = 19;
+            int addrLineLength = 19;
             // The address wraps at 19 characters per line in a smaller font, 20 px apart from y
             // 360.
-            int n2 = flag2 / l;
-            for (int i = 0; i < n2; i++)
+            int addrLines = addrLength / addrLineLength;
+            for (int i = 0; i < addrLines; i++)
             {
-                g.DrawString(codeCopyData.JGDZ.Substring(l * i, l), new Font("宋体", 12), new SolidBrush(Color.Black),
+                g.DrawString(codeCopyData.JGDZ.Substring(addrLineLength * i, addrLineLength), new Font("宋体", 12), new SolidBrush(Color.Black),
                         140, 360 + (20 * i));
             }
-            g.DrawString(codeCopyData.JGDZ.Substring(l * n2, flag2 - l * n2), new Font("宋体", 12), new SolidBrush(Color.Black),
-                         140, 360 + (20 * n2));
+            g.DrawString(codeCopyData.JGDZ.Substring(addrLineLength * addrLines, addrLength - addrLineLength * addrLines), new Font("宋体", 12), new SolidBrush(Color.Black),
+                         140, 360 + (20 * addrLines));
 
             //时间显示
             //起始日期和终止日期转换
-            string BZRQ = codeCopyData.BZRQ;
             // Dates must be "y-m-d" with at least three parts. The parts are copied as given, so
             // "2010-02-10" prints as "自2010年02月10日" with its zero kept.
-            string[] BZRQ_temp = BZRQ.Split('-');
-            string BZRQ_y = BZRQ_temp[0];
-            string BZRQ_m = BZRQ_temp[1];
-            string BZRQ_d = BZRQ_temp[2];
-            string BZRQ_ChinaDate = "自" + BZRQ_y + "年" + BZRQ_m + "月" + BZRQ_d + "日";
+            string[] bzrqs = codeCopyData.BZRQ.Split('-');
+            string bzrq_year = bzrqs[0];
+            string bzrq_month = bzrqs[1];
+            string bzrq_day = bzrqs[2];
+            string bzrqresult = "自" + bzrq_year + "年" + bzrq_month + "月" + bzrq_day + "日";
 
-            string ZFRQ = codeCopyData.ZFRQ;
-            string[] ZFRQ_temp = ZFRQ.Split('-');
-            string ZFRQ_y = ZFRQ_temp[0];
-            string ZFRQ_m = ZFRQ_temp[1];
-            // ZFRQ_m is reused below as the annual-inspection month.
-            string ZFRQ_d = ZFRQ_temp[2];
-            string ZFRQ_ChinaDate = "至" + ZFRQ_y + "年" + ZFRQ_m + "月" + ZFRQ_d + "日";
+            string[] zfrqs = codeCopyData.ZFRQ.Split('-');
+            string zfrq_year = zfrqs[0];
+            string zfrq_month = zfrqs[1];
+            // zfrq_month is reused below as the annual-inspection month.
+            string zfrq_day = zfrqs[2];
+            string zfrqresult = "至" + zfrq_year + "年" + zfrq_month + "月" + zfrq_day + "日";
 
-            g.DrawString(BZRQ_ChinaDate, new Font("宋体", 14), new SolidBrush(Color.Black),
+            g.DrawString(bzrqresult, new Font("宋体", 14), new SolidBrush(Color.Black),
                          140, 430);
-            g.DrawString(ZFRQ_ChinaDate, new Font("宋体", 14), new SolidBrush(Color.Black),
+            g.DrawString(zfrqresult, new Font("宋体", 14), new SolidBrush(Color.Black),
                         140, 450);
             //颁发单位显示
             g.DrawString(codeCopyData.BFDWMC, new Font("宋体", 14), new SolidBrush(Color.Black),
@@ -280,7 +278,7 @@ namespace NORVOBEXCom.ImageCopy
             g.DrawString(codeCopyData.ZSLSH, new Font("宋体", 14), new SolidBrush(Color.Black),
                        140, 520);
             //年检月份显示
-            g.DrawString(ZFRQ_m + "月", new Font("宋体", 14), new SolidBrush(Color.Black),
+            g.DrawString(zfrq_month + "月", new Font("宋体", 14), new SolidBrush(Color.Black),
                         560, 370);
             //小标题2
             g.DrawString(tip1, new Font("宋体", 14), new SolidBrush(Color.Black),
@@ -292,28 +290,28 @@ namespace NORVOBEXCom.ImageCopy
             g.DrawString(tip3, new Font("宋体", 14), new SolidBrush(Color.Black),
                        470, 390);
             //制作二维码(只有组织机构代码有二维码)
-            Rectangle rec = new Rectangle(135, 175, _CodeImage.Width, _CodeImage.Height);
+            Rectangle rect = new Rectangle(135, 175, codeImage.Width, codeImage.Height);
             // The code image is drawn at its own pixel size at (135,175), just under the code
             // characters at y 155.
-            g.DrawImage(_CodeImage, rec);
+            g.DrawImage(codeImage, rect);
 
 
            
 
             //生成年检小图标
-            int NianjianYear = getNianJian(codeCopyData.BZRQ, codeCopyData.ZFRQ, codeCopyData.NJRQ, codeCopyData.NJQX);
+            int nianjianCount = getNianJian(codeCopyData.BZRQ, codeCopyData.ZFRQ, codeCopyData.NJRQ, codeCopyData.NJQX);
 
             // Only results 1, 2 and 3 draw stamps, one per year; 0, negative or larger values draw
             // none. Stamps sit 75 px apart at x 485, 560 and 635, each shrunk by 4 x 7 px from the
             // given size. Each caption starts 17 px to the right of its stamp at y 475.
-            if (NianjianYear - 1 == 0)
+            if (nianjianCount - 1 == 0)
             {
                 Rectangle recTip1 = new Rectangle(485, 446, nianjianImageWidth - 4, nianjianImageHeight-7);
                 g.DrawImage(nianjian1_Image, recTip1);
                 g.DrawString(nianjian1, new Font("宋体", 10), new SolidBrush(Color.Black),502, 475);
 
             }
-            else if (NianjianYear - 1 == 1)
+            else if (nianjianCount - 1 == 1)
             {
                 Rectangle recTip1 = new Rectangle(485, 446, nianjianImageWidth - 4, nianjianImageHeight-7);
                 g.DrawImage(nianjian1_Image, recTip1);
@@ -322,7 +320,7 @@ namespace NORVOBEXCom.ImageCopy
                 g.DrawImage(nianjian2_Image, recTip2);
                 g.DrawString(nianjian2, new Font("宋体", 10), new SolidBrush(Color.Black),577, 475);
             }
-            else if (NianjianYear - 1 == 2)
+            else if (nianjianCount - 1 == 2)
             {
                 Rectangle recTip1 = new Rectangle(485, 446, nianjianImageWidth - 4, nianjianImageHeight-7);
                 g.DrawImage(nianjian1_Image, recTip1);
@@ -336,7 +334,7 @@ namespace NORVOBEXCom.ImageCopy
             }
             g.Dispose();
 
-            return _Image;
+            return picture;
         }
         /// <summary>
         ///转换机构类型
@@ -347,60 +345,60 @@ namespace NORVOBEXCom.ImageCopy
         {
             // Code 4 maps to an empty name, so only the bracketed person part shows. Unlisted
             // codes are returned unchanged.
-            string jgmc = null;
+            string jglxshow = null;
             if (jglx == "1")
             {
-                jgmc = "企业法人";
+                jglxshow = "企业法人";
             }
             else if (jglx == "2")
             {
-                jgmc = "企业非法人";
+                jglxshow = "企业非法人";
             }
             else if (jglx == "3")
             {
-                jgmc = "事业单位";
+                jglxshow = "事业单位";
             }
             else if (jglx == "4")
             {
-                jgmc = "";
+                jglxshow = "";
             }
             else if (jglx == "5")
             {
-                jgmc = "社团法人";
+                jglxshow = "社团法人";
             }
             else if (jglx == "6")
             {
-                jgmc = "社团非法人";
+                jglxshow = "社团非法人";
             }
             else if (jglx == "7")
             {
-                jgmc = "机关法人";
+                jglxshow = "机关法人";
             }
             else if (jglx == "8")
             {
-                jgmc = "机关非法人";
+                jglxshow = "机关非法人";
             }
             else if (jglx == "A")
             {
-                jgmc = "民办非企业";
+                jglxshow = "民办非企业";
             }
             else if (jglx == "B")
             {
-                jgmc = "个体工商户";
+                jglxshow = "个体工商户";
             }
             else if (jglx == "C")
             {
-                jgmc = "公会法人";
+                jglxshow = "公会法人";
             }
             else if (jglx == "9")
             {
-                jgmc = "其它机构";
+                jglxshow = "其它机构";
             }
             else
             {
-                jgmc = jglx;     
+                jglxshow = jglx;     
             }
-            return jgmc;
+            return jglxshow;
         }
 
         /// <summary>
@@ -410,56 +408,56 @@ namespace NORVOBEXCom.ImageCopy
         /// <returns></returns>
         private static string GetShow_JGLXDM(string  jglxdm)
         {
-            string  jglx = null;
+            string  jglxdmshow = null;
             if (jglxdm == "企业法人")
             {
-                jglx = "1";
+                jglxdmshow = "1";
             }
             else if (jglxdm == "企业非法人")
             {
-                jglx = "2";
+                jglxdmshow = "2";
             }
             else if (jglxdm == "事业单位")
             {
-                jglx = "3";
+                jglxdmshow = "3";
             }
             else if (jglxdm == "社团法人")
             {
-                jglx = "5";
+                jglxdmshow = "5";
             }
             else if (jglxdm == "社团非法人")
             {
-                jglx = "6";
+                jglxdmshow = "6";
             }
             else if (jglxdm == "机关法人")
             {
-                jglx = "7";
+                jglxdmshow = "7";
             }
             else if (jglxdm == "机关非法人")
             {
-                jglx = "8";
+                jglxdmshow = "8";
             }
             else if (jglxdm == "民办非企业")
             {
-                jglx = "A";
+                jglxdmshow = "A";
             }
             else if (jglxdm == "个体工商户")
             {
-                jglx = "B";
+                jglxdmshow = "B";
             }
             else if (jglxdm == "公会法人")
             {
-                jglx = "C";
+                jglxdmshow = "C";
             }
             else if(jglxdm=="其它机构")
             {
-                jglx="9";
+                jglxdmshow="9";
             }
             else
             {
-                jglx = jglxdm;  
+                jglxdmshow = jglxdm;  
             }
-            return jglx;
+            return jglxdmshow;
         }
         /// <param name="BZRQ">发证日期</param>
         /// <param name="ZFRQ">终止日期</param>
@@ -468,20 +466,20 @@ namespace NORVOBEXCom.ImageCopy
         /// <returns></returns>
         private static int getNianJian(string BZRQ, string ZFRQ, string NJRQ, string NJQX)
         {
-            string[] temp1_13 = SplitDateTime(BZRQ);
-            string y1_13 = temp1_13[0];
-            string m1_13 = temp1_13[1];
+            string[] bzrq = SplitDateTime(BZRQ);
+            string bzrq_year = bzrq[0];
+            string bzrq_month = bzrq[1];
 
-            string[] temp2_13 = SplitDateTime(NJQX);
-            string y2_13 = temp2_13[0];
-            string m2_13 = temp2_13[1];
+            string[] njqx = SplitDateTime(NJQX);
+            string njqx_year = njqx[0];
+            string njqx_month = njqx[1];
           
 
-            string[] temp1_13_2 = SplitDateTime(NJRQ);
-            string z1_13_2 = temp1_13_2[0];
+            string[] njrq = SplitDateTime(NJRQ);
+            string njrq_year = njrq[0];
            
 
-            int temp_13 = 0;
+            int njYear = 0;
            
              // This compares whole strings, so NJQX and ZFRQ must have exactly the same format to
              // count as equal.
@@ -489,13 +487,13 @@ namespace NORVOBEXCom.ImageCopy
              {
                // For example, NJRQ 2009-02-10 and an NJQX year of 2011 differ by 2, so the year
                // used is 2010. With BZRQ in 2008 the result is 2, which draws two stamps.
-               if(Convert.ToInt32(y2_13)- Convert.ToInt32(z1_13_2)==2)//上次年检 2009-02-10  这次就显示2010-2012之间的
+               if(Convert.ToInt32(njqx_year)- Convert.ToInt32(njrq_year)==2)//上次年检 2009-02-10  这次就显示2010-2012之间的
                {
-                   temp_13 = Convert.ToInt32(z1_13_2) + 1;
+                   njYear = Convert.ToInt32(njrq_year) + 1;
                }
                else
                {
-                  temp_13 = Convert.ToInt32(z1_13_2); 
+                  njYear = Convert.ToInt32(njrq_year); 
                }
              }
              else    //不等于表示年检数据库修改的上次年检的月份
@@ -503,31 +501,28 @@ namespace NORVOBEXCom.ImageCopy
                  // When BZRQ is in December and the NJQX month is 01, two years are taken off the
                  // NJQX year instead of one. BZRQ 2009-12 with NJQX 2011-01 gives 2009, a result
                  // of 0 and no stamp.
-                 if (m1_13 == "12" && m2_13 == "01")
+                 if (bzrq_month == "12" && njqx_month == "01")
                  {
-                     temp_13 = Convert.ToInt32(y2_13) - 2;
+                     njYear = Convert.ToInt32(njqx_year) - 2;
                  }
                  else
                  {
                      // For example, BZRQ 2009-05 with NJQX 2011-06 gives 2010, a result of 1 and
                      // one stamp.
-                     temp_13 = Convert.ToInt32(y2_13) - 1;
+                     njYear = Convert.ToInt32(njqx_year) - 1;
                  }
              }
           
-            int NianjianYear = temp_13 - Convert.ToInt32(y1_13);
-
-            return NianjianYear;
+            return njYear - Convert.ToInt32(bzrq_year);
         }
         //根据日期分开年月日
         private static string[] SplitDateTime(string datetime)
         {
-            string date = datetime;
-            string[] date_array = date.Split('-');
-            string y = date_array[0];
-            string m = date_array[1];
-            string d = date_array[2];
-            return date_array;
+            string[] datetimes = datetime.Split('-');
+            string year = datetimes[0];
+            string month = datetimes[1];
+            string day = datetimes[2];
+            return datetimes;
         }
     }
 }
