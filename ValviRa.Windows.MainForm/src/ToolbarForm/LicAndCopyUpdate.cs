@@ -149,16 +149,16 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
         #region SZCA
         private static string GetCert_SZCA()
         {
-            string strCert = COM.SZCA.SZCA_Com.GetCertData(COM.SZCA.SZCA_Com.CertType.EncryptCert);
+            string encryptCert = COM.SZCA.SZCA_Com.GetCertData(COM.SZCA.SZCA_Com.CertType.EncryptCert);
 
             // A certificate that is not an encryption certificate is replaced by "", which is
             // still sent on.
-            bool isEncryptCert = JudgeCert.isEncryptCert(strCert);
+            bool isEncryptCert = JudgeCert.isEncryptCert(encryptCert);
 
             string rightCert = "";
             if (isEncryptCert)
             {
-                rightCert = strCert;
+                rightCert = encryptCert;
             }
             return rightCert;
         }
@@ -435,8 +435,8 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
             LogHelper.WriteLog(typeof(LicAndCopyUpdate), "GDCA-----\ncertbody：" + certbody + "！\n");
             // The array is expected to hold at least two entries: the signature at index 0 and the
             // plain data at index 1.
-            string[] GdcaCodeData_Lic = COM.GDCA.GDCA_Com.GdcaGetBLCode_SignatureData();
-            string SignData_Lic_GDCA = GdcaCodeData_Lic[0];
+            string[] codeData = COM.GDCA.GDCA_Com.GdcaGetBLCode_SignatureData();
+            string SignData_Lic_GDCA = codeData[0];
             LogHelper.WriteLog(typeof(LicAndCopyUpdate), "SignData_Lic_GDCA：" + SignData_Lic_GDCA + "！\n");
 
             // Trailing NUL padding is removed only from a non-empty signature. NatureData at index
@@ -445,7 +445,7 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
             {
                 SignData_Lic_GDCA = SignData_Lic_GDCA.TrimEnd('\0');
             }
-            string NatureData_Lic_GDCA = GdcaCodeData_Lic[1];
+            string NatureData_Lic_GDCA = codeData[1];
 
             LogHelper.WriteLog(typeof(LicAndCopyUpdate), "NatureData_Lic_GDCA：" + NatureData_Lic_GDCA + "！\n");
 
@@ -478,8 +478,8 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
             //证书
             string certbody = GetCert_GDCA();
 
-            string[] GdcaCodeData_Code = COM.GDCA.GDCA_Com.GdcaGetCCCode_SignatureData();
-            string SignData_Code_GDCA = GdcaCodeData_Code[0];
+            string[] codeData = COM.GDCA.GDCA_Com.GdcaGetCCCode_SignatureData();
+            string SignData_Code_GDCA = codeData[0];
 
 
             // Unlike the licence path, this check is only for null; TrimEnd on "" is harmless.
@@ -487,7 +487,7 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
             {
                 SignData_Code_GDCA = SignData_Code_GDCA.TrimEnd('\0');
             }
-            string NatureData_Code_GDCA = GdcaCodeData_Code[1];
+            string NatureData_Code_GDCA = codeData[1];
 
             return LicCodeUpdate("GDCA", "Code", certbody, SignData_Code_GDCA, NatureData_Code_GDCA);
         }
@@ -512,17 +512,17 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
             //读取sign数字信封进行解密
             #endregion
 
-            //PIN_result初始为-1
-            int PIN_result = -1;
+            //iret初始为-1
+            int iret = -1;
             // The password is kept in a static field so SetCopy_GDCA can log in again with it.
             // PWResult records whether this open succeeded past -1.
             LicAndCopyUpdate.password = inPassword;
-            PIN_result = COM.GDCA.GDCA_Com.GdcaOpenEnvelopeCode(COM.GDCA.GDCA_Com.CERT,
+            iret = COM.GDCA.GDCA_Com.GdcaOpenEnvelopeCode(COM.GDCA.GDCA_Com.CERT,
                 SignEnvelop_Lic);
             // SetCopy_GDCA reads this value to decide whether to reuse the stored password or
             // prompt again.
-            LicAndCopyUpdate.PWResult = PIN_result;
-            return PIN_result;
+            LicAndCopyUpdate.PWResult = iret;
+            return iret;
         }
 
         public static int SetLic_GDCA(string SignEnvelop_Lic, bool isNeedPassWord)
@@ -543,9 +543,9 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
             //读取sign数字信封进行解密
             #endregion
 
-            //PIN_result初始为-1
+            //iret初始为-1
 
-            int PIN_result = -1;
+            int iret = -1;
             // When no password is needed, or the dialog is cancelled, nothing is opened. PWResult
             // is reset to -1, which makes SetCopy_GDCA prompt.
             if (isNeedPassWord)
@@ -554,14 +554,14 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
                 if (DialogResult.OK == verifyPin.ShowDialog())
                 {
                     LicAndCopyUpdate.password = verifyPin.passwordString;
-                    PIN_result = COM.GDCA.GDCA_Com.GdcaOpenEnvelopeCode(COM.GDCA.GDCA_Com.CERT,
+                    iret = COM.GDCA.GDCA_Com.GdcaOpenEnvelopeCode(COM.GDCA.GDCA_Com.CERT,
                         SignEnvelop_Lic);
                 }
             }
             // This is written on every path, so a cancelled or skipped prompt clears any earlier
             // success.
-            LicAndCopyUpdate.PWResult = PIN_result;
-            return PIN_result;
+            LicAndCopyUpdate.PWResult = iret;
+            return iret;
         }
 
         public static int SetCopy_GDCA(string SignEnvelop_Copy, bool isNeedPassWord)
@@ -582,9 +582,9 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
             //读取sign数字信封进行解密
             #endregion
 
-            //PIN_result初始为-1
+            //iret初始为-1
 
-            int PIN_result = -1;
+            int iret = -1;
 
             // Takes the stored password only when a prior licence open left PWResult not equal to
             // -1, so the organization-code envelope opens after one PIN prompt. Otherwise it falls
@@ -602,7 +602,7 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
                 loginResult = MyRegGdcaCertificates.GdcaLogin(COM.GDCA.GDCA_Com.CERT, pwdarray, (uint)pwdarray.Length, ref retryCount);
                 if (loginResult == 0)
                 {
-                    PIN_result = COM.GDCA.GDCA_Com.GdcaOpenEnvelopeCode(COM.GDCA.GDCA_Com.ORGE,
+                    iret = COM.GDCA.GDCA_Com.GdcaOpenEnvelopeCode(COM.GDCA.GDCA_Com.ORGE,
                         SignEnvelop_Copy);
                 }
                 else
@@ -619,12 +619,12 @@ namespace ValviRa.Windows.MainForm.ToolbarForm
                 if (DialogResult.OK == verifyPin.ShowDialog())
                 {
                     LicAndCopyUpdate.password = verifyPin.passwordString;
-                    PIN_result = COM.GDCA.GDCA_Com.GdcaOpenEnvelopeCode(COM.GDCA.GDCA_Com.ORGE,
+                    iret = COM.GDCA.GDCA_Com.GdcaOpenEnvelopeCode(COM.GDCA.GDCA_Com.ORGE,
                         SignEnvelop_Copy);
                 }
             }
 
-            return PIN_result;
+            return iret;
         }
         #endregion
 
