@@ -157,8 +157,6 @@ namespace NORVOBEXCom.NETCA.EnvelopeDecrypt
 				// The library-owned output is copied into a managed array before it is freed.
 				NetcaInterop.NetcaPKICryptoFreeMemory(pOut);		
 	
-				System.Text.Encoding.Default.GetString(DecodeBase64Part0); 
-
 				// Final may return trailing bytes that Update held back, so both parts are joined
 				// below.
 				iret = NetcaInterop.NetcaPKICryptoBase64Final(hBase64,out pOut,out nOutLen);

@@ -187,8 +187,6 @@ namespace ValviRa.Windows.COM.NETCA.EnvelopeDecrypt
                 byte[] DecodeBase64Part0 = NetcaInteropHelper.GetByteArray(pOut, nOutLen);
                 NetcaInterop.NetcaPKICryptoFreeMemory(pOut);
 
-                Encoding.Default.GetString(DecodeBase64Part0);
-
                 // Final may return bytes that Update held back. The result joins both parts, so 40
                 // bytes plus 2 bytes gives 42.
                 iret = NetcaInterop.NetcaPKICryptoBase64Final(hBase64, out pOut, out nOutLen);
