@@ -463,8 +463,8 @@ namespace ValviRa.Windows.COM.GDCA
                 {
                     path = AppDomain.CurrentDomain.SetupInformation.ApplicationBase;
                     // codeType ORGE selects the organization-code envelope and CERT the
-                    // business-licence envelope. Any other value leaves path as the bare directory, and opening it
-                    // throws.
+                    // business-licence envelope. Any other value leaves path as the bare
+                    // directory, and opening it throws.
                     if (codeType == ORGE)
                     {
                         path += "EnvelopeData\\机构代码证数字信封.dat";
